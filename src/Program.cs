@@ -11,7 +11,6 @@ using QuabeLor.Applications;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Forms;
-using BusinessLayer.Ficheiros;
 
 namespace QuabeLor.Sige3.GestorEspacos
 {

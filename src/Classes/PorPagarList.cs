@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using QuabeLor.Business.GestaoEspacos;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Data.Sige3;
+using QuabeLor.Business;
 
 namespace QuabeLor.Sige3.GestorEspacos.Classes
 {

@@ -9,9 +9,9 @@ using QuabeLor.Business.GestaoEspacos;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Data;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels {
+	using QuabeLor.Sige3.GestorEspacos.Properties;
 	class PageSelector : POSPanel {
 
 		const int ID_DONT_USE = 99;

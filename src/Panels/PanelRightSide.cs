@@ -3,9 +3,9 @@ using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Users;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels {
+	using QuabeLor.Sige3.GestorEspacos.Properties;
 	class PanelRightSide : POSPanel {
 		#region Initialization
 

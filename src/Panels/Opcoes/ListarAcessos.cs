@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using QuabeLor.Business.GestaoEspacos;
-using QuabeLor.Business.InventarioBase;
 using QuabeLor.Business.ControloAcessos;
 using QuabeLor.Strings;
 using QuabeLor.Sige3.Business;

@@ -15,7 +15,7 @@ using QuabeLor.Business.Cartoes;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
-    class SeleccionarManual : QuabeLor.Forms.frmBase
+    class SeleccionarManual : frmBase
     {
         private QuabeLor.Business.Utilizadores.Utilizador _utilizador;
         private string num;
@@ -157,7 +157,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         {
             // A null result or a cancelled search leaves the dialog open. Only an Ok result picks
             // the person and closes with OK.
-            UserSearchResult r = global::QuabeLor.Sige3.Business.Gestor.Utilizadores.frmGrupo.Run();
+            UserSearchResult r = frmGrupo.Run();
             if (r == null) return;
             if (r.IsOk)
             {

@@ -5,13 +5,13 @@ using QuabeLor.Sige3.GestorEspacos.Panels.RightSide;
 using QuabeLor.Forms.Common;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using System.Drawing;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using QuabeLor.Forms.FormBases;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Applications;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     class frmBase : frmPageBase
     {
         private POSPanel panel;

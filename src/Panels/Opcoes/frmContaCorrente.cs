@@ -5,7 +5,6 @@ using QuabeLor.Sige3.GestorEspacos.Panels.RightSide;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Sige3.GestorEspacos.Classes;
 using QuabeLor.Business.Documentos;
@@ -15,6 +14,7 @@ using QuabeLor.Data.Sige3;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     /// <summary>
     /// Account statement for one customer: lists what is due or paid, reprints receipts and
     /// suspends unpaid monthly fees.

@@ -9,7 +9,6 @@ using QuabeLor.Forms.Common;
 using QuabeLor.Forms.NewForms;
 using QuabeLor.ManagedTypes;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using QuabeLor.Strings;
 using System.Windows.Forms;
 using QuabeLor.SIGE3.Reports;
@@ -17,12 +16,11 @@ using QuabeLor.SIGE3.Gestor;
 using QuabeLor.Forms.SIGE3;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Business.ControloAcessos;
-using QuabeLor.Business.Formacoes;
-using QuabeLor.Business.NotasFaltas;
 using QuabeLor.Business.Alunos;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     class frmCreateHorario : frmBase
     {
         EventHandler ClickHandler;

@@ -3,7 +3,6 @@ using System;
 using QuabeLor.Forms.SIGE3;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels;
 using QuabeLor.Sige3.Pos;
@@ -13,6 +12,7 @@ using QuabeLor.Business.Documentos;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     class frmExtornos : frmBaseGrid
     {
         private Utilizador ut;

@@ -1,7 +1,6 @@
 using QuabeLor.Forms.SIGE3;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide;
 using QuabeLor.Business.Planos;
@@ -11,6 +10,7 @@ using SIGEApp = QuabeLor.Business.CalteviaApplication;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     class frmExtracto : frmBaseGrid
     {
         PlanoCCList _list = null;

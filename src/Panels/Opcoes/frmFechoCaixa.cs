@@ -3,7 +3,6 @@ using System;
 using QuabeLor.Forms.SIGE3;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels;
 using QuabeLor.Sige3.Business;
@@ -16,6 +15,7 @@ using SIGEApp = QuabeLor.Business.CalteviaApplication;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     class frmFechoCaixa : frmBase
     {
         private POSPanel panelBots;

@@ -9,7 +9,6 @@ using QuabeLor.Types.Enums;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Business.Documentos.FechosCaixa;
-using QuabeLor.Business.Documentos.Vendas;
 
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes

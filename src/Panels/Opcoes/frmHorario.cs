@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using BusinessLayer;
-using BusinessLayer.Misc;
 using QuabeLor;
 using QuabeLor.Data;
 using QuabeLor.Data.Sige3;
@@ -10,13 +8,8 @@ using QuabeLor.Forms;
 using QuabeLor.Forms.Common;
 using QuabeLor.Forms.SIGE3;
 using QuabeLor.Sige3.Business;
-using QuabeLor.Sige3.Gestor;
-using QuabeLor.Sige3.Gestor.Modules.Reports;
-using QuabeLor.Sige3.GestorEspacos.Panels.Controlos;
-using QuabeLor.Sige3.GestorEspacos.Panels.MiddleSide;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-using QuabeLor.Sige3.GestorEspacos.Iniciar;
 using QuabeLor.Strings;
 
 

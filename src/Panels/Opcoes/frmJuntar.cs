@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using QuabeLor.Forms;
+using Common = QuabeLor.Forms.Common;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Business.GestaoEspacos;

@@ -1,22 +1,13 @@
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
     using QuabeLor.Strings;
-    using QuabeLor.Business.Tipos;
-    using QuabeLor.Business.Caixas;
-    using QuabeLor.Prints;
-    using QuabeLor.Forms.Datas;
     using QuabeLor.Business.Utilizadores;
     using QuabeLor.Sige3.GestorEspacos.Properties;
     using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
     using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
-    using QuabeLor.Sige3.GestorEspacos.MsgBoxs;
     using System.Windows.Forms;
     using QuabeLor.Sige3.Business;
-    using QuabeLor.Quabelor.SoapServices;
-    using QuabeLor.Sige3.Reports;
-    using QuabeLor.Business.PosTouch;
     using QuabeLor.Sige3.GestorEspacos.Classes;
-    using QuabeLor.FunctionsGeral;
 
     internal class frmOpcoes : frmBase
     {

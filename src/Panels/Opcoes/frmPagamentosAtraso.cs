@@ -1,13 +1,13 @@
 using System.Windows.Forms;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using QuabeLor.Strings;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
 using QuabeLor.Sige3.GestorEspacos.Classes;
 using QuabeLor.Sige3.Business;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     internal class frmPagamentosAtraso : frmBaseGrid
     {
         private PorPagarList _list;

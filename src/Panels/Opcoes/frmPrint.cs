@@ -4,7 +4,6 @@ using System.Drawing.Printing;
 #region 28-10-2014
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
-using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
 using QuabeLor.Strings;
 using Math = System.Math;
 using QuabeLor.Business.Documentos.FechosCaixa;
@@ -13,11 +12,11 @@ using QuabeLor.Business;
 using QuabeLor.SIGE3.Reports.Financeiros.FechoCaixa;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Sige3.GestorEspacos.Properties;
-using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes.FechosCaixa;
 using QuabeLor.SIGE3.Reports.FechoCaixa2;
 using QuabeLor.Print;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
+    using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
     /// <summary>
     /// Lists the till's cash closings and prints either the full listing of the selected closing or
     /// its summary ticket.

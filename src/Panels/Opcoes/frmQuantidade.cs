@@ -3,13 +3,13 @@ using System.Windows.Forms;
 using System.Drawing;
 using QuabeLor.Forms.Common;
 #region 29-10-2014
-using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
 #endregion 29-10-2014
 #region 30-10-2014
 using QuabeLor.Strings;
 #endregion 30-10-2014
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
+    using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
     /// <summary>
     /// Touch keypad that builds a whole-number quantity; Run returns the typed value, or 0 after
     /// Cancel.

@@ -2,7 +2,6 @@ using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using System.Windows.Forms;
  using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
 using QuabeLor.Sige3.GestorEspacos.Properties;
-using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
 using QuabeLor.Strings;
 using QuabeLor.Business;
 using QuabeLor.Business.Documentos;
@@ -11,6 +10,7 @@ using QuabeLor.Sige3.Business;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using Resources = QuabeLor.Sige3.GestorEspacos.Properties.Resources;
     /// <summary>
     /// Lists the most recent documents of this computer for viewing or reprinting.
     /// </summary>

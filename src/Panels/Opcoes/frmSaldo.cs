@@ -3,9 +3,9 @@ using QuabeLor.Strings;
 using System.Drawing;
 using QuabeLor.SIGE3.Reports.Financeiros.SaldoCaixa;
 using QuabeLor.Business;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     /// <summary>
     /// Shows the code, name and balance of the configured till and prints a balance ticket.
     /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using QuabeLor.Forms;
 using QuabeLor.Forms.Common;
-using Strings = QuabeLor.Strings.MioResources;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Business.GestaoEspacos;
 using QuabeLor.Sige3.Business;
@@ -10,6 +9,7 @@ using System.Drawing;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using Strings = QuabeLor.Strings.MioResources;
     class frmSuster : frmBase
     {
         private Utilizador _utilizador;

@@ -3,12 +3,12 @@ using QuabeLor.Business.Utilizadores.Grupos;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Business;
 using QuabeLor.Forms.Common;
-using Strings = QuabeLor.Strings.MioResources;
 using MioRes = QuabeLor.Forms.Resources.Resources;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
 {
+    using Strings = QuabeLor.Strings.MioResources;
     /// <summary>
     /// Lets the user pick a class of the group and then a person in that class. The result is the
     /// person chosen, or an empty result.

@@ -5,11 +5,11 @@ using QuabeLor.Sige3.Business;
 using QuabeLor.Business.Utilizadores.Grupos;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Forms.Common;
-using Strings = QuabeLor.Strings.MioResources;
 using MioRes = QuabeLor.Forms.Resources.Resources;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 {
+    using Strings = QuabeLor.Strings.MioResources;
     /// <summary>
     /// Lists the people of either a group or a class and returns the chosen one as a
     /// UserSearchResult, or an empty one.

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using QuabeLor.Sige3.Panels;
 using QuabeLor.Business.Utilizadores;
-using QuabeLor.Business.Marcacoes;
 using QuabeLor.Resources;
 using QuabeLor.Sige3.GestorEspacos.Classes;
 using QuabeLor.Business.GestaoEspacos;
@@ -9,8 +7,6 @@ using QuabeLor.Business;
 using QuabeLor.Strings;
 using QuabeLor.Business.Produtos;
 using QuabeLor.Business.Documentos;
-using QuabeLor.Business.Articles;
-using QuabeLor.Business.Arm;
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
 {
     public interface IPageBase

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using QuabeLor.Business.ControloAcessos;
 using QuabeLor.Business.GestaoEspacos;
-using QuabeLor.Sige3.GestorEspacos.Panels.POS;
 using QuabeLor.Sige3.Business;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages

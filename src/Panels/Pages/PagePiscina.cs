@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using QuabeLor.Business.ControloAcessos;
 using QuabeLor.Business.GestaoEspacos;
-using QuabeLor.Sige3.GestorEspacos.Panels.POS;
 using QuabeLor.Sige3.Business;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages

@@ -1,12 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using QuabeLor.Forms.Sige3;
-using QuabeLor.Sige3.GestorEspacos.Components;
 using QuabeLor.Business.GestaoEspacos;
 using QuabeLor.Business.ControloAcessos;
 using QuabeLor.Business;
-using QuabeLor.Business.Microtrader;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Strings;
 

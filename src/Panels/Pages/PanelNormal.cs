@@ -1,5 +1,4 @@
 using System;
-using QuabeLor.Forms.Sige3;
 using System.Windows.Forms;
 using QuabeLor.Forms.Common;
 using System.Drawing;

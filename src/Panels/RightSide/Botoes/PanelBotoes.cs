@@ -5,15 +5,12 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using QuabeLor.Sige3.Business.Products;
 
 using QuabeLor.Sige3.GestorEspacos.Classes;
 
 using QuabeLor.Forms;
 using QuabeLor.Forms.Common;
-using QuabeLor.Sige3.GestorEspacos.Panels.POS;
 using QuabeLor.Types.Enums;
-using QuabeLor.Types.Exceptions;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes
@@ -31,6 +28,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes
         private Event_Click onClick = null;
         private Event_Tester onTester = null;
 
+        public BotTag(Event_Click onClick) : this(onClick, null) { }
         public BotTag(Event_Click onClick, Event_Tester onTester)
         {
             this.onClick = onClick;

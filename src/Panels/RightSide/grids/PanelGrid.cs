@@ -3,12 +3,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using QuabeLor.Forms;
 using QuabeLor.Business.GestaoEspacos;
-using QuabeLor.Sige3.GestorEspacos.Properties;
 using QuabeLor.Strings;
 using System;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 {
+	using QuabeLor.Sige3.GestorEspacos.Properties;
     /// <summary>
     /// Panel with the grid of payments for the current time slot. The selected row sets
     /// frmMain.Utilizador.

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
-using QuabeLor.Sige3.Gestor;
 using QuabeLor.Strings;
 using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes;
