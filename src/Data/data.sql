@@ -7,7 +7,7 @@ INSERT INTO AcessoLocal VALUES (1, 'Pavilhão'), (2, 'Piscina');
 INSERT INTO GestaoEspaco VALUES (1, 'RECECAO', 1, 'Pavilhão', 0, '#2E7D32', 1), (2, 'RECECAO', 2, 'Piscina', 0, '#1565C0', 2);
 INSERT INTO GestaoEspacoSubLocal VALUES (1, 2, 'Pista 1', 1), (2, 2, 'Pista 2', 2), (3, 2, 'Pista 3', 3), (4, 2, 'Pista 4', 4);
 
-INSERT INTO ProdutoGrupo VALUES (1, 'Aluguer de espaços'), (2, 'Mensalidades');
+INSERT INTO ProdutoGrupo VALUES (1, 'Aluguer de espaços', 0), (2, 'Mensalidades', 1);
 INSERT INTO Produto VALUES (1, 'Aluguer pavilhão (hora)', 1, 20, 23), (2, 'Aluguer pista (hora)', 1, 8, 23),
   (3, 'Mensalidade natação', 2, 30, 23), (4, 'Mensalidade futsal', 2, 25, 23);
 INSERT INTO AcessoLocalProdutoGrupo VALUES (1, 1), (1, 2), (2, 1), (2, 2);

@@ -9,7 +9,8 @@ CREATE TABLE GestaoEspaco (ID INTEGER PRIMARY KEY, Posto TEXT NOT NULL, Ordem IN
 CREATE TABLE GestaoEspacoSubLocal (ID INTEGER PRIMARY KEY, refAcessoLocal INTEGER NOT NULL REFERENCES AcessoLocal,
   Nome TEXT NOT NULL, Ordem INTEGER NOT NULL);
 
-CREATE TABLE ProdutoGrupo (ID INTEGER PRIMARY KEY, Nome TEXT NOT NULL);
+-- Mensalidade: the group's products are monthly fees (a booking with such a product is monthly).
+CREATE TABLE ProdutoGrupo (ID INTEGER PRIMARY KEY, Nome TEXT NOT NULL, Mensalidade INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE Produto (ID INTEGER PRIMARY KEY, Descricao TEXT NOT NULL, refProdutoGrupo INTEGER REFERENCES ProdutoGrupo,
   Preco REAL NOT NULL, TaxaIva REAL NOT NULL);
 -- The product groups a facility offers for its bookings.
@@ -62,6 +63,6 @@ CREATE TABLE PlanoCC (ID INTEGER PRIMARY KEY, refPlano INTEGER NOT NULL REFERENC
   refFechoCaixa INTEGER REFERENCES FechoCaixa);
 CREATE TABLE FechoCaixa (ID INTEGER PRIMARY KEY, refPlano INTEGER NOT NULL REFERENCES Plano, Data TEXT NOT NULL,
   refOperador INTEGER REFERENCES Operador, Abertura INTEGER NOT NULL, Saldo REAL NOT NULL, Diferenca REAL NOT NULL,
-  Posto TEXT);
+  Levantamento REAL NOT NULL DEFAULT 0, Posto TEXT);
 CREATE TABLE FechoCaixaNumerario (ID INTEGER PRIMARY KEY, refFechoCaixa INTEGER REFERENCES FechoCaixa,
   Tipo INTEGER NOT NULL, Valor REAL NOT NULL, Quantidade INTEGER NOT NULL);

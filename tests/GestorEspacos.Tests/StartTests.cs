@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using QuabeLor.Business.GestaoEspacos;
+using QuabeLor.Forms.Common;
+using QuabeLor.SIGE3.Gestor;
+using QuabeLor.Sige3.GestorEspacos;
+using QuabeLor.Sige3.GestorEspacos.Classes;
+using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
+using Xunit;
+
+namespace GestorEspacos.Tests
+{
+    public class StartTests
+    {
+        /// <summary>Program.Main on a new database file, as the program starts.</summary>
+        static void StartProgram()
+        {
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GestorEspacos.db"));
+            typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+        }
+
+        static Ui.Step Login()
+        {
+            return Ui.On<frmLogin>(f =>
+            {
+                TextBox[] boxes = Ui.All<TextBox>(f).ToArray();
+                boxes[0].Text = "Rececao";
+                boxes[1].Text = "1234";
+                Ui.Click(f, "OK");
+            });
+        }
+
+        static string[] Bookings(frmMain f)
+        {
+            FieldInfo item = typeof(ucGestaoEspacosItem).GetField("_item", BindingFlags.NonPublic | BindingFlags.Instance);
+            return Ui.All<ucGestaoEspacosItem>(f).Where(t => t.Visible)
+                .Select(t => ((GestaoEspacoHorario)item.GetValue(t)).Nome).Distinct().OrderBy(n => n).ToArray();
+        }
+
+        [Fact]
+        public void LoginShowsTheMainWindowWithTheStationsFacilities()
+        {
+            Ui.Run(StartProgram, Login(), Ui.On<frmMain>(f =>
+            {
+                Assert.Equal(new[] { "Pavilhão", "Piscina" }, Ui.All<MioBotaoPOS>(f).Where(b => b.Text != "").Select(b => b.Text));
+                Assert.Equal("Pavilhão", frmMain.PanelDesktop.SelectedPage.Nome);
+                Assert.Equal(new[] { "Futsal Amigos", "Treino Escola" }, Bookings(f));
+                Assert.Equal(new[] { "Lista", "Opções", "Adicionar", "Sair" },
+                    Ui.All<MioBotao>(f).Where(b => b.Visible).Select(b => b.Text));
+
+                Ui.All<MioBotaoPOS>(f).First(b => b.Text == "Piscina").PerformClick();
+                Assert.Equal("Piscina", frmMain.PanelDesktop.SelectedPage.Nome);
+                Assert.Equal(new[] { "Natação livre" }, Bookings(f));
+                f.Close();
+            }));
+        }
+
+        [Fact]
+        public void SairMinimisesCancelsLogsOutAndEnds()
+        {
+            Ui.Run(StartProgram, Login(),
+                Ui.On<frmMain>(f => Ui.Click(f, "Sair")),
+                Ui.On<frmMensagem>(m => Ui.Click(m, "Minimizar")),
+                Ui.On<frmMain>(f =>
+                {
+                    Assert.Equal(FormWindowState.Minimized, f.WindowState);
+                    f.WindowState = FormWindowState.Normal;
+                    Ui.Click(f, "Sair");
+                }),
+                Ui.On<frmMensagem>(m => Ui.Click(m, "Cancelar")),
+                Ui.On<frmMain>(f =>
+                {
+                    Assert.True(f.Visible);
+                    Ui.Click(f, "Sair");
+                }),
+                Ui.On<frmMensagem>(m => Ui.Click(m, "Terminar sessão")),
+                Login(),
+                Ui.On<frmMain>(f => Ui.Click(f, "Sair")),
+                Ui.On<frmMensagem>(m => Ui.Click(m, "Desligar")));
+            Assert.Equal(ShutdownOptions.Shutdown, frmMain.ShutdownOptions);
+        }
+    }
+}
