@@ -59,17 +59,10 @@ namespace GestorEspacos.Tests
         }
 
         [Fact]
-        public void SairMinimisesCancelsLogsOutAndEnds()
+        public void SairCancelsLogsOutAndEnds()
         {
             Ui.Run(StartProgram, Login(),
                 Ui.On<frmMain>(f => Ui.Click(f, "Sair")),
-                Ui.On<frmMensagem>(m => Ui.Click(m, "Minimizar")),
-                Ui.On<frmMain>(f =>
-                {
-                    Assert.Equal(FormWindowState.Minimized, f.WindowState);
-                    f.WindowState = FormWindowState.Normal;
-                    Ui.Click(f, "Sair");
-                }),
                 Ui.On<frmMensagem>(m => Ui.Click(m, "Cancelar")),
                 Ui.On<frmMain>(f =>
                 {

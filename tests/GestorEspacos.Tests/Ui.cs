@@ -57,9 +57,14 @@ namespace GestorEspacos.Tests
                         }
                         else
                         {
+                            // Run outside the tick: Mono's timer does not tick again while its
+                            // handler runs, and a step may open a modal dialog.
                             Step step = steps[done++];
-                            try { step.Act(f); }
-                            catch (Exception ex) { error = error ?? ex; done = steps.Length; }
+                            f.BeginInvoke((Action)(() =>
+                            {
+                                try { step.Act(f); }
+                                catch (Exception ex) { error = error ?? ex; done = steps.Length; }
+                            }));
                         }
                     }
                     if (error != null)

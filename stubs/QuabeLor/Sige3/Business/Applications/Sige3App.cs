@@ -24,11 +24,14 @@ namespace QuabeLor.Sige3.Business.Applications
                 splash.Close();
             }
             Form main = forms.GetFormMain();
-            do
+            while (true)
             {
                 using (Form login = forms.GetFormLogin())
                     if (login.ShowDialog() != DialogResult.OK) return;
-            } while (main.ShowDialog() == DialogResult.Retry);
+                // Mono keeps the result of the last session, which would end this one at once.
+                main.DialogResult = DialogResult.None;
+                if (main.ShowDialog() != DialogResult.Retry) return;
+            }
         }
     }
 
