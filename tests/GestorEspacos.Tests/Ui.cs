@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using QuabeLor.Sige3.Business;
+using QuabeLor.Sige3.GestorEspacos;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -33,6 +35,22 @@ namespace GestorEspacos.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "gestor-" + Guid.NewGuid().ToString("N") + ".db");
             Sige3AppBase.Open(file);
+        }
+
+        /// <summary>
+        /// The main window on a new database, shown while the steps run; the first step gets the
+        /// main window and the last one must end it (f.Close()).
+        /// </summary>
+        public static void Main(params Step[] steps)
+        {
+            Run(() =>
+            {
+                FreshDatabase();
+                foreach (string name in new[] { "utilizador", "gestaoEspacoHorario" })
+                    typeof(frmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                frmMain.Active = true;
+                using (frmMain f = new frmMain()) f.ShowDialog();
+            }, steps);
         }
 
         /// <summary>Runs body on an STA thread while the steps run in order; every step must run.</summary>
