@@ -52,6 +52,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                 NewBotao(panelBots, 2, 0, QuabeLor.Strings.CalteviaResources.AbrirCaixa, Resources.icon_abrir_gaveta, new BotTag(AbrirCaixaClick)).Enabled = true;
             
             NewBotao(panelBots, 3, 0, QuabeLor.Strings.CalteviaResources.ImprimirFecho, Resources.icon_imprimir, new BotTag(ImprimirFechoClick)).Enabled = true;
+            NewBotao(panelBots, 4, 0, QuabeLor.Strings.MioResources.Re_impressao_de_documentos, Resources.icon_imprimir, new BotTag(SelectReImprimirDocumento)).Enabled = true;
             panelDesktop.Controls.Add(panelBots);
         }
         private void AbrirCaixaClick()
@@ -66,7 +67,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
               // The opening passes balance minus the entered amount; with a balance of 500 and 200
               // entered, 300 is passed.
               FechoCaixaResult result = FechoCaixa.ExecutaAbertura(true, SIGEApp.SIGE.Params.Caixa, Sige3AppBase.Now, op, 
-                  SIGEApp.SIGE.Params.Caixa.Saldo - r.Value);
+                  -r.Value);
 
               if (result.Ok)
               {

@@ -198,7 +198,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             frm.Close();
             frm.Dispose();
 
-            return frm.ValorBase-valor;
+            return valor < 0 ? valor : frm.ValorBase-valor;
         }
 
         /// <summary>

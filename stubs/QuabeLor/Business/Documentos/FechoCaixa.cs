@@ -75,9 +75,9 @@ namespace QuabeLor.Business.Documentos.FechosCaixa
         /// <summary>
         /// Closes the till. saldo - diferenca is the amount taken out (frmFechoCaixa passes the
         /// counted total minus the amount left in the till, or the whole balance when nothing is
-        /// counted). With a count, counted minus saldo is booked as the till difference, and the
-        /// amount taken out must lie between 0 and the counted total. Both movements and all earlier
-        /// ones not yet closed are then covered by this closing. The flags and s are not used.
+        /// counted). With a count, counted minus saldo is booked as the till difference. Both
+        /// movements and all earlier ones not yet closed are then covered by this closing. The flags
+        /// and s are not used.
         /// </summary>
         public static FechoCaixaResult Executa(bool b, Plano caixa, decimal diferenca, decimal saldo, DateTime data, Operador op,
             FechoCaixaNumerarioList numerario, bool b2, string s, string posto)
@@ -86,9 +86,6 @@ namespace QuabeLor.Business.Documentos.FechosCaixa
             if (!caixa.IsInCaixaAberta()) return new FechoCaixaResult("A caixa não está aberta.");
             decimal contado = numerario == null ? saldo : numerario.GetValor();
             decimal levantamento = saldo - diferenca;
-            if (numerario != null && (levantamento < 0 || levantamento > contado))
-                return new FechoCaixaResult("O valor a levantar (" + Moeda.AsStr(levantamento) + ") tem de estar entre 0 e o valor contado ("
-                    + Moeda.AsStr(contado) + ").");
             FechoCaixa f = new FechoCaixa { Data = data, Saldo = saldo, Diferenca = contado - saldo, Levantamento = levantamento, Posto = posto };
             return Gravar(caixa, f, op, numerario, db =>
             {
