@@ -107,6 +107,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                 // Stores the person from the response, which may be null when only a card came
                 // back.
                 _utilizador = resp.Utilizador;
+                DialogResult = DialogResult.OK;
                 Close();
             }
         }
