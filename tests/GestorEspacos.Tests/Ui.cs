@@ -14,7 +14,7 @@ namespace GestorEspacos.Tests
 {
     /// <summary>
     /// Runs program code on a UI thread the way a person would use it: each step waits for a
-    /// visible form of its type and acts on it (typing, clicking) while the code under test
+    /// visible, enabled form of its type and acts on it (typing, clicking) while the code under test
     /// blocks in its modal dialogs.
     /// </summary>
     static class Ui
@@ -66,7 +66,7 @@ namespace GestorEspacos.Tests
                 {
                     if (done < steps.Length)
                     {
-                        Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && steps[done].Form.IsInstanceOfType(x));
+                        Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Enabled && steps[done].Form.IsInstanceOfType(x));
                         if (f == null && DateTime.Now < limit) return;
                         if (f == null)
                         {
