@@ -78,7 +78,7 @@ namespace QuabeLor.Sige3.GestorEspacos
             desktop.RefreshPanel();
         }
 
-        /// <summary>The current member; setting it refreshes the user card.</summary>
+        /// <summary>The current member; setting it refreshes the user card and the buttons that need one.</summary>
         public static Utilizador Utilizador
         {
             get { return utilizador; }
@@ -86,6 +86,7 @@ namespace QuabeLor.Sige3.GestorEspacos
             {
                 utilizador = value;
                 if (rightSide != null) rightSide.RefreshUser();
+                if (rightSide != null) rightSide.RunTester();
             }
         }
         #endregion

@@ -106,11 +106,10 @@ namespace QuabeLor.Business.GestaoEspacos
             return l.Count > 0 && l.TrueForAll(p => p.IsPago);
         }
 
-        /// <summary>A session can be cancelled while it is not cancelled, not paid and not yet started.</summary>
+        /// <summary>A session can be cancelled while it is not cancelled and not yet started (frmHorario offers it for paid ones).</summary>
         public Result CanCancelar()
         {
             if (Estado == GestaoEspacoEstados.GestaoCancelada) return new Result(false, "O horário já está cancelado.");
-            if (IsPago()) return new Result(false, "Não é possível cancelar um horário já pago.");
             if (Inicio < Sige3AppBase.Now) return new Result(false, "Não é possível cancelar um horário que já começou.");
             return new Result(true, "");
         }
