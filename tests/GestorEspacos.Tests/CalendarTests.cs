@@ -24,6 +24,43 @@ namespace GestorEspacos.Tests
     {
         static DateTime Monday { get { return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)); } }
 
+        static int busy;
+        static Exception late;
+
+        /// <summary>Ui.Main, failing also when a waiting main-window step failed.</summary>
+        static void Main(params Ui.Step[] steps)
+        {
+            late = null;
+            try { Ui.Main(steps); }
+            finally { if (late != null) throw new Exception("UI step failed", late); }
+        }
+
+        /// <summary>
+        /// A step on the main window that runs only once the main window's earlier action has
+        /// returned (its dialogs closed and the main window refreshed after them).
+        /// </summary>
+        static Ui.Step OnMain(Action<frmMain> act)
+        {
+            return Ui.On<frmMain>(f => WhenIdle(f, act));
+        }
+
+        static void WhenIdle(frmMain f, Action<frmMain> act)
+        {
+            if (busy > 0)
+            {
+                f.BeginInvoke((Action)(() => WhenIdle(f, act)));
+                return;
+            }
+            busy++;
+            try { act(f); }
+            catch (Exception ex)
+            {
+                late = late ?? ex;
+                foreach (Form o in Application.OpenForms.Cast<Form>().Reverse().ToList()) o.Close();
+            }
+            finally { busy--; }
+        }
+
         static T Field<T>(object o, string name)
         {
             for (Type t = o.GetType(); t != null; t = t.BaseType)
@@ -128,7 +165,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void BrowseTheWeekMonthAndDayOfAFacility()
         {
-            Ui.Main(Ui.On<frmMain>(f =>
+            Main(OnMain(f =>
             {
                 PanelNormal normal = Visible<PanelNormal>(f);
                 Label caption = Field<Label>(normal, "informacao");
@@ -170,8 +207,8 @@ namespace GestorEspacos.Tests
         [Fact]
         public void AnEmptyWeekCellAsksForAUserAndCreatesADailyBooking()
         {
-            Ui.Main(
-                Ui.On<frmMain>(f => TapCell(Visible<PageSemana>(f), 3, 15)),
+            Main(
+                OnMain(f => TapCell(Visible<PageSemana>(f), 3, 15)),
                 Processo("101"),
                 Ui.On<frmCreateHorario>(c =>
                 {
@@ -184,7 +221,7 @@ namespace GestorEspacos.Tests
                 }),
                 Msg("Sim"),
                 Msg("OK", "Operação efetuada com sucesso"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal("Ana Silva", frmMain.Utilizador.Nome);
                     Assert.Equal(new[] { Monday.AddDays(3), Monday.AddDays(4), Monday.AddDays(5) },
@@ -200,8 +237,8 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ADayViewCellCreatesAWeeklyBookingOnAFreeSubSpace()
         {
-            Ui.Main(
-                Ui.On<frmMain>(f =>
+            Main(
+                OnMain(f =>
                 {
                     Page(f, "Piscina");
                     TapCell(Visible<PageSemana>(f), 0, 9);
@@ -220,7 +257,7 @@ namespace GestorEspacos.Tests
                 }),
                 Msg("Sim"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     ucGestaoEspacosItem novo = Tiles(f).Single(t => t.GestaoEspacoHorario.Nome == "Hidroginástica");
                     Assert.Equal(35 + 2 * Field<int>(Visible<PagePiscina>(f), "largura"), novo.Left);
@@ -234,8 +271,8 @@ namespace GestorEspacos.Tests
         [Fact]
         public void CreateRefusesAnEmptyNameReversedDatesNoSubSpaceOrAClash()
         {
-            Ui.Main(
-                Ui.On<frmMain>(f =>
+            Main(
+                OnMain(f =>
                 {
                     Page(f, "Piscina");
                     TapCell(Visible<PageSemana>(f), 0, 9);
@@ -268,7 +305,7 @@ namespace GestorEspacos.Tests
                 Msg("Sim"),
                 Msg("OK", "O espaço já está ocupado"),
                 Ui.On<frmCreateHorario>(c => Ui.Click(c, "Cancelar")),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal(3L, Db("SELECT COUNT(*) FROM GestaoEspacoBase"));
                     Assert.Equal(12L, Db("SELECT COUNT(*) FROM GestaoEspacoHorario"));
@@ -280,8 +317,8 @@ namespace GestorEspacos.Tests
         [Fact]
         public void CreateRunsInsideTheCallersTransaction()
         {
-            Ui.Main(
-                Ui.On<frmMain>(f =>
+            Main(
+                OnMain(f =>
                 {
                     Sige3AppBase.Database.StartTransactionIfStartedByMe();
                     TapCell(Visible<PageSemana>(f), 4, 9);
@@ -295,7 +332,7 @@ namespace GestorEspacos.Tests
                 }),
                 Msg("Sim"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Contains(Tiles(f), t => t.GestaoEspacoHorario.Nome == "Reunião");
                     Sige3AppBase.Database.RollbackIfStartedByMe();
@@ -307,7 +344,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ATileOpensTheBookingAndAParticipantBecomesTheUser()
         {
-            Ui.Main(Ui.On<frmMain>(f =>
+            Main(OnMain(f =>
             {
                 ucGestaoEspacosItem tile = Tile(f, "Futsal Amigos", Monday.AddDays(1));
                 Tap(tile, 5, 5);
@@ -333,7 +370,7 @@ namespace GestorEspacos.Tests
         /// <summary>Opens next week's Futsal Amigos session (it has not started) and its Horário dialog.</summary>
         static Ui.Step OpenNextFutsal(Action<frmMain> before = null)
         {
-            return Ui.On<frmMain>(f =>
+            return OnMain(f =>
             {
                 Field<Button>(Visible<PanelNormal>(f), "botPageNext").PerformClick();
                 Tap(Tile(f, "Futsal Amigos", Monday.AddDays(8)), 5, 5);
@@ -351,13 +388,13 @@ namespace GestorEspacos.Tests
         [Fact]
         public void HorarioChangesTheHolderOfThisOrTheFollowingSessions()
         {
-            Ui.Main(
+            Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Alterar titular")),
                 Processo("105"),
                 Msg("Não"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal("Filipe Sousa", Membros(Monday.AddDays(8)));
                     Assert.Equal("Ana Silva,Bruno Costa", Membros(Monday.AddDays(15)));
@@ -368,7 +405,7 @@ namespace GestorEspacos.Tests
                 Processo("104"),
                 Msg("Sim"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal("Ana Silva,Bruno Costa", Membros(Monday.AddDays(1)));
                     Assert.Equal("Eva Rocha", Membros(Monday.AddDays(8)));
@@ -380,7 +417,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void HorarioCancelsAPaidSessionAndTheFollowingOnes()
         {
-            Ui.Main(
+            Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h =>
                 {
@@ -390,7 +427,7 @@ namespace GestorEspacos.Tests
                     Assert.Equal(0L, Db("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE Estado=3"));
                     Ui.Click(h, "Cancelar");
                 }),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     foreach (GestaoEspacoPagamento p in frmMain.GestaoEspacoHorario.Pagamentos)
                     {
@@ -401,7 +438,7 @@ namespace GestorEspacos.Tests
                 }),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar horário")),
                 Msg("OK", "Operação efetuada com sucesso"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Null(frmMain.GestaoEspacoHorario);
                     Assert.Equal(new[] { "Lista", "Opções", "Adicionar", "Sair" }, Buttons(f));
@@ -426,7 +463,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void HorarioMovesThisSessionOrShiftsTheFollowingOnes()
         {
-            Ui.Main(
+            Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h =>
                 {
@@ -438,7 +475,7 @@ namespace GestorEspacos.Tests
                 }),
                 Msg("Não"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal(string.Join(";", Sessao("Futsal Novo", Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(8), "20:30-21:30"),
                         Sessao("Futsal Novo", Monday.AddDays(15), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(22), "19:00-20:00")), Sessoes());
@@ -453,7 +490,7 @@ namespace GestorEspacos.Tests
                 }),
                 Msg("Sim"),
                 Msg("OK"),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal(string.Join(";", Sessao("Futsal Novo", Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(10), "20:30-21:30"),
                         Sessao("Futsal Novo", Monday.AddDays(17), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(24), "19:00-20:00")), Sessoes());
@@ -465,7 +502,7 @@ namespace GestorEspacos.Tests
         public void AShiftThatClashesLaterRollsBackEverySession()
         {
             string antes = null;
-            Ui.Main(
+            Main(
                 OpenNextFutsal(f =>
                 {
                     antes = Sessoes();
@@ -482,7 +519,7 @@ namespace GestorEspacos.Tests
                 Msg("Sim"),
                 Msg("OK", "O espaço já está ocupado"),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar")),
-                Ui.On<frmMain>(f =>
+                OnMain(f =>
                 {
                     Assert.Equal(antes, Sessoes());
                     Assert.Equal("Futsal Amigos", Db("SELECT nome FROM GestaoEspacoBase WHERE ID=1"));
