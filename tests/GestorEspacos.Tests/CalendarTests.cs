@@ -19,7 +19,7 @@ using Xunit;
 
 namespace GestorEspacos.Tests
 {
-    /// <summary>Job 3 of the issue: browse, create, open and change bookings from the main window.</summary>
+    /// <summary>Issue 3: browse, create, open and change bookings from the main window.</summary>
     public class CalendarTests
     {
         static DateTime Monday { get { return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)); } }
@@ -177,8 +177,12 @@ namespace GestorEspacos.Tests
                 Assert.Equal(Color.FromArgb(0, 143, 0).ToArgb(), Fill(Tile(f, "Treino Escola", Monday.AddDays(2))).ToArgb());
                 Assert.Equal(Color.FromArgb(0, 160, 176).ToArgb(), Fill(Tile(f, "Futsal Amigos", Monday.AddDays(1))).ToArgb());
 
+                GestaoEspacoHorarioList livre = new GestaoEspacoHorarioList(Sige3AppBase.Database);
+                livre.SelectByLocalDate(frmMain.PanelDesktop.SelectedPage.GetLocal(), Monday.AddDays(8), Monday.AddDays(8));
+                Assert.True(livre.Single().Suspender());
                 next.PerformClick();
                 Assert.All(Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Monday.AddDays(7), Monday.AddDays(13)));
+                Assert.Equal(Color.FromArgb(204, 51, 63).ToArgb(), Fill(Tile(f, "Futsal Amigos", Monday.AddDays(8))).ToArgb());
                 Page(f, "Piscina");
                 Assert.Equal(new[] { Monday.AddDays(7) }, Tiles(f).Select(t => t.GestaoEspacoHorario.Data).Distinct());
                 TapCell(semana, 0, 9);
