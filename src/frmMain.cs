@@ -130,9 +130,10 @@ namespace QuabeLor.Sige3.GestorEspacos
             RunTesters();
         }
 
+        /// <summary>Prints the document on the printer stand-in.</summary>
         public static void DocumentoPrint(Documento doc)
         {
-            throw new NotImplementedException("issue 6");
+            QuabeLor.SIGE3.Reports.DocumentoTicket.Print(doc);
         }
         #endregion
 
@@ -213,7 +214,8 @@ namespace QuabeLor.Sige3.GestorEspacos
         #region Booking buttons
         public static void ComprarRun()
         {
-            throw new NotImplementedException("issue 6");
+            frmPagar.Run();
+            RefreshHorario();
         }
 
         public static bool ComprarTest()

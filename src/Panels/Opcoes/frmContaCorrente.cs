@@ -56,7 +56,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         {
             grid.Columns[1].Width = 150;
             grid.Columns[2].Width = 150;
-            grid.Columns[3].Width = 24;
+            grid.Columns[4].Width = 24;
         }
 
         protected override void LoadGrid()

@@ -1,7 +1,8 @@
-// Stand-in for the maker's framework: the till tickets and reports, printed as text files.
+// Stand-in for the maker's framework: the till and document tickets and reports, printed as text files.
 using System.Drawing.Printing;
 using System.Globalization;
 using System.Text;
+using QuabeLor.Business.Documentos;
 using QuabeLor.Business.Documentos.FechosCaixa;
 using QuabeLor.Business.Planos;
 using QuabeLor.Business.Utilizadores;
@@ -68,6 +69,27 @@ namespace QuabeLor.SIGE3.Reports.Financeiros.SaldoCaixa
             sb.AppendLine(Impressao.Linha("Saldo:", caixa.SaldoAsStr));
             if (ut != null) sb.AppendLine(Impressao.Linha("Utilizador:", ut.Nome));
             Impressao.Imprimir("SaldoCaixa", sb.ToString());
+        }
+    }
+}
+
+namespace QuabeLor.SIGE3.Reports
+{
+    /// <summary>A document's ticket: its lines and totals.</summary>
+    public static class DocumentoTicket
+    {
+        public static void Print(Documento doc)
+        {
+            StringBuilder sb = Impressao.Cabecalho(doc.Descricao);
+            sb.AppendLine(Impressao.Linha("Data:", doc.DataAsStr));
+            sb.AppendLine(Impressao.Linha("Posto:", doc.PostoNome));
+            sb.AppendLine(new string('-', Impressao.Largura));
+            foreach (DocumentoLinha l in doc.Linhas)
+                sb.AppendLine(Impressao.Linha(l.Quant.ToString("0.##", CultureInfo.InvariantCulture) + " x " + l.Descricao, l.Total1ComIvaAsStr));
+            sb.AppendLine(new string('-', Impressao.Largura));
+            sb.AppendLine(Impressao.Linha("Subtotal:", doc.Totais.Total2ComIvaAsStr));
+            sb.AppendLine(Impressao.Linha("Total:", doc.Totais.Total1ComIvaAsStr));
+            Impressao.Imprimir("Documento", sb.ToString());
         }
     }
 }

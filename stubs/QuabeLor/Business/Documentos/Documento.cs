@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using QuabeLor.Business.Documentos.Extornos;
 using QuabeLor.Business.Planos;
+using QuabeLor.Business.Utilizadores;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Sige3.Business;
 
@@ -111,6 +112,18 @@ namespace QuabeLor.Business.Documentos
         }
 
         /// <summary>
+        /// Writes a sale to the person with these lines (their IDs set, in order) and records its
+        /// total in the till (SIGE.Params.Caixa). Runs in the caller's transaction.
+        /// </summary>
+        public static Documento Vender(Sige3Database db, Utilizador ut, List<DocumentoLinha> linhas)
+        {
+            Documento d = new Documento { Descricao = "Venda - " + ut.Nome, Data = Sige3AppBase.Now, Posto = Sige3AppBase.Info.Computer, refUtilizador = ut.ID, linhas = linhas };
+            d.Insert(db);
+            PlanoCC.Lancar(db, MioApplication.SIGE.Params.Caixa, d.Data, d.Descricao, d.TotalComIva, d.ID);
+            return d;
+        }
+
+        /// <summary>
         /// Reverses the document: writes a reversal document with the lines negated, marks this one
         /// annulled, frees the session payments that its lines paid, and takes the amount back out of
         /// the till (SIGE.Params.Caixa). All or nothing. The two flags are not used.
@@ -200,9 +213,9 @@ namespace QuabeLor.Business.Documentos
         public decimal Quant { get; set; }
         public string Descricao { get; set; }
         /// <summary>Unit price with VAT.</summary>
-        internal decimal PrecoComIva { get; set; }
+        public decimal PrecoComIva { get; set; }
         /// <summary>VAT rate in percent.</summary>
-        internal decimal TaxaIva { get; set; }
+        public decimal TaxaIva { get; set; }
         internal Sige3Database Database { get; set; }
 
         /// <summary>The line's amount with VAT (Quant x PrecoComIva).</summary>
