@@ -72,10 +72,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             grid.Rows.Clear();
             foreach (PorPagar i in _list)
             {
+                // Mono's image cells take no Icon, only an Image.
                 if (!i.IsPago)
-                    grid.Rows.Add(i, i.UtilizadorNome,i.Nome,i.PrecoBase,_notpago);                
+                    grid.Rows.Add(i, i.UtilizadorNome,i.Nome,i.PrecoBase,_notpago.ToBitmap());                
                 else
-                    grid.Rows.Add(i, i.UtilizadorNome, i.Nome, i.PrecoBase, _pago);   
+                    grid.Rows.Add(i, i.UtilizadorNome, i.Nome, i.PrecoBase, _pago.ToBitmap());   
             }
         }
 

@@ -144,7 +144,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             col.Name = texto;
             col.ReadOnly = true;
             col.Visible = visible;
-            col.Width = width;
+            col.Width = System.Math.Max(width, col.MinimumWidth);
             col.DataPropertyName = PropName;
             DataGridViewCellStyle colStyle = new DataGridViewCellStyle(this.DefaultCellStyle);
             colStyle.Alignment = ConvAlign(align);

@@ -492,12 +492,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                     else
                     icon = global::QuabeLor.Sige3.GestorEspacos.Properties.Resources.icon_empty;
 
+                // Mono's image cells take no Icon, only an Image.
                 grid.Rows.Add(new object[]{    
                          _pagar.ListaporPagar[c],
                          _pagar.ListaporPagar[c].Nome,
                          _pagar.ListaporPagar[c].HorasAsStr,
                          _pagar.ListaporPagar[c].PrecoBase,
-                         icon
+                         icon.ToBitmap()
                      });
 
             }

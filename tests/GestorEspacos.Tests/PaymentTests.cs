@@ -1,0 +1,429 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using QuabeLor.Business;
+using QuabeLor.Business.Documentos;
+using QuabeLor.Business.GestaoEspacos;
+using QuabeLor.Business.Utilizadores;
+using QuabeLor.Sige3.Business;
+using QuabeLor.Sige3.GestorEspacos;
+using QuabeLor.Sige3.GestorEspacos.Classes;
+using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes;
+using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
+using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
+using Xunit;
+
+namespace GestorEspacos.Tests
+{
+    /// <summary>Payments (Pagar), the documents they issue, their reversal and the account views.</summary>
+    public class PaymentTests
+    {
+        static Exception failure;
+
+        /// <summary>
+        /// Like Ui.On, but acts only once the form is enabled again: Mono disables the forms under
+        /// a modal dialog, and a step may find its form while the dialog above it is still closing.
+        /// </summary>
+        static Ui.Step On<T>(Action<T> act) where T : Form
+        {
+            return Ui.On<T>(f =>
+            {
+                Timer t = new Timer { Interval = 20 };
+                t.Tick += (s, e) =>
+                {
+                    if (!f.Enabled) return;
+                    t.Dispose();
+                    try { act(f); }
+                    catch (Exception ex)
+                    {
+                        failure = failure ?? ex;
+                        foreach (Form o in Application.OpenForms.Cast<Form>().Reverse().ToList()) o.Close();
+                    }
+                };
+                t.Start();
+            });
+        }
+
+        static void Main(params Ui.Step[] steps)
+        {
+            failure = null;
+            try { Ui.Main(steps); }
+            catch (Exception) when (failure != null) { }
+            if (failure != null) throw new Exception("UI step failed", failure);
+        }
+
+        static string Pasta { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Sige3AppBase.Setting("PastaImpressao")); } }
+
+        static string[] Prints()
+        {
+            return Directory.Exists(Pasta) ? Directory.GetFiles(Pasta) : new string[0];
+        }
+
+        /// <summary>The text of the files printed since before was taken.</summary>
+        static string[] NewPrints(string[] before)
+        {
+            return Prints().Except(before).OrderBy(f => f).Select(File.ReadAllText).ToArray();
+        }
+
+        static long Count(string sql, params object[] args)
+        {
+            return Convert.ToInt64(Sige3AppBase.Database.Scalar(sql, args));
+        }
+
+        /// <summary>The months (yyyy/MM) of the Treino Escola sessions, up to the month of ate.</summary>
+        static string[] Meses(DateTime ate)
+        {
+            return Sige3AppBase.Database.Select<GestaoEspacoHorario>("SELECT * FROM GestaoEspacoHorario WHERE refHorarioBase = 2 ORDER BY Data")
+                .Where(h => h.Data.Year * 12 + h.Data.Month <= ate.Year * 12 + ate.Month).Select(h => h.Data.Year + "/" + h.Data.Month.ToString("00")).Distinct().ToArray();
+        }
+
+        static Ui.Step Member(string card)
+        {
+            return On<SeleccionarManual>(s =>
+            {
+                foreach (char c in card) Ui.Click(s, c.ToString());
+                Ui.Click(s, "OK");
+            });
+        }
+
+        /// <summary>Clicks the calendar tile of that booking.</summary>
+        static void OpenBooking(frmMain f, string nome)
+        {
+            FieldInfo item = typeof(ucGestaoEspacosItem).GetField("_item", BindingFlags.NonPublic | BindingFlags.Instance);
+            ucGestaoEspacosItem tile = Ui.All<ucGestaoEspacosItem>(f).First(t => t.Visible && ((GestaoEspacoHorario)item.GetValue(t)).Nome == nome);
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
+        }
+
+        static PorPagar[] Linhas(Form f)
+        {
+            return Ui.All<gridx>(f).First().Rows.Cast<DataGridViewRow>().Select(r => (PorPagar)r.Cells[0].Value).ToArray();
+        }
+
+        /// <summary>Selects the line whose name starts with nome and presses the button.</summary>
+        static void Marcar(Form f, string nome, string botao)
+        {
+            gridx grid = Ui.All<gridx>(f).First();
+            grid.ClearSelection();
+            grid.SelectedRowIndex = Array.FindIndex(Linhas(f), p => p.Nome.StartsWith(nome));
+            Ui.Click(f, botao);
+        }
+
+        /// <summary>Ana (card 1001) opens Futsal Amigos and presses Pagar.</summary>
+        static Ui.Step[] AbrirPagar()
+        {
+            return new[]
+            {
+                On<frmMain>(f => Ui.Click(f, "Adicionar")),
+                Member("1001"),
+                On<frmMain>(f => { OpenBooking(f, "Futsal Amigos"); Ui.Click(f, "Pagar"); })
+            };
+        }
+
+        /// <summary>Ana pays Natação livre whole and Futsal Amigos half, then back to the POS strip.</summary>
+        static Ui.Step[] PagarAna()
+        {
+            return AbrirPagar().Concat(new[]
+            {
+                On<frmPagar>(p =>
+                {
+                    Marcar(p, "Natação livre", "Adicionar");
+                    Marcar(p, "Futsal Amigos", "Adicionar meio");
+                    Ui.Click(p, "Confirmar");
+                    Ui.Click(p, "Fechar");
+                }),
+                On<frmMain>(f => Ui.Click(f, "Voltar"))
+            }).ToArray();
+        }
+
+        static Ui.Step[] Steps(params IEnumerable<Ui.Step>[] parts)
+        {
+            return parts.SelectMany(p => p).ToArray();
+        }
+
+        [Fact]
+        public void PagarIssuesOneDocumentForTheMarkedChargesAndShowsThePaidMark()
+        {
+            string[] before = Prints();
+            Main(Steps(AbrirPagar(), new[]
+            {
+                On<frmPagar>(p =>
+                {
+                    PorPagar[] l = Linhas(p);
+                    Assert.Equal(new[] { "Natação livre", "Futsal Amigos" }, l.Select(x => x.Nome));
+                    Assert.Equal(new[] { "2 h", "1 h" }, l.Select(x => x.HorasAsStr));
+                    Assert.Equal(new[] { 8m, 20m }, l.Select(x => x.PrecoBase));
+
+                    Ui.Click(p, "Confirmar");
+                    Assert.Empty(NewPrints(before));
+                    Assert.Equal(0, Count("SELECT COUNT(*) FROM Documento"));
+
+                    Marcar(p, "Natação livre", "Adicionar");
+                    Marcar(p, "Futsal Amigos", "Adicionar meio");
+                    Ui.Click(p, "Confirmar");
+                    string doc = NewPrints(before).Single();
+                    Assert.Contains("Venda - Ana Silva", doc);
+                    Assert.Matches(@"2 x Natação livre \d\d/\d\d +16,00 €", doc);
+                    Assert.Matches(@"1 x Futsal Amigos \d\d/\d\d +10,00 €", doc);
+                    Assert.Matches(@"Total: +26,00 €", doc);
+                    Assert.Equal(26m, MioApplication.SIGE.Params.Caixa.Saldo);
+                    Assert.True(Linhas(p).All(x => x.IsPago && !x.ParaProcessar));
+                    Ui.Click(p, "Fechar");
+                }),
+                On<frmMain>(f =>
+                {
+                    GestaoEspacoPagamento[] pg = Ui.All<gridx>(f).First().Rows.Cast<DataGridViewRow>().Select(r => (GestaoEspacoPagamento)r.Cells[0].Value).ToArray();
+                    Assert.Equal(new[] { "Ana Silva:True", "Bruno Costa:False" }, pg.Select(x => x.UtilizadorNome + ":" + x.IsPago));
+                    f.Close();
+                })
+            }));
+        }
+
+        [Fact]
+        public void AFailedSaleWritesNothingAndLeavesTheChargesUnpaid()
+        {
+            string[] before = Prints();
+            Main(Steps(AbrirPagar(), new[]
+            {
+                On<frmPagar>(p =>
+                {
+                    Sige3AppBase.Database.Execute("DELETE FROM Plano");
+                    Marcar(p, "Natação livre", "Adicionar");
+                    Ui.Click(p, "Confirmar");
+                }),
+                On<Form>(m => Ui.Click(m, "OK")),
+                On<frmPagar>(p =>
+                {
+                    Assert.Equal(0, Count("SELECT COUNT(*) FROM Documento") + Count("SELECT COUNT(*) FROM DocumentoLinha"));
+                    Assert.Equal(0, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
+                    Assert.DoesNotContain(Linhas(p), x => x.IsPago || x.ParaProcessar);
+                    Assert.Empty(NewPrints(before));
+                    Ui.Click(p, "Fechar");
+                }),
+                On<frmMain>(f => f.Close())
+            }));
+        }
+
+        [Fact]
+        public void AnularDocumentoPrintsTheReversalTakesTheAmountOutAndFreesThePayments()
+        {
+            string[] before = null;
+            Main(Steps(PagarAna(), new[]
+            {
+                On<frmMain>(f => { before = Prints(); Ui.Click(f, "Opções"); }),
+                On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
+                Member("1001"),
+                On<frmExtornos>(e =>
+                {
+                    Assert.Equal(new[] { "Venda - Ana Silva" }, ((DocumentoList)Ui.All<gridx>(e).First().DataSource).Select(d => d.Descricao));
+                    Ui.Click(e, "Anular documento");
+                }),
+                On<frmMensagem>(m => Ui.Click(m, "Sim")),
+                On<frmMensagem>(m =>
+                {
+                    string doc = NewPrints(before).Single();
+                    Assert.Contains("Estorno de Venda - Ana Silva", doc);
+                    Assert.Matches(@"-2 x Natação livre \d\d/\d\d +-16,00 €", doc);
+                    Assert.Matches(@"Total: +-26,00 €", doc);
+                    Ui.Click(m, "OK");
+                }),
+                On<frmOpcoes>(o =>
+                {
+                    Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
+                    Assert.Equal(0, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
+                    Assert.Empty(QuabeLor.Sige3.Pos.Pos.GetDocumentosParaAnular(frmMain.Utilizador, null, true));
+                    Ui.Click(o, "Fechar");
+                }),
+                On<frmMain>(f => f.Close())
+            }));
+        }
+
+        [Fact]
+        public void VerDocumentoShowsTheLinesAndTotals()
+        {
+            Main(Steps(PagarAna(), new[]
+            {
+                On<frmMain>(f => Ui.Click(f, "Opções")),
+                On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
+                Member("1001"),
+                On<frmExtornos>(e => Ui.Click(e, "Ver documento")),
+                On<frmDocumentView>(v =>
+                {
+                    Assert.Equal(new[] { "2|16,00 €|13,01 €", "1|10,00 €|8,13 €" }, Ui.All<gridx>(v).First().Rows.Cast<DataGridViewRow>()
+                        .Select(r => r.Cells[1].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value));
+                    Assert.Equal(new[] { "Total: 26,00 €", "Subtotal: 21,14 €" }, Ui.All<Label>(v).Where(l => l.Text.Contains("€")).Select(l => l.Text));
+                    Assert.True(Ui.All<gridx>(v).First().ReadOnly);
+                    Ui.Click(v, "Fechar");
+                }),
+                On<frmExtornos>(e => Ui.Click(e, "Fechar")),
+                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                On<frmMain>(f => f.Close())
+            }));
+        }
+
+        [Fact]
+        public void PagamentosEmAtrasoListsTheUnpaidChargesUpToNow()
+        {
+            Main(
+                On<frmMain>(f => Ui.Click(f, "Opções")),
+                On<frmOpcoes>(o => Ui.Click(o, "Pagamentos em atraso")),
+                On<frmPagamentosAtraso>(a =>
+                {
+                    DataGridViewRow[] rows = Ui.All<gridx>(a).First().Rows.Cast<DataGridViewRow>().ToArray();
+                    Assert.True(rows.All(r => r.Cells[1].Value is Bitmap));
+                    string[] l = rows.Select(r => r.Cells[2].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value).ToArray();
+                    Assert.Contains("Ana Silva|Natação livre|8", l);
+                    Assert.Equal(Meses(DateTime.Now).Select(m => "Carla Mendes|Treino Escola " + m + "|25"), l.Where(x => x.Contains("Treino")));
+                    Ui.Click(a, "Fechar");
+                }),
+                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                On<frmMain>(f => f.Close()));
+        }
+
+        [Fact]
+        public void ContaCorrenteReprintsPaidChargesAndSuspendsUnpaidMonthlyOnes()
+        {
+            string[] before = null;
+            Main(Steps(PagarAna(), new[]
+            {
+                On<frmMain>(f => { before = Prints(); Ui.Click(f, "Opções"); }),
+                On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
+                Member("1001"),
+                On<frmContaCorrente>(c =>
+                {
+                    Assert.Equal(24, Ui.All<gridx>(c).First().Columns[4].Width);
+                    Marcar(c, "Futsal Amigos", "Cancelar pagamento");
+                    Marcar(c, "Futsal Amigos", "Imprimir");
+                    Assert.Contains("Venda - Ana Silva", NewPrints(before).Single());
+                    Ui.Click(c, "Fechar");
+                }),
+                On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
+                Member("1006"),
+                On<frmContaCorrente>(c =>
+                {
+                    Assert.Equal(Meses(DateTime.MaxValue).Select(m => "Treino Escola " + m + ":False"), Linhas(c).Select(p => p.Nome + ":" + p.IsPago));
+                    Marcar(c, "Treino Escola", "Imprimir");
+                    Assert.Single(NewPrints(before));
+                    Marcar(c, "Treino Escola", "Cancelar pagamento");
+                }),
+                On<Form>(m => Ui.Click(m, "Sim")),
+                On<frmContaCorrente>(c =>
+                {
+                    string[] meses = Meses(DateTime.MaxValue);
+                    Assert.Equal(meses.Skip(1).Select(m => "Treino Escola " + m), Linhas(c).Select(p => p.Nome));
+                    Assert.Equal(Count("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE refHorarioBase = 2 AND strftime('%Y/%m', Data) = @p0", meses[0]),
+                        Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refUtilizador = 4 AND Estado = 1"));
+                    Ui.Click(c, "Fechar");
+                }),
+                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                On<frmMain>(f => f.Close())
+            }));
+        }
+
+        static PorPagar Linha(IEnumerable<PorPagar> l, string nome)
+        {
+            return l.Single(p => p.Nome.StartsWith(nome));
+        }
+
+        static Utilizador Ana()
+        {
+            return Utilizador.GetByID(Sige3AppBase.Database, 1);
+        }
+
+        static void Preco(PorPagar p, string horas, decimal preco, decimal total)
+        {
+            Assert.Equal(horas, p.HorasAsStr);
+            Assert.Equal(preco, p.PrecoBase);
+            Assert.Equal(total, p.TotalLinha);
+        }
+
+        static readonly DateTime Tudo = DateTime.Now.AddDays(60);
+
+        [Fact]
+        public void PorPagarCountsWholeHoursPerSubSpaceAndPricesByMemberClass()
+        {
+            Ui.FreshDatabase();
+            Sige3AppBase.Database.Execute("UPDATE Utilizador SET refUtilizadorClasse = 1 WHERE ID = 2");
+            long[] futsal = Sige3AppBase.Database.Select<GestaoEspacoHorario>("SELECT * FROM GestaoEspacoHorario WHERE refHorarioBase = 1 ORDER BY Data").Select(h => h.ID).ToArray();
+            // 1 h 10 min counts 1 h, 1 h 11 min counts 2 h, 23:00 to 01:00 crosses midnight: 2 h.
+            Sige3AppBase.Database.Execute("UPDATE GestaoEspacoHorario SET Horaf = substr(Horaf, 1, 11) || '20:10:00' WHERE ID = @p0", futsal[0]);
+            Sige3AppBase.Database.Execute("UPDATE GestaoEspacoHorario SET Horaf = substr(Horaf, 1, 11) || '20:11:00' WHERE ID = @p0", futsal[1]);
+            Sige3AppBase.Database.Execute("UPDATE GestaoEspacoHorario SET HoraI = substr(HoraI, 1, 11) || '23:00:00', Horaf = substr(Horaf, 1, 11) || '01:00:00' WHERE ID = @p0", futsal[2]);
+
+            PorPagarList ana = PorPagarList.SelectPorPagar(1, Tudo);
+            PorPagar natacao = Linha(ana, "Natação livre"), fut = Linha(ana, "Futsal Amigos");
+            Preco(natacao, "8 h", 8, 64);
+            Preco(fut, "6 h", 20, 120);
+            Assert.Equal(15m, Linha(PorPagarList.SelectPorPagar(2, Tudo), "Futsal Amigos").PrecoBase);
+            fut.Metade = true;
+            Preco(fut, "6 h", 10, 60);
+
+            PorPagarList duarte = new PorPagarList();
+            duarte.AddMensalidades(4, Tudo);
+            PorPagar mes = duarte[0];
+            Preco(mes, "1 mês", 25, 25);
+            mes.Metade = true;
+            Preco(mes, "1/2 mês", 12.5m, 12.5m);
+        }
+
+        [Fact]
+        public void ChargesGroupPerBookingAndMonthlyOnesPerMonth()
+        {
+            Ui.FreshDatabase();
+            PorPagarList duarte = new PorPagarList();
+            duarte.AddMensalidades(4, Tudo);
+            Assert.Equal(Meses(Tudo).Select(m => "Treino Escola " + m), duarte.Select(p => p.Nome));
+            Assert.All(duarte, p => Assert.All(p.Pagamentos, pg => Assert.Equal(p.Data.Month, pg.GestaoEspacoHorario.Data.Month)));
+            Assert.Equal(4, duarte.Sum(p => p.Pagamentos.Count));
+
+            PorPagarList ana = PorPagarList.SelectPorPagar(1, Tudo);
+            Assert.Equal(new[] { "Natação livre:4", "Futsal Amigos:4" }, ana.Select(p => p.Nome + ":" + p.Pagamentos.Count));
+        }
+
+        [Fact]
+        public void SetPagamentoLinksEveryPaymentOfTheLineToTheDocumentLine()
+        {
+            Ui.FreshDatabase();
+            PorPagar fut = Linha(PorPagarList.SelectPorPagar(1, Tudo), "Futsal Amigos");
+            Assert.False(fut.SetPagamento(null));
+            Documento doc = Documento.Vender(Sige3AppBase.Database, Ana(),
+                new List<DocumentoLinha> { new DocumentoLinha { Quant = 4, Descricao = "Futsal", PrecoComIva = 20, TaxaIva = 23 } });
+            Assert.True(fut.SetPagamento(doc.Linhas[0]));
+
+            Assert.Equal(4, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha = @p0", doc.Linhas[0].ID));
+            PorPagar pago = Linha(PorPagarList.SelectAllByUtilizador(1), "Futsal Amigos");
+            Assert.True(pago.IsPago);
+            Assert.Equal(80m, pago.TotalLinha);
+            Assert.Equal(new[] { doc.ID }, pago.GetDoumentos().Select(d => d.ID));
+            Assert.DoesNotContain(PorPagarList.SelectPorPagar(1, Tudo), p => p.Nome == "Futsal Amigos");
+        }
+
+        [Fact]
+        public void ReversalNegatesTheLinesFreesThePaymentsAndCannotBeRepeated()
+        {
+            Ui.FreshDatabase();
+            PorPagar fut = Linha(PorPagarList.SelectPorPagar(1, Tudo), "Futsal Amigos");
+            Documento doc = Documento.Vender(Sige3AppBase.Database, Ana(),
+                new List<DocumentoLinha> { new DocumentoLinha { Quant = 4, Descricao = "Futsal", PrecoComIva = 20, TaxaIva = 23 } });
+            fut.SetPagamento(doc.Linhas[0]);
+            Assert.Equal(80m, MioApplication.SIGE.Params.Caixa.Saldo);
+
+            Documento estorno;
+            Assert.True(doc.Extornar(true, out estorno, true).IsOk());
+            Assert.Equal(new[] { -4m }, estorno.Linhas.Select(l => l.Quant));
+            Assert.Equal(-80m, estorno.TotalComIva);
+            Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
+            Assert.False(Linha(PorPagarList.SelectAllByUtilizador(1), "Futsal Amigos").IsPago);
+            Assert.Empty(QuabeLor.Sige3.Pos.Pos.GetDocumentosParaAnular(Ana(), null, true));
+
+            Documento outro;
+            Assert.False(doc.Extornar(true, out outro, true).IsOk());
+            Assert.False(estorno.Extornar(true, out outro, true).IsOk());
+            Assert.Null(outro);
+            Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
+        }
+    }
+}
