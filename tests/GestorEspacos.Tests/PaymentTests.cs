@@ -12,6 +12,7 @@ using QuabeLor.Business.Utilizadores;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Sige3.GestorEspacos;
 using QuabeLor.Sige3.GestorEspacos.Classes;
+using QuabeLor.Sige3.GestorEspacos.Panels;
 using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes;
 using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
@@ -163,6 +164,15 @@ namespace GestorEspacos.Tests
 
                     Marcar(p, "Natação livre", "Adicionar");
                     Marcar(p, "Futsal Amigos", "Adicionar meio");
+                    Marcar(p, "Natação livre", "Lista");
+                }),
+                On<frmListaHorarios>(l =>
+                {
+                    Assert.Equal(new[] { "Natação livre" }, Ui.All<DataGridView>(l).First().Rows.Cast<DataGridViewRow>().Select(r => ((GestaoEspacoHorario)r.DataBoundItem).Nome));
+                    Ui.Click(l, "Ok");
+                }),
+                On<frmPagar>(p =>
+                {
                     Ui.Click(p, "Confirmar");
                     string doc = NewPrints(before).Single();
                     Assert.Contains("Venda - Ana Silva", doc);
