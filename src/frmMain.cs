@@ -85,8 +85,9 @@ namespace QuabeLor.Sige3.GestorEspacos
             set
             {
                 utilizador = value;
-                if (rightSide != null) rightSide.RefreshUser();
-                if (rightSide != null) rightSide.RunTester();
+                if (rightSide == null) return;
+                rightSide.RefreshUser();
+                rightSide.RunTester();
             }
         }
         #endregion
