@@ -223,7 +223,8 @@ namespace QuabeLor.Sige3.GestorEspacos
 
         public static void RegistarRun()
         {
-            throw new NotImplementedException("issue 5");
+            GestaoEspacoRegisto.Registar(Utilizador, GestaoEspacoHorario);
+            RefreshHorario();
         }
 
         public static bool RegistarTest()

@@ -158,7 +158,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// </summary>
         private void AnularSeguintes()
         {
-            this.DialogResult = DialogResult.OK;
             bool ok = false;
             // The IfStartedByMe calls commit or roll back only a transaction this call opened, so
             // an outer transaction stays under its caller's control.
@@ -170,6 +169,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 Sige3AppBase.Database.CommitIfStartedByMe(true);
                 MsgBox.GoPOS(MsgTipo.Info, Strings.OperacaoEfectuadaComSucesso, MsgBots.Ok);
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             else
@@ -189,7 +189,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// </summary>
         private void AnularHoje()
         {
-            this.DialogResult = DialogResult.OK;
             bool ok = false;
             Sige3AppBase.Database.StartTransactionIfStartedByMe(true);
             ok = _horario.Cancelar();
@@ -197,6 +196,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 Sige3AppBase.Database.CommitIfStartedByMe(true);
                 MsgBox.GoPOS(MsgTipo.Info, Strings.OperacaoEfectuadaComSucesso, MsgBots.Ok);
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             else
@@ -217,7 +217,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// </summary>
         private void ConfirmarHoje()
         {
-            this.DialogResult = DialogResult.OK;
             bool ok = false;
             Sige3AppBase.Database.StartTransactionIfStartedByMe(true);
             if (_horario.IsMensalidade)
@@ -228,6 +227,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 Sige3AppBase.Database.CommitIfStartedByMe(true);
                 MsgBox.GoPOS(MsgTipo.Info, Strings.OperacaoEfectuadaComSucesso, MsgBots.Ok);
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             else
@@ -247,7 +247,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// </summary>
         private void ConfirmarSeguintes()
         {
-            this.DialogResult = DialogResult.OK;
             bool ok = false;
             Sige3AppBase.Database.StartTransactionIfStartedByMe(true);
 
@@ -259,6 +258,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 Sige3AppBase.Database.CommitIfStartedByMe(true);
                 MsgBox.GoPOS(MsgTipo.Info, Strings.OperacaoEfectuadaComSucesso, MsgBots.Ok);
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             else
@@ -285,9 +285,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             frmSuster frm = new frmSuster();
             frm._utilizador = ut;
             frm._horario = horario;
-            // Any OK result copies the schedule back into the main window. Every action handler
-            // sets OK before running its operation, so this copy also happens when the operation
-            // reported failure.
+            // Any OK result copies the schedule back into the main window.
             if (frm.ShowDialog() == DialogResult.OK)
             {
                 frmMain.GestaoEspacoHorario = frm._horario;

@@ -128,7 +128,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 			col.Name = texto;
 			col.ReadOnly = true;
 			col.Visible = visible;
-			col.Width = width;
+			col.Width = System.Math.Max(width, col.MinimumWidth);
 			// Copies the grid's current row style, so a DefaultCellStyle set after the column is
 			// added does not reach it.
 			DataGridViewCellStyle colStyle = new DataGridViewCellStyle(this.DefaultCellStyle);
@@ -144,7 +144,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             col.Name = texto;
             col.ReadOnly = true;
             col.Visible = visible;
-            col.Width = width;
+            col.Width = System.Math.Max(width, col.MinimumWidth);
             col.DataPropertyName = PropName;
             DataGridViewCellStyle colStyle = new DataGridViewCellStyle(this.DefaultCellStyle);
             colStyle.Alignment = ConvAlign(align);

@@ -268,9 +268,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                         icon2 = Resources.icon_empty;
 
                     // Values go in column order, so the registered icon comes before the paid
-                    // icon.
-                    grid.Rows.Add(new object[] { pag, pag.UtilizadorProcesso, 
-                        pag.UtilizadorNome, icon2, icon1 });
+                    // icon. The row gets its values before it is added: Mono's Rows.Add(values)
+                    // selects the new row before it fills it; its image cells take no Icon.
+                    DataGridViewRow row = (DataGridViewRow)grid.RowTemplate.Clone();
+                    row.CreateCells(grid, new object[] { pag, pag.UtilizadorProcesso, 
+                        pag.UtilizadorNome, icon2.ToBitmap(), icon1.ToBitmap() });
+                    grid.Rows.Add(row);
                 }
                 // Only an index still in range is restored, and -1 passes this test but
                 // ForceSelection ignores it. Rows.Add may already have selected row 0 and updated

@@ -1,7 +1,9 @@
 // Stand-in for the maker's framework: the access records of members to sessions.
 using System;
 using System.Collections.Generic;
+using QuabeLor.Business.Utilizadores;
 using QuabeLor.Data.Sige3;
+using QuabeLor.Sige3.Business;
 
 namespace QuabeLor.Business.GestaoEspacos
 {
@@ -13,6 +15,12 @@ namespace QuabeLor.Business.GestaoEspacos
         public DateTime UPD { get; set; }
         public string UtilizadorNome { get; private set; }
         public string HorarioNome { get; private set; }
+
+        /// <summary>Records the member's entry into the session, now.</summary>
+        public static void Registar(Utilizador ut, GestaoEspacoHorario h)
+        {
+            Sige3AppBase.Database.Insert("GestaoEspacoRegisto", new GestaoEspacoRegisto { refGestaoEspacoHorario = h.ID, refUtilizador = ut.ID, UPD = Sige3AppBase.Now });
+        }
     }
 
     public class GestaoEspacoRegistoList : List<GestaoEspacoRegisto>
