@@ -21,8 +21,15 @@ namespace GestorEspacos.Tests
     /// options' "Cancelar horários do dia". Starting data: Futsal Amigos (Tuesdays, Ana and Bruno),
     /// Treino Escola (Wednesdays, monthly, Carla and Duarte), four weeks from this one.
     /// </summary>
-    public class MembrosTests
+    public class MembrosTests : IDisposable
     {
+        /// <summary>Leaves no booking or member selected for the tests that start the program afresh.</summary>
+        public void Dispose()
+        {
+            foreach (string name in new[] { "utilizador", "gestaoEspacoHorario" })
+                typeof(frmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
         const long Ana = 1, Bruno = 2, Carla = 3, Duarte = 4, Futsal = 1, Treino = 2;
 
         static DateTime Monday { get { return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)); } }
@@ -402,13 +409,15 @@ namespace GestorEspacos.Tests
             {
                 Top<frmMain>(f =>
                 {
-                    Db("UPDATE GestaoEspacoPagamento SET refDocumentolinha=1 WHERE refGestaoEspacoHorario=@p0", Sessao(Treino, 1));
+                    DateTime ontem = DateTime.Today.AddDays(-1);
+                    Db("UPDATE GestaoEspacoHorario SET Data=@p0, HoraI=@p1, Horaf=@p2 WHERE ID=@p3", ontem, ontem.AddHours(10), ontem.AddHours(12), Sessao(Treino, 1));
                     Ui.Click(f, "Opções");
                 })
             }.Concat(CancelaDia(Monday.AddDays(8), "Não"))
             .Concat(new[] { Top<frmOpcoes>(o => Assert.Equal(2L, Estado(Sessao(Futsal, 1)))) })
             .Concat(CancelaDia(Monday.AddDays(8), "Sim"))
-            .Concat(CancelaDia(Monday.AddDays(9), "Sim"))
+            .Concat(CancelaDia(Monday.AddDays(10), "Sim"))
+            .Concat(CancelaDia(DateTime.Today.AddDays(-1), "Sim"))
             .Concat(new[]
             {
                 Top<frmOpcoes>(o =>
