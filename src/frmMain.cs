@@ -194,6 +194,7 @@ namespace QuabeLor.Sige3.GestorEspacos
         public static void OpcoesRun()
         {
             frmOpcoes.Run();
+            RefreshHorario();
         }
 
         public static bool OpcoesTest()
