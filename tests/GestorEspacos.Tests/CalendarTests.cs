@@ -273,6 +273,33 @@ namespace GestorEspacos.Tests
         }
 
         [Fact]
+        public void TwoSubSpacesArePaidTogetherUnlessIndividualIsPressed()
+        {
+            Main(
+                OnMain(f =>
+                {
+                    Page(f, "Piscina");
+                    TapCell(Visible<PageSemana>(f), 0, 9);
+                    TapCell(Visible<PagePiscina>(f), 2, 18);
+                }),
+                Processo("102"),
+                Ui.On<frmCreateHorario>(c =>
+                {
+                    Ui.All<CheckBox>(c).First(b => b.Text == "Pista 4").Checked = true;
+                    Assert.False(Ui.All<CheckBox>(c).First(b => b.Text == "Individual").Checked);
+                    Ui.All<MioTextBox>(c).First().Text = "Aula de grupo";
+                    Ui.Click(c, "Confirmar");
+                }),
+                Msg("Sim"),
+                Msg("OK"),
+                OnMain(f =>
+                {
+                    Assert.Equal(0L, Db("SELECT PagamentoIndividual FROM GestaoEspacoBase WHERE nome='Aula de grupo'"));
+                    f.Close();
+                }));
+        }
+
+        [Fact]
         public void CreateRefusesAnEmptyNameReversedDatesNoSubSpaceOrAClash()
         {
             Main(
