@@ -173,6 +173,7 @@ namespace GestorEspacos.Tests
                 }),
                 On<frmPagar>(p =>
                 {
+                    Assert.True(Ui.All<Button>(p).First(b => b.Text == "Lista").Enabled);
                     Ui.Click(p, "Confirmar");
                     string doc = NewPrints(before).Single();
                     Assert.Contains("Venda - Ana Silva", doc);

@@ -261,6 +261,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
             // No null check; ListarTest must have confirmed a selected row first.
             frmListaHorarios.Run(e.Pagamentos);
+            // Lista changes neither the selection nor the grid, so its button is re-enabled here.
+            RunTester();
 
         }
         bool ListarTest()
