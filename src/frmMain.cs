@@ -78,14 +78,16 @@ namespace QuabeLor.Sige3.GestorEspacos
             desktop.RefreshPanel();
         }
 
-        /// <summary>The current member; setting it refreshes the user card.</summary>
+        /// <summary>The current member; setting it refreshes the user card and the buttons that need one.</summary>
         public static Utilizador Utilizador
         {
             get { return utilizador; }
             set
             {
                 utilizador = value;
-                if (rightSide != null) rightSide.RefreshUser();
+                if (rightSide == null) return;
+                rightSide.RefreshUser();
+                rightSide.RunTester();
             }
         }
         #endregion
@@ -130,9 +132,10 @@ namespace QuabeLor.Sige3.GestorEspacos
             RunTesters();
         }
 
+        /// <summary>Prints the document on the printer stand-in.</summary>
         public static void DocumentoPrint(Documento doc)
         {
-            throw new NotImplementedException("issue 6");
+            QuabeLor.SIGE3.Reports.DocumentoTicket.Print(doc);
         }
         #endregion
 
@@ -191,6 +194,7 @@ namespace QuabeLor.Sige3.GestorEspacos
         public static void OpcoesRun()
         {
             frmOpcoes.Run();
+            RefreshHorario();
         }
 
         public static bool OpcoesTest()
@@ -213,7 +217,8 @@ namespace QuabeLor.Sige3.GestorEspacos
         #region Booking buttons
         public static void ComprarRun()
         {
-            throw new NotImplementedException("issue 6");
+            frmPagar.Run();
+            RefreshHorario();
         }
 
         public static bool ComprarTest()
@@ -223,7 +228,8 @@ namespace QuabeLor.Sige3.GestorEspacos
 
         public static void RegistarRun()
         {
-            throw new NotImplementedException("issue 5");
+            GestaoEspacoRegisto.Registar(Utilizador, GestaoEspacoHorario);
+            RefreshHorario();
         }
 
         public static bool RegistarTest()

@@ -56,7 +56,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         {
             grid.Columns[1].Width = 150;
             grid.Columns[2].Width = 150;
-            grid.Columns[3].Width = 24;
+            grid.Columns[4].Width = 24;
         }
 
         protected override void LoadGrid()
@@ -72,10 +72,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             grid.Rows.Clear();
             foreach (PorPagar i in _list)
             {
+                // Mono's image cells take no Icon, only an Image.
                 if (!i.IsPago)
-                    grid.Rows.Add(i, i.UtilizadorNome,i.Nome,i.PrecoBase,_notpago);                
+                    grid.Rows.Add(i, i.UtilizadorNome,i.Nome,i.PrecoBase,_notpago.ToBitmap());                
                 else
-                    grid.Rows.Add(i, i.UtilizadorNome, i.Nome, i.PrecoBase, _pago);   
+                    grid.Rows.Add(i, i.UtilizadorNome, i.Nome, i.PrecoBase, _pago.ToBitmap());   
             }
         }
 

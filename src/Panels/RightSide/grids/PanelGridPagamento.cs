@@ -261,6 +261,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
             // No null check; ListarTest must have confirmed a selected row first.
             frmListaHorarios.Run(e.Pagamentos);
+            // Lista changes neither the selection nor the grid, so its button is re-enabled here.
+            RunTester();
 
         }
         bool ListarTest()
@@ -492,12 +494,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                     else
                     icon = global::QuabeLor.Sige3.GestorEspacos.Properties.Resources.icon_empty;
 
+                // Mono's image cells take no Icon, only an Image.
                 grid.Rows.Add(new object[]{    
                          _pagar.ListaporPagar[c],
                          _pagar.ListaporPagar[c].Nome,
                          _pagar.ListaporPagar[c].HorasAsStr,
                          _pagar.ListaporPagar[c].PrecoBase,
-                         icon
+                         icon.ToBitmap()
                      });
 
             }
