@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -9,6 +10,7 @@ using QuabeLor.Business.Config.Operadores;
 using QuabeLor.Business.Documentos;
 using QuabeLor.Business.Documentos.FechosCaixa;
 using QuabeLor.Business.Planos;
+using QuabeLor.Business.Utilizadores;
 using QuabeLor.Forms.Common;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Sige3.GestorEspacos;
@@ -28,7 +30,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ConsultarSaldoShowsTheTillsBalanceAndPrintsIt()
         {
-            Run(() => { Pagar("Aluguer campo", 20); Pagar("Natação", 12.5m); }, "Consultar saldo",
+            Run(() => { Pagar(1, 20); Pagar(2, 12.5m); }, "Consultar saldo",
                 Fim<frmSaldo>(s =>
                 {
                     Assert.Contains("CX1\r\nCaixa da receção\r\n32,50 €", Ui.All<MioLabel>(s).Select(l => l.Text));
@@ -42,30 +44,39 @@ namespace GestorEspacos.Tests
         [Fact]
         public void VerExtratoListsWhatNoClosingCoversFromTheBalanceAtTheLastClosing()
         {
-            Documento natacao = null;
+            Documento bruno = null;
             Run(() =>
             {
                 Abrir();
-                Pagar("Aluguer campo", 20);
+                Pagar(1, 20);
                 Fechar(2, 5);
                 Abrir();
-                natacao = Pagar("Natação", 12.5m);
-                Pagar("Ginásio", 7);
+                bruno = Pagar(2, 12.5m);
+                Pagar(3, 7);
             }, "Ver extrato",
                 Ui.On<frmExtracto>(e =>
                 {
-                    Assert.Equal(new[] { "Saldo anterior|5,00 €|5,00 €", "Natação|12,50 €|17,50 €", "Ginásio|7,00 €|24,50 €" },
+                    Assert.Equal(new[] { "Saldo anterior|5,00 €|5,00 €", "Venda - Bruno Costa|12,50 €|17,50 €", "Venda - Carla Mendes|7,00 €|24,50 €" },
                         Linhas(e).Select(r => string.Join("|", r.Skip(1))));
                     Seleccionar(e, 1);
                     Ui.Click(e, "Ver documento");
                 }),
-                Fim<frmDocumentView>(d => Assert.Equal("Natação - " + natacao.DataAsStr, d.Title)));
+                Ui.On<frmDocumentView>(d =>
+                {
+                    Assert.Equal("Venda - Bruno Costa - " + bruno.DataAsStr, d.Title);
+                    Ui.Click(d, "Fechar");
+                }),
+                Fim<frmExtracto>(e =>
+                {
+                    Ui.Click(e, "Imprimir");
+                    Assert.Matches(@"Venda - Bruno Costa[\s\S]*Total:\s+12,50 €", Impressos("Documento").Single());
+                }));
         }
 
         [Fact]
         public void AbrirCaixaMakesTheBalanceTheAmountEntered()
         {
-            Run(() => Pagar("Aluguer campo", 20), "Abrir caixa",
+            Run(() => Pagar(1, 20), "Abrir caixa",
                 Ui.On<frmMensagem>(m => Ui.Click(m, "Sim")),
                 Ui.On<frmFechoCaixaLevantamento>(l => Teclado(l, Box(l, null))),
                 Tecla("100"),
@@ -87,7 +98,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void FecharCaixaBooksTheCountedDifferenceAndTakesOutAllButWhatStays()
         {
-            Run(() => { Abrir(); Pagar("Aluguer campo", 20); Pagar("Natação", 12.5m); }, "Fechar caixa",
+            Run(() => { Abrir(); Pagar(1, 20); Pagar(2, 12.5m); }, "Fechar caixa",
                 Ui.On<frmFechoCaixaIdentificar>(i =>
                 {
                     Box(i, "5").Text = "2";
@@ -132,7 +143,7 @@ namespace GestorEspacos.Tests
                 Assert.True(Caixa.IsInCaixaAberta());
                 Ui.Click(c, "Fechar caixa");
             });
-            Run(() => { Abrir(); Pagar("Aluguer campo", 20); }, "Fechar caixa",
+            Run(() => { Abrir(); Pagar(1, 20); }, "Fechar caixa",
                 Ui.On<frmFechoCaixaIdentificar>(i => Ui.Click(i, "Cancelar")),
                 aberta,
                 contar,
@@ -159,7 +170,7 @@ namespace GestorEspacos.Tests
             Setting("FechoCaixaIdentificar", "false");
             try
             {
-                Run(() => { Abrir(); Pagar("Aluguer campo", 20); }, "Fechar caixa",
+                Run(() => { Abrir(); Pagar(1, 20); }, "Fechar caixa",
                     Ui.On<frmMensagem>(m => Ui.Click(m, "OK")),
                     Ui.On<frmMensagem>(m => Ui.Click(m, "Não")),
                     Fim<frmFechoCaixa>(c =>
@@ -177,7 +188,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ImprimirFechoListsTheClosingsAndPrintsTheSelectedOne()
         {
-            Run(() => { Abrir(); Pagar("Aluguer campo", 20); Fechar(2, 5); Abrir(); Pagar("Natação", 12.5m); Fechar(1, 10); }, "Imprimir fecho",
+            Run(() => { Abrir(); Pagar(1, 20); Fechar(2, 5); Abrir(); Pagar(2, 12.5m); Fechar(1, 10); }, "Imprimir fecho",
                 Fim<frmPrint>(p =>
                 {
                     Assert.Equal(new[] { "Rececao", "Rececao" }, Linhas(p).Select(r => r[1]));
@@ -197,15 +208,15 @@ namespace GestorEspacos.Tests
             Setting("PrintTicketA4", "true");
             try
             {
-                Run(() => { Abrir(); Pagar("Aluguer campo", 20); Fechar(2, 5); Pagar("Natação", 12.5m); }, "Imprimir fecho",
+                Run(() => { Abrir(); Pagar(1, 20); Fechar(2, 5); Pagar(2, 12.5m); }, "Imprimir fecho",
                     Ui.On<frmPrint>(p =>
                     {
                         Seleccionar(p, 0);
                         Ui.Click(p, "Listagem");
                         string t = Impressos("FechoCaixaListagem").Single();
-                        Assert.Contains("Aluguer campo", t);
+                        Assert.Matches(@"Venda - Ana Silva\s+20,00 €", t);
                         Assert.Matches(@"Levantamento no fecho de caixa\s+-15,00 €", t);
-                        Assert.DoesNotContain("Natação", t);
+                        Assert.DoesNotContain("Bruno", t);
                         Assert.Empty(Impressos("FechoCaixa"));
                         Ui.Click(p, "Fechar");
                     }),
@@ -220,16 +231,25 @@ namespace GestorEspacos.Tests
         }
 
         [Fact]
-        public void ReimpressaoListsTheStationsLatestDocuments()
+        public void ReimpressaoListsTheLatestDocumentsToViewAndPrint()
         {
-            Run(() => { Pagar("Aluguer campo", 20); Pagar("Bar", 3, "BAR"); Pagar("Natação", 12.5m); }, "Reimpressão de documentos",
+            Run(() => { Pagar(1, 20); Pagar(2, 12.5m); }, "Reimpressão de documentos",
                 Ui.On<frmReImprimirDocumentos>(r =>
                 {
-                    Assert.Equal(new[] { "Natação", "Aluguer campo" }, Linhas(r).Select(x => x[1]));
+                    Assert.Equal(new[] { "Venda - Bruno Costa", "Venda - Ana Silva" }, Linhas(r).Select(x => x[1]));
                     Seleccionar(r, 1);
                     Ui.Click(r, "Ver documento");
                 }),
-                Fim<frmDocumentView>(d => Assert.StartsWith("Aluguer campo - ", d.Title)));
+                Ui.On<frmDocumentView>(d =>
+                {
+                    Assert.StartsWith("Venda - Ana Silva - ", d.Title);
+                    Ui.Click(d, "Fechar");
+                }),
+                Fim<frmReImprimirDocumentos>(r =>
+                {
+                    Ui.Click(r, "Imprimir documento");
+                    Assert.Matches(@"Venda - Ana Silva[\s\S]*Total:\s+20,00 €", Impressos("Documento").Single());
+                }));
         }
 
         /// <summary>Opens the main window, runs setup on the new data, then Opções → Opções de caixa → botao.</summary>
@@ -259,14 +279,11 @@ namespace GestorEspacos.Tests
             });
         }
 
-        /// <summary>A payment as the payments job records it: a document and its amount into the till.</summary>
-        static Documento Pagar(string descricao, decimal valor, string posto = null)
+        /// <summary>A payment as the payments job records it: a sale to the member, its amount into the till.</summary>
+        static Documento Pagar(long utilizador, decimal valor)
         {
-            Documento d = new Documento { Descricao = descricao, Data = Sige3AppBase.Now, Posto = posto ?? Sige3AppBase.Info.Computer };
-            d.Linhas.Add(new DocumentoLinha { Quant = 1, Descricao = descricao, PrecoComIva = valor, TaxaIva = 23 });
-            d.Insert(Sige3AppBase.Database);
-            PlanoCC.Lancar(Sige3AppBase.Database, Caixa, d.Data, d.Descricao, d.TotalComIva, d.ID);
-            return d;
+            return Documento.Vender(Sige3AppBase.Database, Utilizador.GetByID(Sige3AppBase.Database, utilizador),
+                new List<DocumentoLinha> { new DocumentoLinha { Quant = 1, Descricao = "Aluguer", PrecoComIva = valor, TaxaIva = 23 } });
         }
 
         static void Abrir()
@@ -281,7 +298,7 @@ namespace GestorEspacos.Tests
             l.Add(new FechoCaixaNumerario(Sige3AppBase.Database));
             l[0].InsertMoney("10", notas10.ToString(), FechoCaixaNumerarioTipos.numerario);
             decimal saldo = Caixa.Saldo;
-            Assert.True(FechoCaixa.Executa(true, Caixa, saldo - (notas10 * 10 - fica), saldo, Sige3AppBase.Now, Sige3AppBase.Info.Operator, l, false, "", "RECECAO").Ok);
+            Assert.True(FechoCaixa.Executa(true, Caixa, saldo - (notas10 * 10 - fica), saldo, Sige3AppBase.Now, Sige3AppBase.Info.Operator, l, false, "", Sige3AppBase.Info.Computer).Ok);
         }
 
         static string[] Impressos(string tipo)
@@ -295,9 +312,12 @@ namespace GestorEspacos.Tests
                 .Select(r => r.Cells.Cast<DataGridViewCell>().Skip(1).Select(c => Convert.ToString(c.Value)).ToArray()).ToArray();
         }
 
+        /// <summary>Selects the row as a click on it does.</summary>
         static void Seleccionar(Form f, int linha)
         {
-            ((QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids.gridx)Ui.All<DataGridView>(f).First()).SelectedRowIndex = linha;
+            DataGridView g = Ui.All<DataGridView>(f).First();
+            g.CurrentCell = g.Rows[linha].Cells[1];
+            Assert.Equal(new[] { linha }, g.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
         }
 
         static MioTextBox Box(Form f, string tag)
