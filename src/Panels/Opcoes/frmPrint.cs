@@ -36,9 +36,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
             grid.AddCol(MioResources.Data_e_hora, "Data", Gridx2.Align.Center);
             grid.AddCol(MioResources.Operador, "OperadorNome", Gridx2.Align.Left);
 
-            // Keeps the date column from being re-sorted by the user, so row order stays aligned
-            // with _list for GetSelected.
+            // Keeps the date and operator columns from being re-sorted by the user, so row order
+            // stays aligned with _list for GetSelected.
             grid.Columns[1].SortMode = DataGridViewColumnSortMode.NotSortable;
+            grid.Columns[2].SortMode = DataGridViewColumnSortMode.NotSortable;
         }
 
         protected override void ResizeColumns() {
