@@ -23,8 +23,6 @@ namespace GestorEspacos.Tests
     /// <summary>The till: Opções → Opções de caixa (frmFechoCaixa) and what it opens.</summary>
     public class CaixaTests
     {
-        static string Pasta { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Sige3AppBase.Setting("PastaImpressao")); } }
-
         static Plano Caixa { get { return MioApplication.SIGE.Params.Caixa; } }
 
         [Fact]
@@ -255,7 +253,7 @@ namespace GestorEspacos.Tests
         /// <summary>Opens the main window, runs setup on the new data, then Opções → Opções de caixa → botao.</summary>
         static void Run(Action setup, string botao, params Ui.Step[] steps)
         {
-            if (Directory.Exists(Pasta)) Directory.Delete(Pasta, true);
+            foreach (string f in Ui.Prints()) File.Delete(f);
             Ui.Main(new[]
             {
                 Ui.On<frmMain>(f =>
@@ -303,7 +301,7 @@ namespace GestorEspacos.Tests
 
         static string[] Impressos(string tipo)
         {
-            return Directory.Exists(Pasta) ? Directory.GetFiles(Pasta, tipo + "_*.txt").OrderBy(x => x).Select(File.ReadAllText).ToArray() : new string[0];
+            return Ui.Prints(tipo).Select(File.ReadAllText).ToArray();
         }
 
         static string[][] Linhas(Form f)

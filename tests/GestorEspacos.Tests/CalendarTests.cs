@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QuabeLor.Business.ControloAcessos;
 using QuabeLor.Business.GestaoEspacos;
@@ -22,84 +20,16 @@ namespace GestorEspacos.Tests
     /// <summary>Issue 3: browse, create, open and change bookings from the main window.</summary>
     public class CalendarTests
     {
-        static DateTime Monday { get { return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)); } }
-
-        static int busy;
-        static Exception late;
-
-        /// <summary>Ui.Main, failing also when a waiting main-window step failed.</summary>
-        static void Main(params Ui.Step[] steps)
-        {
-            late = null;
-            try { Ui.Main(steps); }
-            finally { if (late != null) throw new Exception("UI step failed", late); }
-        }
-
-        /// <summary>
-        /// A step on the main window that runs only once the main window's earlier action has
-        /// returned (its dialogs closed and the main window refreshed after them).
-        /// </summary>
-        static Ui.Step OnMain(Action<frmMain> act)
-        {
-            return Ui.On<frmMain>(f => WhenIdle(f, act));
-        }
-
-        static void WhenIdle(frmMain f, Action<frmMain> act)
-        {
-            if (busy > 0)
-            {
-                f.BeginInvoke((Action)(() => WhenIdle(f, act)));
-                return;
-            }
-            busy++;
-            try { act(f); }
-            catch (Exception ex)
-            {
-                late = late ?? ex;
-                foreach (Form o in Application.OpenForms.Cast<Form>().Reverse().ToList()) o.Close();
-            }
-            finally { busy--; }
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            PropertyInfo p = o.GetType().GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance);
-            return (T)p.GetValue(o);
-        }
-
-        /// <summary>A press at (x, y) of the control, as the mouse gives it.</summary>
-        static void Tap(Control c, int x, int y)
-        {
-            BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(Control).GetMethod("OnMouseDown", any).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-            typeof(Control).GetMethod("OnClick", any).Invoke(c, new object[] { EventArgs.Empty });
-        }
-
         /// <summary>Presses the middle of a day column (week) or sub-space column (day) at the hour.</summary>
         static void TapCell(Control page, int column, int hour)
         {
-            int largura = Field<int>(page, "largura"), linha = Field<int>(page, "LinhaHeight");
-            Tap(page, 35 + column * largura + largura / 2, (hour - 8 + 1) * linha + linha / 2);
+            int largura = Ui.Field<int>(page, "largura"), linha = Ui.Field<int>(page, "LinhaHeight");
+            Ui.Tap(page, 35 + column * largura + largura / 2, (hour - 8 + 1) * linha + linha / 2);
         }
 
         static T Visible<T>(Control f) where T : Control
         {
             return Ui.All<T>(f).First(c => c.Visible);
-        }
-
-        static List<ucGestaoEspacosItem> Tiles(Control f)
-        {
-            return Ui.All<ucGestaoEspacosItem>(f).Where(t => t.Visible).ToList();
-        }
-
-        static ucGestaoEspacosItem Tile(Control f, string nome, DateTime dia)
-        {
-            return Tiles(f).First(t => t.GestaoEspacoHorario.Nome == nome && t.GestaoEspacoHorario.Data == dia);
         }
 
         static Color Fill(Control c)
@@ -121,89 +51,60 @@ namespace GestorEspacos.Tests
             Ui.All<MioBotaoPOS>(f).First(b => b.Text == nome).PerformClick();
         }
 
-        static object Db(string sql, params object[] args)
-        {
-            return Sige3AppBase.Database.Scalar(sql, args);
-        }
-
         static string Dia(DateTime d)
         {
             return d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The MsgBox of the framework (a plain Form): checks its text, then presses a button.</summary>
-        static Ui.Step Msg(string button, string text = null)
+        /// <summary>The MsgBox saying the space is taken (its text goes on with the clash), answered with OK.</summary>
+        static readonly Ui.Step Ocupado = Ui.On<Form>(m =>
         {
-            return new Ui.Step
-            {
-                Form = new PlainForm(),
-                Act = f =>
-                {
-                    if (text != null) Assert.Contains(text, Ui.All<Label>(f).First().Text);
-                    Ui.Click(f, button);
-                }
-            };
-        }
-
-        class PlainForm : TypeDelegator
-        {
-            public PlainForm() : base(typeof(Form)) { }
-            public override bool IsInstanceOfType(object o) { return o != null && o.GetType() == typeof(Form); }
-        }
-
-        /// <summary>SeleccionarManual: "Processo", the number on the keypad, OK.</summary>
-        static Ui.Step Processo(string n)
-        {
-            return Ui.On<SeleccionarManual>(s =>
-            {
-                Ui.All<RadioButton>(s).First(r => r.Text == "Processo").Checked = true;
-                foreach (char c in n) Ui.Click(s, c.ToString());
-                Ui.Click(s, "OK");
-            });
-        }
+            Assert.Contains("O espaço já está ocupado", Ui.All<Label>(m).First().Text);
+            Ui.Click(m, "OK");
+        });
 
         [Fact]
         public void BrowseTheWeekMonthAndDayOfAFacility()
         {
-            Main(OnMain(f =>
+            Ui.Main(Ui.On<frmMain>(f =>
             {
                 PanelNormal normal = Visible<PanelNormal>(f);
-                Label caption = Field<Label>(normal, "informacao");
-                Button next = Field<Button>(normal, "botPageNext");
+                Label caption = Ui.Field<Label>(normal, "informacao");
+                Button next = Ui.Field<Button>(normal, "botPageNext");
                 PageSemana semana = Visible<PageSemana>(f);
-                Assert.Equal(new[] { 8, 22 }, new[] { Field<int>(semana, "_horai"), Field<int>(semana, "_horaf") });
-                Assert.Equal(new[] { "Futsal Amigos", "Treino Escola" }, Tiles(f).Select(t => t.GestaoEspacoHorario.Nome).OrderBy(n => n));
-                Assert.All(Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Monday, Monday.AddDays(6)));
-                Assert.Equal(Color.FromArgb(0, 143, 0).ToArgb(), Fill(Tile(f, "Treino Escola", Monday.AddDays(2))).ToArgb());
-                Assert.Equal(Color.FromArgb(0, 160, 176).ToArgb(), Fill(Tile(f, "Futsal Amigos", Monday.AddDays(1))).ToArgb());
+                Assert.Equal(new[] { 8, 22 }, new[] { Ui.Field<int>(semana, "_horai"), Ui.Field<int>(semana, "_horaf") });
+                Assert.Equal(new[] { "Futsal Amigos", "Treino Escola" }, Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Nome).OrderBy(n => n));
+                Assert.All(Ui.Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Ui.Monday, Ui.Monday.AddDays(6)));
+                Assert.Equal(Color.FromArgb(0, 143, 0).ToArgb(), Fill(Ui.Tile(f, "Treino Escola", Ui.Monday.AddDays(2))).ToArgb());
+                Assert.Equal(Color.FromArgb(0, 160, 176).ToArgb(), Fill(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(1))).ToArgb());
 
                 GestaoEspacoHorarioList livre = new GestaoEspacoHorarioList(Sige3AppBase.Database);
-                livre.SelectByLocalDate(frmMain.PanelDesktop.SelectedPage.GetLocal(), Monday.AddDays(8), Monday.AddDays(8));
+                livre.SelectByLocalDate(frmMain.PanelDesktop.SelectedPage.GetLocal(), Ui.Monday.AddDays(8), Ui.Monday.AddDays(8));
                 Assert.True(livre.Single().Suspender());
                 next.PerformClick();
-                Assert.All(Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Monday.AddDays(7), Monday.AddDays(13)));
-                Assert.Equal(Color.FromArgb(204, 51, 63).ToArgb(), Fill(Tile(f, "Futsal Amigos", Monday.AddDays(8))).ToArgb());
+                Assert.All(Ui.Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Ui.Monday.AddDays(7), Ui.Monday.AddDays(13)));
+                Assert.Equal(Color.FromArgb(204, 51, 63).ToArgb(), Fill(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(8))).ToArgb());
                 Page(f, "Piscina");
-                Assert.Equal(new[] { Monday.AddDays(7) }, Tiles(f).Select(t => t.GestaoEspacoHorario.Data).Distinct());
+                Assert.Equal(new[] { Ui.Monday.AddDays(7) }, Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Data).Distinct());
                 TapCell(semana, 0, 9);
                 PagePiscina dia = Visible<PagePiscina>(f);
-                Assert.Equal(new[] { "Pista 1", "Pista 2", "Pista 3", "Pista 4" }, Field<AcessoLocal>(dia, "_local").SubEspacos.Select(s => s.Nome));
-                Assert.Equal(new[] { 35, 35 + Field<int>(dia, "largura") }, Tiles(f).Select(t => t.Left).OrderBy(x => x));
-                Assert.All(Tiles(f), t => Assert.Equal(Monday.AddDays(7), t.GestaoEspacoHorario.Data));
+                Assert.Equal(new[] { "Pista 1", "Pista 2", "Pista 3", "Pista 4" }, Ui.Field<AcessoLocal>(dia, "_local").SubEspacos.Select(s => s.Nome));
+                Assert.Equal(new[] { 35, 35 + Ui.Field<int>(dia, "largura") }, Ui.Tiles(f).Select(t => t.Left).OrderBy(x => x));
+                Assert.All(Ui.Tiles(f), t => Assert.Equal(Ui.Monday.AddDays(7), t.GestaoEspacoHorario.Data));
                 next.PerformClick();
-                Assert.Empty(Tiles(f));
+                Assert.Empty(Ui.Tiles(f));
 
-                Tap(caption, 1, 1);
+                Ui.Tap(caption, 1, 1);
                 Assert.True(semana.Visible);
-                Tap(caption, 1, 1);
+                Ui.Tap(caption, 1, 1);
                 Assert.True(Visible<PageMes>(f).Visible);
-                DateTime mes = Monday.AddDays(8);
+                DateTime mes = Ui.Monday.AddDays(8);
                 Assert.Equal(QuabeLor.MioConv.MonthToStr(mes.Month) + " " + mes.Year, caption.Text);
-                Assert.NotEmpty(Tiles(f));
-                Assert.All(Tiles(f), t => Assert.Equal(mes.Month, t.GestaoEspacoHorario.Data.Month));
+                Assert.NotEmpty(Ui.Tiles(f));
+                Assert.All(Ui.Tiles(f), t => Assert.Equal(mes.Month, t.GestaoEspacoHorario.Data.Month));
                 next.PerformClick();
                 Assert.Equal(QuabeLor.MioConv.MonthToStr(mes.AddMonths(1).Month) + " " + mes.AddMonths(1).Year, caption.Text);
-                Assert.All(Tiles(f), t => Assert.Equal(mes.AddMonths(1).Month, t.GestaoEspacoHorario.Data.Month));
+                Assert.All(Ui.Tiles(f), t => Assert.Equal(mes.AddMonths(1).Month, t.GestaoEspacoHorario.Data.Month));
                 f.Close();
             }));
         }
@@ -211,28 +112,28 @@ namespace GestorEspacos.Tests
         [Fact]
         public void AnEmptyWeekCellAsksForAUserAndCreatesADailyBooking()
         {
-            Main(
-                OnMain(f => TapCell(Visible<PageSemana>(f), 3, 15)),
-                Processo("101"),
+            Ui.Main(
+                Ui.On<frmMain>(f => TapCell(Visible<PageSemana>(f), 3, 15)),
+                Ui.Typed("Processo", "101"),
                 Ui.On<frmCreateHorario>(c =>
                 {
-                    Assert.Equal(Monday.AddDays(3), Field<DateTimePicker>(c, "dpdata").Value.Date);
-                    Assert.Equal(15, Field<DateTimePicker>(c, "dpinicio").Value.Hour);
+                    Assert.Equal(Ui.Monday.AddDays(3), Ui.Field<DateTimePicker>(c, "dpdata").Value.Date);
+                    Assert.Equal(15, Ui.Field<DateTimePicker>(c, "dpinicio").Value.Hour);
                     Ui.All<MioTextBox>(c).First().Text = "Ténis";
-                    Field<RadioButton>(c, "chkdiario").Checked = true;
-                    Field<DateTimePicker>(c, "dpdataf").Value = Monday.AddDays(5);
+                    Ui.Field<RadioButton>(c, "chkdiario").Checked = true;
+                    Ui.Field<DateTimePicker>(c, "dpdataf").Value = Ui.Monday.AddDays(5);
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("Sim"),
-                Msg("OK", "Operação efetuada com sucesso"),
-                OnMain(f =>
+                Ui.Msg("Sim"),
+                Ui.Msg("OK", "Operação efetuada com sucesso"),
+                Ui.On<frmMain>(f =>
                 {
                     Assert.Equal("Ana Silva", frmMain.Utilizador.Nome);
-                    Assert.Equal(new[] { Monday.AddDays(3), Monday.AddDays(4), Monday.AddDays(5) },
-                        Tiles(f).Where(t => t.GestaoEspacoHorario.Nome == "Ténis").Select(t => t.GestaoEspacoHorario.Data).OrderBy(d => d));
-                    Assert.Equal(3L, Db("SELECT COUNT(*) FROM GestaoEspacoHorario h JOIN GestaoEspacoBase b ON b.ID=h.refHorarioBase " +
+                    Assert.Equal(new[] { Ui.Monday.AddDays(3), Ui.Monday.AddDays(4), Ui.Monday.AddDays(5) },
+                        Ui.Tiles(f).Where(t => t.GestaoEspacoHorario.Nome == "Ténis").Select(t => t.GestaoEspacoHorario.Data).OrderBy(d => d));
+                    Assert.Equal(3L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario h JOIN GestaoEspacoBase b ON b.ID=h.refHorarioBase " +
                         "WHERE b.nome='Ténis' AND b.refProduto=1 AND time(h.HoraI)='15:00:00' AND time(h.Horaf)='16:00:00'"));
-                    Assert.Equal(3L, Db("SELECT COUNT(*) FROM GestaoEspacoPagamento p JOIN GestaoEspacoHorario h ON h.ID=p.refGestaoEspacoHorario " +
+                    Assert.Equal(3L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento p JOIN GestaoEspacoHorario h ON h.ID=p.refGestaoEspacoHorario " +
                         "WHERE h.Nome='Ténis' AND p.refUtilizador=1 AND p.Estado=0"));
                     f.Close();
                 }));
@@ -241,32 +142,32 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ADayViewCellCreatesAWeeklyBookingOnAFreeSubSpace()
         {
-            Main(
-                OnMain(f =>
+            Ui.Main(
+                Ui.On<frmMain>(f =>
                 {
                     Page(f, "Piscina");
                     TapCell(Visible<PageSemana>(f), 0, 9);
                     TapCell(Visible<PagePiscina>(f), 2, 18);
                 }),
-                Processo("102"),
+                Ui.Typed("Processo", "102"),
                 Ui.On<frmCreateHorario>(c =>
                 {
                     CheckBox[] pistas = Ui.All<CheckBox>(c).Where(b => b.Text.StartsWith("Pista")).ToArray();
                     Assert.Equal(new[] { false, false, true, true }, pistas.Select(b => b.Enabled));
                     Assert.Equal(new[] { false, false, true, false }, pistas.Select(b => b.Checked));
-                    Assert.True(Field<RadioButton>(c, "chkRepetido").Checked);
+                    Assert.True(Ui.Field<RadioButton>(c, "chkRepetido").Checked);
                     Ui.All<MioTextBox>(c).First().Text = "Hidroginástica";
-                    Field<DateTimePicker>(c, "dpdataf").Value = Monday.AddDays(16);
+                    Ui.Field<DateTimePicker>(c, "dpdataf").Value = Ui.Monday.AddDays(16);
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("Sim"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Msg("Sim"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    ucGestaoEspacosItem novo = Tiles(f).Single(t => t.GestaoEspacoHorario.Nome == "Hidroginástica");
-                    Assert.Equal(35 + 2 * Field<int>(Visible<PagePiscina>(f), "largura"), novo.Left);
-                    Assert.Equal(Dia(Monday) + "," + Dia(Monday.AddDays(7)) + "," + Dia(Monday.AddDays(14)),
-                        Db("SELECT group_concat(date(h.Data)) FROM (SELECT * FROM GestaoEspacoHorario WHERE Nome='Hidroginástica' ORDER BY Data) h " +
+                    ucGestaoEspacosItem novo = Ui.Tiles(f).Single(t => t.GestaoEspacoHorario.Nome == "Hidroginástica");
+                    Assert.Equal(35 + 2 * Ui.Field<int>(Visible<PagePiscina>(f), "largura"), novo.Left);
+                    Assert.Equal(Dia(Ui.Monday) + "," + Dia(Ui.Monday.AddDays(7)) + "," + Dia(Ui.Monday.AddDays(14)),
+                        Ui.Db("SELECT group_concat(date(h.Data)) FROM (SELECT * FROM GestaoEspacoHorario WHERE Nome='Hidroginástica' ORDER BY Data) h " +
                         "JOIN GestaoEspacoHorarioLocal l ON l.refGestaoEspacoHorario=h.ID WHERE l.refAcessoSubLocal=3"));
                     f.Close();
                 }));
@@ -275,14 +176,14 @@ namespace GestorEspacos.Tests
         [Fact]
         public void TwoSubSpacesArePaidTogetherUnlessIndividualIsPressed()
         {
-            Main(
-                OnMain(f =>
+            Ui.Main(
+                Ui.On<frmMain>(f =>
                 {
                     Page(f, "Piscina");
                     TapCell(Visible<PageSemana>(f), 0, 9);
                     TapCell(Visible<PagePiscina>(f), 2, 18);
                 }),
-                Processo("102"),
+                Ui.Typed("Processo", "102"),
                 Ui.On<frmCreateHorario>(c =>
                 {
                     Ui.All<CheckBox>(c).First(b => b.Text == "Pista 4").Checked = true;
@@ -290,11 +191,11 @@ namespace GestorEspacos.Tests
                     Ui.All<MioTextBox>(c).First().Text = "Aula de grupo";
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("Sim"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Msg("Sim"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(0L, Db("SELECT PagamentoIndividual FROM GestaoEspacoBase WHERE nome='Aula de grupo'"));
+                    Assert.Equal(0L, Ui.Db("SELECT PagamentoIndividual FROM GestaoEspacoBase WHERE nome='Aula de grupo'"));
                     f.Close();
                 }));
         }
@@ -302,45 +203,45 @@ namespace GestorEspacos.Tests
         [Fact]
         public void CreateRefusesAnEmptyNameReversedDatesNoSubSpaceOrAClash()
         {
-            Main(
-                OnMain(f =>
+            Ui.Main(
+                Ui.On<frmMain>(f =>
                 {
                     Page(f, "Piscina");
                     TapCell(Visible<PageSemana>(f), 0, 9);
                     TapCell(Visible<PagePiscina>(f), 2, 9);
                 }),
-                Processo("101"),
+                Ui.Typed("Processo", "101"),
                 Ui.On<frmCreateHorario>(c => Ui.Click(c, "Confirmar")),
-                Msg("OK", "Tem de preencher o nome do horário"),
+                Ui.Msg("OK", "Tem de preencher o nome do horário"),
                 Ui.On<frmCreateHorario>(c =>
                 {
                     Ui.All<MioTextBox>(c).First().Text = "Aula";
-                    Field<DateTimePicker>(c, "dpdataf").Value = Monday.AddDays(-1);
+                    Ui.Field<DateTimePicker>(c, "dpdataf").Value = Ui.Monday.AddDays(-1);
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("OK", "A data de início não pode ser superior à data de fim"),
+                Ui.Msg("OK", "A data de início não pode ser superior à data de fim"),
                 Ui.On<frmCreateHorario>(c =>
                 {
-                    Field<RadioButton>(c, "chkHoje").Checked = true;
+                    Ui.Field<RadioButton>(c, "chkHoje").Checked = true;
                     Ui.All<CheckBox>(c).First(b => b.Text == "Pista 3").Checked = false;
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("OK", "Tem de escolher pelo menos um sublocal"),
+                Ui.Msg("OK", "Tem de escolher pelo menos um sublocal"),
                 Ui.On<frmCreateHorario>(c =>
                 {
                     Ui.All<CheckBox>(c).First(b => b.Text == "Pista 2").Checked = true;
-                    DateTimePicker inicio = Field<DateTimePicker>(c, "dpinicio");
+                    DateTimePicker inicio = Ui.Field<DateTimePicker>(c, "dpinicio");
                     inicio.Value = inicio.Value.Date.AddHours(18).AddMinutes(30);
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("Sim"),
-                Msg("OK", "O espaço já está ocupado"),
+                Ui.Msg("Sim"),
+                Ocupado,
                 Ui.On<frmCreateHorario>(c => Ui.Click(c, "Cancelar")),
-                OnMain(f =>
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(3L, Db("SELECT COUNT(*) FROM GestaoEspacoBase"));
-                    Assert.Equal(12L, Db("SELECT COUNT(*) FROM GestaoEspacoHorario"));
-                    Assert.Equal(20L, Db("SELECT COUNT(*) FROM GestaoEspacoPagamento"));
+                    Assert.Equal(3L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoBase"));
+                    Assert.Equal(12L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario"));
+                    Assert.Equal(20L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento"));
                     f.Close();
                 }));
         }
@@ -348,26 +249,26 @@ namespace GestorEspacos.Tests
         [Fact]
         public void CreateRunsInsideTheCallersTransaction()
         {
-            Main(
-                OnMain(f =>
+            Ui.Main(
+                Ui.On<frmMain>(f =>
                 {
                     Sige3AppBase.Database.StartTransactionIfStartedByMe();
                     TapCell(Visible<PageSemana>(f), 4, 9);
                 }),
-                Processo("101"),
+                Ui.Typed("Processo", "101"),
                 Ui.On<frmCreateHorario>(c =>
                 {
                     Ui.All<MioTextBox>(c).First().Text = "Reunião";
-                    Field<RadioButton>(c, "chkHoje").Checked = true;
+                    Ui.Field<RadioButton>(c, "chkHoje").Checked = true;
                     Ui.Click(c, "Confirmar");
                 }),
-                Msg("Sim"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Msg("Sim"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Contains(Tiles(f), t => t.GestaoEspacoHorario.Nome == "Reunião");
+                    Assert.Contains(Ui.Tiles(f), t => t.GestaoEspacoHorario.Nome == "Reunião");
                     Sige3AppBase.Database.RollbackIfStartedByMe();
-                    Assert.Equal(0L, Db("SELECT COUNT(*) FROM GestaoEspacoBase WHERE nome='Reunião'"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoBase WHERE nome='Reunião'"));
                     f.Close();
                 }));
         }
@@ -375,12 +276,12 @@ namespace GestorEspacos.Tests
         [Fact]
         public void ATileOpensTheBookingAndAParticipantBecomesTheUser()
         {
-            Main(OnMain(f =>
+            Ui.Main(Ui.On<frmMain>(f =>
             {
-                ucGestaoEspacosItem tile = Tile(f, "Futsal Amigos", Monday.AddDays(1));
-                Tap(tile, 5, 5);
+                ucGestaoEspacosItem tile = Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(1));
+                Ui.Tap(tile);
                 Assert.Equal(tile.GestaoEspacoHorario.ID, frmMain.GestaoEspacoHorario.ID);
-                Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), Fill(Tile(f, "Futsal Amigos", Monday.AddDays(1))).ToArgb());
+                Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), Fill(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(1))).ToArgb());
                 Assert.Equal(new[] { "Pagar", "Registar", "Voltar", "Juntar", "Suster", "Horário" }, Buttons(f));
                 gridx grid = Visible<gridx>(f);
                 Assert.Equal(new[] { "101 Ana Silva", "102 Bruno Costa" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + " " + r.Cells[2].Value));
@@ -401,10 +302,10 @@ namespace GestorEspacos.Tests
         /// <summary>Opens next week's Futsal Amigos session (it has not started) and its Horário dialog.</summary>
         static Ui.Step OpenNextFutsal(Action<frmMain> before = null)
         {
-            return OnMain(f =>
+            return Ui.On<frmMain>(f =>
             {
-                Field<Button>(Visible<PanelNormal>(f), "botPageNext").PerformClick();
-                Tap(Tile(f, "Futsal Amigos", Monday.AddDays(8)), 5, 5);
+                Ui.Field<Button>(Visible<PanelNormal>(f), "botPageNext").PerformClick();
+                Ui.Tap(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(8)));
                 if (before != null) before(f);
                 Ui.Click(f, "Horário");
             });
@@ -412,35 +313,35 @@ namespace GestorEspacos.Tests
 
         static string Membros(DateTime dia)
         {
-            return (string)Db("SELECT group_concat(u.Nome) FROM (SELECT p.refUtilizador FROM GestaoEspacoPagamento p JOIN GestaoEspacoHorario h " +
+            return (string)Ui.Db("SELECT group_concat(u.Nome) FROM (SELECT p.refUtilizador FROM GestaoEspacoPagamento p JOIN GestaoEspacoHorario h " +
                 "ON h.ID=p.refGestaoEspacoHorario WHERE h.refHorarioBase=1 AND date(h.Data)=@p0 AND p.Estado=0 ORDER BY p.ID) x JOIN Utilizador u ON u.ID=x.refUtilizador", Dia(dia));
         }
 
         [Fact]
         public void HorarioChangesTheHolderOfThisOrTheFollowingSessions()
         {
-            Main(
+            Ui.Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Alterar titular")),
-                Processo("105"),
-                Msg("Não"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Typed("Processo", "105"),
+                Ui.Msg("Não"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal("Filipe Sousa", Membros(Monday.AddDays(8)));
-                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Monday.AddDays(15)));
+                    Assert.Equal("Filipe Sousa", Membros(Ui.Monday.AddDays(8)));
+                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Ui.Monday.AddDays(15)));
                     Assert.Equal(new[] { "Filipe Sousa" }, Visible<gridx>(f).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value));
                     Ui.Click(f, "Horário");
                 }),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Alterar titular")),
-                Processo("104"),
-                Msg("Sim"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Typed("Processo", "104"),
+                Ui.Msg("Sim"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Monday.AddDays(1)));
-                    Assert.Equal("Eva Rocha", Membros(Monday.AddDays(8)));
-                    Assert.Equal("Eva Rocha", Membros(Monday.AddDays(22)));
+                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Ui.Monday.AddDays(1)));
+                    Assert.Equal("Eva Rocha", Membros(Ui.Monday.AddDays(8)));
+                    Assert.Equal("Eva Rocha", Membros(Ui.Monday.AddDays(22)));
                     f.Close();
                 }));
         }
@@ -448,17 +349,17 @@ namespace GestorEspacos.Tests
         [Fact]
         public void HorarioCancelsAPaidSessionAndTheFollowingOnes()
         {
-            Main(
+            Ui.Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h =>
                 {
                     Button cancelar = Ui.All<MioBotao>(h).First(b => b.Text == "Cancelar horário");
                     cancelar.PerformClick();
                     Assert.False(cancelar.Enabled);
-                    Assert.Equal(0L, Db("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE Estado=3"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE Estado=3"));
                     Ui.Click(h, "Cancelar");
                 }),
-                OnMain(f =>
+                Ui.On<frmMain>(f =>
                 {
                     foreach (GestaoEspacoPagamento p in frmMain.GestaoEspacoHorario.Pagamentos)
                     {
@@ -468,21 +369,21 @@ namespace GestorEspacos.Tests
                     Ui.Click(f, "Horário");
                 }),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar horário")),
-                Msg("OK", "Operação efetuada com sucesso"),
-                OnMain(f =>
+                Ui.Msg("OK", "Operação efetuada com sucesso"),
+                Ui.On<frmMain>(f =>
                 {
                     Assert.Null(frmMain.GestaoEspacoHorario);
                     Assert.Equal(new[] { "Lista", "Opções", "Adicionar", "Sair" }, Buttons(f));
-                    Assert.DoesNotContain(Tiles(f), t => t.GestaoEspacoHorario.Nome == "Futsal Amigos");
-                    Assert.Equal("2,3,3,3", Db("SELECT group_concat(Estado) FROM (SELECT Estado FROM GestaoEspacoHorario WHERE refHorarioBase=1 ORDER BY Data)"));
-                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Monday.AddDays(8)));
+                    Assert.DoesNotContain(Ui.Tiles(f), t => t.GestaoEspacoHorario.Nome == "Futsal Amigos");
+                    Assert.Equal("2,3,3,3", Ui.Db("SELECT group_concat(Estado) FROM (SELECT Estado FROM GestaoEspacoHorario WHERE refHorarioBase=1 ORDER BY Data)"));
+                    Assert.Equal("Ana Silva,Bruno Costa", Membros(Ui.Monday.AddDays(8)));
                     f.Close();
                 }));
         }
 
         static string Sessoes()
         {
-            return (string)Db("SELECT group_concat(x, ';') FROM (SELECT Nome || ' ' || strftime('%d %H:%M', HoraI) || '-' || strftime('%H:%M', Horaf) AS x " +
+            return (string)Ui.Db("SELECT group_concat(x, ';') FROM (SELECT Nome || ' ' || strftime('%d %H:%M', HoraI) || '-' || strftime('%H:%M', Horaf) AS x " +
                 "FROM GestaoEspacoHorario WHERE refHorarioBase=1 ORDER BY Data)");
         }
 
@@ -494,37 +395,37 @@ namespace GestorEspacos.Tests
         [Fact]
         public void HorarioMovesThisSessionOrShiftsTheFollowingOnes()
         {
-            Main(
+            Ui.Main(
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h =>
                 {
-                    Field<TextBox>(h, "tbnome").Text = "Futsal Novo";
-                    Field<ComboBox>(h, "cbProduto").SelectedIndex = 1;
-                    DateTimePicker inicio = Field<DateTimePicker>(h, "dpinicio");
+                    Ui.Field<TextBox>(h, "tbnome").Text = "Futsal Novo";
+                    Ui.Field<ComboBox>(h, "cbProduto").SelectedIndex = 1;
+                    DateTimePicker inicio = Ui.Field<DateTimePicker>(h, "dpinicio");
                     inicio.Value = inicio.Value.AddMinutes(90);
                     Ui.Click(h, "Alterar horário");
                 }),
-                Msg("Não"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Msg("Não"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(string.Join(";", Sessao("Futsal Novo", Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(8), "20:30-21:30"),
-                        Sessao("Futsal Novo", Monday.AddDays(15), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(22), "19:00-20:00")), Sessoes());
-                    Assert.Equal(2L, Db("SELECT refProduto FROM GestaoEspacoBase WHERE ID=1"));
+                    Assert.Equal(string.Join(";", Sessao("Futsal Novo", Ui.Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Ui.Monday.AddDays(8), "20:30-21:30"),
+                        Sessao("Futsal Novo", Ui.Monday.AddDays(15), "19:00-20:00"), Sessao("Futsal Novo", Ui.Monday.AddDays(22), "19:00-20:00")), Sessoes());
+                    Assert.Equal(2L, Ui.Db("SELECT refProduto FROM GestaoEspacoBase WHERE ID=1"));
                     Ui.Click(f, "Horário");
                 }),
                 Ui.On<frmHorario>(h =>
                 {
-                    DateTimePicker data = Field<DateTimePicker>(h, "dpdata");
+                    DateTimePicker data = Ui.Field<DateTimePicker>(h, "dpdata");
                     data.Value = data.Value.AddDays(2);
                     Ui.Click(h, "Alterar horário");
                 }),
-                Msg("Sim"),
-                Msg("OK"),
-                OnMain(f =>
+                Ui.Msg("Sim"),
+                Ui.Msg("OK"),
+                Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(string.Join(";", Sessao("Futsal Novo", Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(10), "20:30-21:30"),
-                        Sessao("Futsal Novo", Monday.AddDays(17), "19:00-20:00"), Sessao("Futsal Novo", Monday.AddDays(24), "19:00-20:00")), Sessoes());
+                    Assert.Equal(string.Join(";", Sessao("Futsal Novo", Ui.Monday.AddDays(1), "19:00-20:00"), Sessao("Futsal Novo", Ui.Monday.AddDays(10), "20:30-21:30"),
+                        Sessao("Futsal Novo", Ui.Monday.AddDays(17), "19:00-20:00"), Sessao("Futsal Novo", Ui.Monday.AddDays(24), "19:00-20:00")), Sessoes());
                     f.Close();
                 }));
         }
@@ -533,27 +434,27 @@ namespace GestorEspacos.Tests
         public void AShiftThatClashesLaterRollsBackEverySession()
         {
             string antes = null;
-            Main(
+            Ui.Main(
                 OpenNextFutsal(f =>
                 {
                     antes = Sessoes();
                     GestaoEspacoBase.CreateHorarioHoje(frmMain.PanelDesktop.SelectedPage.GetLocal(), Utilizador.GetByID(Sige3AppBase.Database, 2), "Torneio",
-                        Monday.AddDays(16), Monday.AddHours(19).AddMinutes(30), Monday.AddHours(21), null, null, false);
+                        Ui.Monday.AddDays(16), Ui.Monday.AddHours(19).AddMinutes(30), Ui.Monday.AddHours(21), null, null, false);
                 }),
                 Ui.On<frmHorario>(h =>
                 {
-                    Field<TextBox>(h, "tbnome").Text = "Futsal Novo";
-                    DateTimePicker data = Field<DateTimePicker>(h, "dpdata");
+                    Ui.Field<TextBox>(h, "tbnome").Text = "Futsal Novo";
+                    DateTimePicker data = Ui.Field<DateTimePicker>(h, "dpdata");
                     data.Value = data.Value.AddDays(1);
                     Ui.Click(h, "Alterar horário");
                 }),
-                Msg("Sim"),
-                Msg("OK", "O espaço já está ocupado"),
+                Ui.Msg("Sim"),
+                Ocupado,
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar")),
-                OnMain(f =>
+                Ui.On<frmMain>(f =>
                 {
                     Assert.Equal(antes, Sessoes());
-                    Assert.Equal("Futsal Amigos", Db("SELECT nome FROM GestaoEspacoBase WHERE ID=1"));
+                    Assert.Equal("Futsal Amigos", Ui.Db("SELECT nome FROM GestaoEspacoBase WHERE ID=1"));
                     f.Close();
                 }));
         }
@@ -569,7 +470,7 @@ namespace GestorEspacos.Tests
         public void CanCancelarRefusesStartedOrCancelledSessionsButNotPaidOnes()
         {
             Ui.FreshDatabase();
-            GestaoEspacoHorario seguinte = NaPiscina("Natação livre", Monday.AddDays(7));
+            GestaoEspacoHorario seguinte = NaPiscina("Natação livre", Ui.Monday.AddDays(7));
             Assert.True(seguinte.CanCancelar().Ok);
             foreach (GestaoEspacoPagamento p in seguinte.Pagamentos)
             {
@@ -593,7 +494,7 @@ namespace GestorEspacos.Tests
         {
             Ui.FreshDatabase();
             GestaoEspacoSubLocalList pistas = GestaoEspacoList.SelectByPosto(Sige3AppBase.Database, "RECECAO")[1].AcessoLocal.SubEspacos;
-            DateTime dia = Monday.AddDays(7);
+            DateTime dia = Ui.Monday.AddDays(7);
             Assert.True(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(18)));
             Assert.True(GestaoEspacoHorarioList.ExistsHorario(pistas[1], dia, DateTime.Today.AddHours(18).AddMinutes(59)));
             Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(19)));

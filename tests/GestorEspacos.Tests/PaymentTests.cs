@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QuabeLor.Business;
 using QuabeLor.Business.Documentos;
@@ -14,8 +13,8 @@ using QuabeLor.Sige3.GestorEspacos;
 using QuabeLor.Sige3.GestorEspacos.Classes;
 using QuabeLor.Sige3.GestorEspacos.Panels;
 using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes;
-using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
 using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
+using QuabeLor.Strings;
 using Xunit;
 
 namespace GestorEspacos.Tests
@@ -23,56 +22,10 @@ namespace GestorEspacos.Tests
     /// <summary>Payments (Pagar), the documents they issue, their reversal and the account views.</summary>
     public class PaymentTests
     {
-        static Exception failure;
-
-        /// <summary>
-        /// Like Ui.On, but acts only once the form is enabled again: Mono disables the forms under
-        /// a modal dialog, and a step may find its form while the dialog above it is still closing.
-        /// </summary>
-        static Ui.Step On<T>(Action<T> act) where T : Form
-        {
-            return Ui.On<T>(f =>
-            {
-                Timer t = new Timer { Interval = 20 };
-                t.Tick += (s, e) =>
-                {
-                    if (!f.Enabled) return;
-                    t.Dispose();
-                    try { act(f); }
-                    catch (Exception ex)
-                    {
-                        failure = failure ?? ex;
-                        foreach (Form o in Application.OpenForms.Cast<Form>().Reverse().ToList()) o.Close();
-                    }
-                };
-                t.Start();
-            });
-        }
-
-        static void Main(params Ui.Step[] steps)
-        {
-            failure = null;
-            try { Ui.Main(steps); }
-            catch (Exception) when (failure != null) { }
-            if (failure != null) throw new Exception("UI step failed", failure);
-        }
-
-        static string Pasta { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Sige3AppBase.Setting("PastaImpressao")); } }
-
-        static string[] Prints()
-        {
-            return Directory.Exists(Pasta) ? Directory.GetFiles(Pasta) : new string[0];
-        }
-
         /// <summary>The text of the files printed since before was taken.</summary>
         static string[] NewPrints(string[] before)
         {
-            return Prints().Except(before).OrderBy(f => f).Select(File.ReadAllText).ToArray();
-        }
-
-        static long Count(string sql, params object[] args)
-        {
-            return Convert.ToInt64(Sige3AppBase.Database.Scalar(sql, args));
+            return Ui.Prints().Except(before).Select(File.ReadAllText).ToArray();
         }
 
         /// <summary>The months (yyyy/MM) of the Treino Escola sessions, up to the month of ate.</summary>
@@ -80,23 +33,6 @@ namespace GestorEspacos.Tests
         {
             return Sige3AppBase.Database.Select<GestaoEspacoHorario>("SELECT * FROM GestaoEspacoHorario WHERE refHorarioBase = 2 ORDER BY Data")
                 .Where(h => h.Data.Year * 12 + h.Data.Month <= ate.Year * 12 + ate.Month).Select(h => h.Data.Year + "/" + h.Data.Month.ToString("00")).Distinct().ToArray();
-        }
-
-        static Ui.Step Member(string card)
-        {
-            return On<SeleccionarManual>(s =>
-            {
-                foreach (char c in card) Ui.Click(s, c.ToString());
-                Ui.Click(s, "OK");
-            });
-        }
-
-        /// <summary>Clicks the calendar tile of that booking.</summary>
-        static void OpenBooking(frmMain f, string nome)
-        {
-            FieldInfo item = typeof(ucGestaoEspacosItem).GetField("_item", BindingFlags.NonPublic | BindingFlags.Instance);
-            ucGestaoEspacosItem tile = Ui.All<ucGestaoEspacosItem>(f).First(t => t.Visible && ((GestaoEspacoHorario)item.GetValue(t)).Nome == nome);
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, new object[] { EventArgs.Empty });
         }
 
         static PorPagar[] Linhas(Form f)
@@ -118,9 +54,9 @@ namespace GestorEspacos.Tests
         {
             return new[]
             {
-                On<frmMain>(f => Ui.Click(f, "Adicionar")),
-                Member("1001"),
-                On<frmMain>(f => { OpenBooking(f, "Futsal Amigos"); Ui.Click(f, "Pagar"); })
+                Ui.On<frmMain>(f => Ui.Click(f, "Adicionar")),
+                Ui.Typed(MioResources.Cartao, "1001"),
+                Ui.On<frmMain>(f => { Ui.Tap(Ui.Tile(f, "Futsal Amigos")); Ui.Click(f, "Pagar"); })
             };
         }
 
@@ -129,14 +65,14 @@ namespace GestorEspacos.Tests
         {
             return AbrirPagar().Concat(new[]
             {
-                On<frmPagar>(p =>
+                Ui.On<frmPagar>(p =>
                 {
                     Marcar(p, "Natação livre", "Adicionar");
                     Marcar(p, "Futsal Amigos", "Adicionar meio");
                     Ui.Click(p, "Confirmar");
                     Ui.Click(p, "Fechar");
                 }),
-                On<frmMain>(f => Ui.Click(f, "Voltar"))
+                Ui.On<frmMain>(f => Ui.Click(f, "Voltar"))
             }).ToArray();
         }
 
@@ -148,10 +84,10 @@ namespace GestorEspacos.Tests
         [Fact]
         public void PagarIssuesOneDocumentForTheMarkedChargesAndShowsThePaidMark()
         {
-            string[] before = Prints();
-            Main(Steps(AbrirPagar(), new[]
+            string[] before = Ui.Prints();
+            Ui.Main(Steps(AbrirPagar(), new[]
             {
-                On<frmPagar>(p =>
+                Ui.On<frmPagar>(p =>
                 {
                     PorPagar[] l = Linhas(p);
                     Assert.Equal(new[] { "Natação livre", "Futsal Amigos" }, l.Select(x => x.Nome));
@@ -160,18 +96,18 @@ namespace GestorEspacos.Tests
 
                     Ui.Click(p, "Confirmar");
                     Assert.Empty(NewPrints(before));
-                    Assert.Equal(0, Count("SELECT COUNT(*) FROM Documento"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM Documento"));
 
                     Marcar(p, "Natação livre", "Adicionar");
                     Marcar(p, "Futsal Amigos", "Adicionar meio");
                     Marcar(p, "Natação livre", "Lista");
                 }),
-                On<frmListaHorarios>(l =>
+                Ui.On<frmListaHorarios>(l =>
                 {
                     Assert.Equal(new[] { "Natação livre" }, Ui.All<DataGridView>(l).First().Rows.Cast<DataGridViewRow>().Select(r => ((GestaoEspacoHorario)r.DataBoundItem).Nome));
                     Ui.Click(l, "Ok");
                 }),
-                On<frmPagar>(p =>
+                Ui.On<frmPagar>(p =>
                 {
                     Assert.True(Ui.All<Button>(p).First(b => b.Text == "Lista").Enabled);
                     Ui.Click(p, "Confirmar");
@@ -184,7 +120,7 @@ namespace GestorEspacos.Tests
                     Assert.True(Linhas(p).All(x => x.IsPago && !x.ParaProcessar));
                     Ui.Click(p, "Fechar");
                 }),
-                On<frmMain>(f =>
+                Ui.On<frmMain>(f =>
                 {
                     GestaoEspacoPagamento[] pg = Ui.All<gridx>(f).First().Rows.Cast<DataGridViewRow>().Select(r => (GestaoEspacoPagamento)r.Cells[0].Value).ToArray();
                     Assert.Equal(new[] { "Ana Silva:True", "Bruno Costa:False" }, pg.Select(x => x.UtilizadorNome + ":" + x.IsPago));
@@ -196,25 +132,26 @@ namespace GestorEspacos.Tests
         [Fact]
         public void AFailedSaleWritesNothingAndLeavesTheChargesUnpaid()
         {
-            string[] before = Prints();
-            Main(Steps(AbrirPagar(), new[]
+            string[] before = Ui.Prints();
+            Ui.Main(Steps(AbrirPagar(), new[]
             {
-                On<frmPagar>(p =>
+                Ui.On<frmPagar>(p =>
                 {
                     Sige3AppBase.Database.Execute("DELETE FROM Plano");
                     Marcar(p, "Natação livre", "Adicionar");
                     Ui.Click(p, "Confirmar");
                 }),
-                On<Form>(m => Ui.Click(m, "OK")),
-                On<frmPagar>(p =>
+                Ui.Msg("OK"),
+                Ui.On<frmPagar>(p =>
                 {
-                    Assert.Equal(0, Count("SELECT COUNT(*) FROM Documento") + Count("SELECT COUNT(*) FROM DocumentoLinha"));
-                    Assert.Equal(0, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM Documento"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM DocumentoLinha"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
                     Assert.DoesNotContain(Linhas(p), x => x.IsPago || x.ParaProcessar);
                     Assert.Empty(NewPrints(before));
                     Ui.Click(p, "Fechar");
                 }),
-                On<frmMain>(f => f.Close())
+                Ui.On<frmMain>(f => f.Close())
             }));
         }
 
@@ -222,18 +159,18 @@ namespace GestorEspacos.Tests
         public void AnularDocumentoPrintsTheReversalTakesTheAmountOutAndFreesThePayments()
         {
             string[] before = null;
-            Main(Steps(PagarAna(), new[]
+            Ui.Main(Steps(PagarAna(), new[]
             {
-                On<frmMain>(f => { before = Prints(); Ui.Click(f, "Opções"); }),
-                On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
-                Member("1001"),
-                On<frmExtornos>(e =>
+                Ui.On<frmMain>(f => { before = Ui.Prints(); Ui.Click(f, "Opções"); }),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
+                Ui.Typed(MioResources.Cartao, "1001"),
+                Ui.On<frmExtornos>(e =>
                 {
                     Assert.Equal(new[] { "Venda - Ana Silva" }, ((DocumentoList)Ui.All<gridx>(e).First().DataSource).Select(d => d.Descricao));
                     Ui.Click(e, "Anular documento");
                 }),
-                On<frmMensagem>(m => Ui.Click(m, "Sim")),
-                On<frmMensagem>(m =>
+                Ui.On<frmMensagem>(m => Ui.Click(m, "Sim")),
+                Ui.On<frmMensagem>(m =>
                 {
                     string doc = NewPrints(before).Single();
                     Assert.Contains("Estorno de Venda - Ana Silva", doc);
@@ -241,27 +178,27 @@ namespace GestorEspacos.Tests
                     Assert.Matches(@"Total: +-26,00 €", doc);
                     Ui.Click(m, "OK");
                 }),
-                On<frmOpcoes>(o =>
+                Ui.On<frmOpcoes>(o =>
                 {
                     Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
-                    Assert.Equal(0, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
+                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
                     Assert.Empty(QuabeLor.Sige3.Pos.Pos.GetDocumentosParaAnular(frmMain.Utilizador, null, true));
                     Ui.Click(o, "Fechar");
                 }),
-                On<frmMain>(f => f.Close())
+                Ui.On<frmMain>(f => f.Close())
             }));
         }
 
         [Fact]
         public void VerDocumentoShowsTheLinesAndTotals()
         {
-            Main(Steps(PagarAna(), new[]
+            Ui.Main(Steps(PagarAna(), new[]
             {
-                On<frmMain>(f => Ui.Click(f, "Opções")),
-                On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
-                Member("1001"),
-                On<frmExtornos>(e => Ui.Click(e, "Ver documento")),
-                On<frmDocumentView>(v =>
+                Ui.On<frmMain>(f => Ui.Click(f, "Opções")),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Anular operações")),
+                Ui.Typed(MioResources.Cartao, "1001"),
+                Ui.On<frmExtornos>(e => Ui.Click(e, "Ver documento")),
+                Ui.On<frmDocumentView>(v =>
                 {
                     Assert.Equal(new[] { "2|16,00 €|13,01 €", "1|10,00 €|8,13 €" }, Ui.All<gridx>(v).First().Rows.Cast<DataGridViewRow>()
                         .Select(r => r.Cells[1].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value));
@@ -269,19 +206,19 @@ namespace GestorEspacos.Tests
                     Assert.True(Ui.All<gridx>(v).First().ReadOnly);
                     Ui.Click(v, "Fechar");
                 }),
-                On<frmExtornos>(e => Ui.Click(e, "Fechar")),
-                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
-                On<frmMain>(f => f.Close())
+                Ui.On<frmExtornos>(e => Ui.Click(e, "Fechar")),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                Ui.On<frmMain>(f => f.Close())
             }));
         }
 
         [Fact]
         public void PagamentosEmAtrasoListsTheUnpaidChargesUpToNow()
         {
-            Main(
-                On<frmMain>(f => Ui.Click(f, "Opções")),
-                On<frmOpcoes>(o => Ui.Click(o, "Pagamentos em atraso")),
-                On<frmPagamentosAtraso>(a =>
+            Ui.Main(
+                Ui.On<frmMain>(f => Ui.Click(f, "Opções")),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Pagamentos em atraso")),
+                Ui.On<frmPagamentosAtraso>(a =>
                 {
                     DataGridViewRow[] rows = Ui.All<gridx>(a).First().Rows.Cast<DataGridViewRow>().ToArray();
                     Assert.True(rows.All(r => r.Cells[1].Value is Bitmap));
@@ -290,20 +227,20 @@ namespace GestorEspacos.Tests
                     Assert.Equal(Meses(DateTime.Now).Select(m => "Carla Mendes|Treino Escola " + m + "|25"), l.Where(x => x.Contains("Treino")));
                     Ui.Click(a, "Fechar");
                 }),
-                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
-                On<frmMain>(f => f.Close()));
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                Ui.On<frmMain>(f => f.Close()));
         }
 
         [Fact]
         public void ContaCorrenteReprintsPaidChargesAndSuspendsUnpaidMonthlyOnes()
         {
             string[] before = null;
-            Main(Steps(PagarAna(), new[]
+            Ui.Main(Steps(PagarAna(), new[]
             {
-                On<frmMain>(f => { before = Prints(); Ui.Click(f, "Opções"); }),
-                On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
-                Member("1001"),
-                On<frmContaCorrente>(c =>
+                Ui.On<frmMain>(f => { before = Ui.Prints(); Ui.Click(f, "Opções"); }),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
+                Ui.Typed(MioResources.Cartao, "1001"),
+                Ui.On<frmContaCorrente>(c =>
                 {
                     Assert.Equal(24, Ui.All<gridx>(c).First().Columns[4].Width);
                     Marcar(c, "Futsal Amigos", "Cancelar pagamento");
@@ -311,26 +248,26 @@ namespace GestorEspacos.Tests
                     Assert.Contains("Venda - Ana Silva", NewPrints(before).Single());
                     Ui.Click(c, "Fechar");
                 }),
-                On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
-                Member("1006"),
-                On<frmContaCorrente>(c =>
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Conta corrente")),
+                Ui.Typed(MioResources.Cartao, "1006"),
+                Ui.On<frmContaCorrente>(c =>
                 {
                     Assert.Equal(Meses(DateTime.MaxValue).Select(m => "Treino Escola " + m + ":False"), Linhas(c).Select(p => p.Nome + ":" + p.IsPago));
                     Marcar(c, "Treino Escola", "Imprimir");
                     Assert.Single(NewPrints(before));
                     Marcar(c, "Treino Escola", "Cancelar pagamento");
                 }),
-                On<Form>(m => Ui.Click(m, "Sim")),
-                On<frmContaCorrente>(c =>
+                Ui.Msg("Sim"),
+                Ui.On<frmContaCorrente>(c =>
                 {
                     string[] meses = Meses(DateTime.MaxValue);
                     Assert.Equal(meses.Skip(1).Select(m => "Treino Escola " + m), Linhas(c).Select(p => p.Nome));
-                    Assert.Equal(Count("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE refHorarioBase = 2 AND strftime('%Y/%m', Data) = @p0", meses[0]),
-                        Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refUtilizador = 4 AND Estado = 1"));
+                    Assert.Equal(Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE refHorarioBase = 2 AND strftime('%Y/%m', Data) = @p0", meses[0]),
+                        Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refUtilizador = 4 AND Estado = 1"));
                     Ui.Click(c, "Fechar");
                 }),
-                On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
-                On<frmMain>(f => f.Close())
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                Ui.On<frmMain>(f => f.Close())
             }));
         }
 
@@ -404,7 +341,7 @@ namespace GestorEspacos.Tests
                 new List<DocumentoLinha> { new DocumentoLinha { Quant = 4, Descricao = "Futsal", PrecoComIva = 20, TaxaIva = 23 } });
             Assert.True(fut.SetPagamento(doc.Linhas[0]));
 
-            Assert.Equal(4, Count("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha = @p0", doc.Linhas[0].ID));
+            Assert.Equal(4L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha = @p0", doc.Linhas[0].ID));
             PorPagar pago = Linha(PorPagarList.SelectAllByUtilizador(1), "Futsal Amigos");
             Assert.True(pago.IsPago);
             Assert.Equal(80m, pago.TotalLinha);

@@ -1,14 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using QuabeLor.Business.GestaoEspacos;
 using QuabeLor.Forms.Common;
 using QuabeLor.SIGE3.Gestor;
 using QuabeLor.Sige3.GestorEspacos;
 using QuabeLor.Sige3.GestorEspacos.Classes;
-using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
 using Xunit;
 
 namespace GestorEspacos.Tests
@@ -35,9 +32,7 @@ namespace GestorEspacos.Tests
 
         static string[] Bookings(frmMain f)
         {
-            FieldInfo item = typeof(ucGestaoEspacosItem).GetField("_item", BindingFlags.NonPublic | BindingFlags.Instance);
-            return Ui.All<ucGestaoEspacosItem>(f).Where(t => t.Visible)
-                .Select(t => ((GestaoEspacoHorario)item.GetValue(t)).Nome).Distinct().OrderBy(n => n).ToArray();
+            return Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Nome).Distinct().OrderBy(n => n).ToArray();
         }
 
         [Fact]

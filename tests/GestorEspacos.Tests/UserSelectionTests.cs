@@ -25,17 +25,6 @@ namespace GestorEspacos.Tests
             Assert.Equal(expected, frmMain.Utilizador == null ? null : frmMain.Utilizador.Nome);
         }
 
-        /// <summary>Types a number on the keypad, as a card or a process number, and presses OK.</summary>
-        static Ui.Step Typed(string radio, string number)
-        {
-            return Ui.On<SeleccionarManual>(s =>
-            {
-                Ui.All<RadioButton>(s).First(r => r.Text == radio).Checked = true;
-                foreach (char c in number) Ui.Click(s, c.ToString());
-                Ui.Click(s, MioResources.Ok);
-            });
-        }
-
         /// <summary>Selects the grid row showing that text and presses the button.</summary>
         static void Pick(Form f, string text, string button)
         {
@@ -79,7 +68,7 @@ namespace GestorEspacos.Tests
         {
             Ui.Main(
                 Ui.On<frmMain>(f => { Adicionar(f, "Duarte Mendes"); f.Close(); }),
-                Typed(MioResources.Processo, "103"),
+                Ui.Typed(MioResources.Processo, "103"),
                 Ui.On<frmChooseTipoUtilizador>(c =>
                 {
                     ListBox lista = Ui.All<ListBox>(c).First();
@@ -108,7 +97,7 @@ namespace GestorEspacos.Tests
                     Assert.Same(frmMain.Utilizador.ImagemBmp, card.imagem);
                     f.Close();
                 }),
-                Typed(MioResources.Cartao, "1001"));
+                Ui.Typed(MioResources.Cartao, "1001"));
         }
 
         [Fact]
@@ -123,10 +112,10 @@ namespace GestorEspacos.Tests
                     Adicionar(f, null);
                     f.Close();
                 }),
-                Typed(MioResources.Cartao, "9999"),
-                Typed(MioResources.Processo, "999"),
-                Typed(MioResources.Processo, ""),
-                Typed(MioResources.Processo, "103"),
+                Ui.Typed(MioResources.Cartao, "9999"),
+                Ui.Typed(MioResources.Processo, "999"),
+                Ui.Typed(MioResources.Processo, ""),
+                Ui.Typed(MioResources.Processo, "103"),
                 Ui.On<frmChooseTipoUtilizador>(c => Ui.Click(c, MioResources.Cancel)));
         }
 
