@@ -139,16 +139,22 @@ namespace GestorEspacos.Tests
                 }));
         }
 
+        /// <summary>Opens Piscina's Monday in the day view and presses Pista 3 at the hour.</summary>
+        static Ui.Step Pista3(int hour)
+        {
+            return Ui.On<frmMain>(f =>
+            {
+                Page(f, "Piscina");
+                TapCell(Visible<PageSemana>(f), 0, 9);
+                TapCell(Visible<PagePiscina>(f), 2, hour);
+            });
+        }
+
         [Fact]
         public void ADayViewCellCreatesAWeeklyBookingOnAFreeSubSpace()
         {
             Ui.Main(
-                Ui.On<frmMain>(f =>
-                {
-                    Page(f, "Piscina");
-                    TapCell(Visible<PageSemana>(f), 0, 9);
-                    TapCell(Visible<PagePiscina>(f), 2, 18);
-                }),
+                Pista3(18),
                 Ui.Typed("Processo", "102"),
                 Ui.On<frmCreateHorario>(c =>
                 {
@@ -177,12 +183,7 @@ namespace GestorEspacos.Tests
         public void TwoSubSpacesArePaidTogetherUnlessIndividualIsPressed()
         {
             Ui.Main(
-                Ui.On<frmMain>(f =>
-                {
-                    Page(f, "Piscina");
-                    TapCell(Visible<PageSemana>(f), 0, 9);
-                    TapCell(Visible<PagePiscina>(f), 2, 18);
-                }),
+                Pista3(18),
                 Ui.Typed("Processo", "102"),
                 Ui.On<frmCreateHorario>(c =>
                 {
@@ -204,12 +205,7 @@ namespace GestorEspacos.Tests
         public void CreateRefusesAnEmptyNameReversedDatesNoSubSpaceOrAClash()
         {
             Ui.Main(
-                Ui.On<frmMain>(f =>
-                {
-                    Page(f, "Piscina");
-                    TapCell(Visible<PageSemana>(f), 0, 9);
-                    TapCell(Visible<PagePiscina>(f), 2, 9);
-                }),
+                Pista3(9),
                 Ui.Typed("Processo", "101"),
                 Ui.On<frmCreateHorario>(c => Ui.Click(c, "Confirmar")),
                 Ui.Msg("OK", "Tem de preencher o nome do horário"),
