@@ -247,18 +247,22 @@ namespace QuabeLor.Sige3.GestorEspacos
             return true;
         }
 
+        /// <summary>Juntar: asks for the member, who becomes current, and enrols them in the open booking.</summary>
         public static void AdicionarRun()
         {
+            Utilizador ut = SeleccionarManual.Run();
+            if (ut == null) return;
+            Utilizador = ut;
             if (GestaoEspacoHorario.IsMensalidade)
-                frmJuntarMensalidade.Run(Utilizador, GestaoEspacoHorario);
+                frmJuntarMensalidade.Run(ut, GestaoEspacoHorario);
             else
-                frmJuntar.Run(Utilizador, GestaoEspacoHorario);
+                frmJuntar.Run(ut, GestaoEspacoHorario);
             RefreshHorario();
         }
 
         public static bool AdicionarTest()
         {
-            return Utilizador != null;
+            return GestaoEspacoHorario != null;
         }
 
         public static void SuspenderRun()

@@ -8,8 +8,8 @@ using QuabeLor.Business;
 namespace QuabeLor.Sige3.GestorEspacos.Classes
 {
     /// <summary>
-    /// Builds PorPagar lines from payment rows, merging rows that belong to the same space (and
-    /// month, for monthly ones).
+    /// Builds PorPagar lines from payment rows, merging rows that belong to the same member and
+    /// space (and month, for monthly ones).
     /// </summary>
     internal class PorPagarList : List<PorPagar>
     {
@@ -103,8 +103,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
                     return -1;
                 if (pg.GestaoEspacoHorario.GestaoEspacoBase == null)
                     return -1;
-                // Monthly payments match by space and month; hourly ones by space alone, so all
-                // hours of a space merge.
+                // Each line holds one member's payments. Monthly payments match by space and
+                // month; hourly ones by space alone, so all of a member's hours of a space merge.
+                if (this[i].Pagamentos[0].Utilizador.ID != pg.Utilizador.ID)
+                    continue;
                 if (pg.GestaoEspacoHorario.IsMensalidade)
                 {
                     if (this[i].GestaoEspacoBase.ID == pg.GestaoEspacoHorario.GestaoEspacoBase.ID

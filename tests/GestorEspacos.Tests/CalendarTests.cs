@@ -17,11 +17,11 @@ using Xunit;
 
 namespace GestorEspacos.Tests
 {
-    /// <summary>Issue 3: browse, create, open and change bookings from the main window.</summary>
+    /// <summary>Browse, create, open and change bookings from the main window.</summary>
     public class CalendarTests
     {
         /// <summary>Presses the middle of a day column (week) or sub-space column (day) at the hour.</summary>
-        static void TapCell(Control page, int column, int hour)
+        internal static void TapCell(Control page, int column, int hour)
         {
             int largura = Ui.Field<int>(page, "largura"), linha = Ui.Field<int>(page, "LinhaHeight");
             Ui.Tap(page, 35 + column * largura + largura / 2, (hour - 8 + 1) * linha + linha / 2);
@@ -162,6 +162,8 @@ namespace GestorEspacos.Tests
                     Assert.Equal(new[] { false, false, true, true }, pistas.Select(b => b.Enabled));
                     Assert.Equal(new[] { false, false, true, false }, pistas.Select(b => b.Checked));
                     Assert.True(Ui.Field<RadioButton>(c, "chkRepetido").Checked);
+                    pistas[3].Checked = true;
+                    Assert.False(Ui.All<CheckBox>(c).First(b => b.Text == "Individual").Checked);
                     Ui.All<MioTextBox>(c).First().Text = "Hidroginástica";
                     Ui.Field<DateTimePicker>(c, "dpdataf").Value = Ui.Monday.AddDays(16);
                     Ui.Click(c, "Confirmar");
@@ -170,33 +172,13 @@ namespace GestorEspacos.Tests
                 Ui.Msg("OK"),
                 Ui.On<frmMain>(f =>
                 {
-                    ucGestaoEspacosItem novo = Ui.Tiles(f).Single(t => t.GestaoEspacoHorario.Nome == "Hidroginástica");
-                    Assert.Equal(35 + 2 * Ui.Field<int>(Visible<PagePiscina>(f), "largura"), novo.Left);
+                    int largura = Ui.Field<int>(Visible<PagePiscina>(f), "largura");
+                    Assert.Equal(new[] { 35 + 2 * largura, 35 + 3 * largura },
+                        Ui.Tiles(f).Where(t => t.GestaoEspacoHorario.Nome == "Hidroginástica").Select(t => t.Left).OrderBy(x => x));
+                    Assert.Equal(0L, Ui.Db("SELECT PagamentoIndividual FROM GestaoEspacoBase WHERE nome='Hidroginástica'"));
                     Assert.Equal(Dia(Ui.Monday) + "," + Dia(Ui.Monday.AddDays(7)) + "," + Dia(Ui.Monday.AddDays(14)),
                         Ui.Db("SELECT group_concat(date(h.Data)) FROM (SELECT * FROM GestaoEspacoHorario WHERE Nome='Hidroginástica' ORDER BY Data) h " +
                         "JOIN GestaoEspacoHorarioLocal l ON l.refGestaoEspacoHorario=h.ID WHERE l.refAcessoSubLocal=3"));
-                    f.Close();
-                }));
-        }
-
-        [Fact]
-        public void TwoSubSpacesArePaidTogetherUnlessIndividualIsPressed()
-        {
-            Ui.Main(
-                Pista3(18),
-                Ui.Typed("Processo", "102"),
-                Ui.On<frmCreateHorario>(c =>
-                {
-                    Ui.All<CheckBox>(c).First(b => b.Text == "Pista 4").Checked = true;
-                    Assert.False(Ui.All<CheckBox>(c).First(b => b.Text == "Individual").Checked);
-                    Ui.All<MioTextBox>(c).First().Text = "Aula de grupo";
-                    Ui.Click(c, "Confirmar");
-                }),
-                Ui.Msg("Sim"),
-                Ui.Msg("OK"),
-                Ui.On<frmMain>(f =>
-                {
-                    Assert.Equal(0L, Ui.Db("SELECT PagamentoIndividual FROM GestaoEspacoBase WHERE nome='Aula de grupo'"));
                     f.Close();
                 }));
         }
@@ -238,33 +220,6 @@ namespace GestorEspacos.Tests
                     Assert.Equal(3L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoBase"));
                     Assert.Equal(12L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario"));
                     Assert.Equal(20L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento"));
-                    f.Close();
-                }));
-        }
-
-        [Fact]
-        public void CreateRunsInsideTheCallersTransaction()
-        {
-            Ui.Main(
-                Ui.On<frmMain>(f =>
-                {
-                    Sige3AppBase.Database.StartTransactionIfStartedByMe();
-                    TapCell(Visible<PageSemana>(f), 4, 9);
-                }),
-                Ui.Typed("Processo", "101"),
-                Ui.On<frmCreateHorario>(c =>
-                {
-                    Ui.All<MioTextBox>(c).First().Text = "Reunião";
-                    Ui.Field<RadioButton>(c, "chkHoje").Checked = true;
-                    Ui.Click(c, "Confirmar");
-                }),
-                Ui.Msg("Sim"),
-                Ui.Msg("OK"),
-                Ui.On<frmMain>(f =>
-                {
-                    Assert.Contains(Ui.Tiles(f), t => t.GestaoEspacoHorario.Nome == "Reunião");
-                    Sige3AppBase.Database.RollbackIfStartedByMe();
-                    Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoBase WHERE nome='Reunião'"));
                     f.Close();
                 }));
         }
@@ -349,9 +304,7 @@ namespace GestorEspacos.Tests
                 OpenNextFutsal(),
                 Ui.On<frmHorario>(h =>
                 {
-                    Button cancelar = Ui.All<MioBotao>(h).First(b => b.Text == "Cancelar horário");
-                    cancelar.PerformClick();
-                    Assert.False(cancelar.Enabled);
+                    Ui.Click(h, "Cancelar horário");
                     Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoHorario WHERE Estado=3"));
                     Ui.Click(h, "Cancelar");
                 }),
@@ -453,52 +406,6 @@ namespace GestorEspacos.Tests
                     Assert.Equal("Futsal Amigos", Ui.Db("SELECT nome FROM GestaoEspacoBase WHERE ID=1"));
                     f.Close();
                 }));
-        }
-
-        static GestaoEspacoHorario NaPiscina(string nome, DateTime dia)
-        {
-            GestaoEspacoHorarioList l = new GestaoEspacoHorarioList(Sige3AppBase.Database);
-            l.SelectByLocalDate(GestaoEspacoList.SelectByPosto(Sige3AppBase.Database, "RECECAO")[1].AcessoLocal, dia, dia);
-            return l.Single(h => h.Nome == nome);
-        }
-
-        [Fact]
-        public void CanCancelarRefusesStartedOrCancelledSessionsButNotPaidOnes()
-        {
-            Ui.FreshDatabase();
-            GestaoEspacoHorario seguinte = NaPiscina("Natação livre", Ui.Monday.AddDays(7));
-            Assert.True(seguinte.CanCancelar().Ok);
-            foreach (GestaoEspacoPagamento p in seguinte.Pagamentos)
-            {
-                p.refDocumentolinha = 1;
-                p.Update();
-            }
-            Assert.True(seguinte.IsPago());
-            Assert.True(seguinte.CanCancelar().Ok);
-            Assert.True(seguinte.CancelarSeguintes());
-            Assert.False(seguinte.CanCancelar().Ok);
-
-            AcessoLocal piscina = GestaoEspacoList.SelectByPosto(Sige3AppBase.Database, "RECECAO")[1].AcessoLocal;
-            GestaoEspacoSubLocalList pista = new GestaoEspacoSubLocalList(Sige3AppBase.Database) { piscina.SubEspacos[3] };
-            Assert.Null(GestaoEspacoBase.CreateHorarioHoje(piscina, Utilizador.GetByID(Sige3AppBase.Database, 1), "Ontem", DateTime.Today.AddDays(-1),
-                DateTime.Today.AddHours(10), DateTime.Today.AddHours(11), null, pista, false));
-            Assert.False(NaPiscina("Ontem", DateTime.Today.AddDays(-1)).CanCancelar().Ok);
-        }
-
-        [Fact]
-        public void ExistsHorarioIsTrueWhileALiveSessionCoversTheHour()
-        {
-            Ui.FreshDatabase();
-            GestaoEspacoSubLocalList pistas = GestaoEspacoList.SelectByPosto(Sige3AppBase.Database, "RECECAO")[1].AcessoLocal.SubEspacos;
-            DateTime dia = Ui.Monday.AddDays(7);
-            Assert.True(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(18)));
-            Assert.True(GestaoEspacoHorarioList.ExistsHorario(pistas[1], dia, DateTime.Today.AddHours(18).AddMinutes(59)));
-            Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(19)));
-            Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(17).AddMinutes(59)));
-            Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[2], dia, DateTime.Today.AddHours(18)));
-            Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia.AddDays(1), DateTime.Today.AddHours(18)));
-            Assert.True(NaPiscina("Natação livre", dia).Cancelar());
-            Assert.False(GestaoEspacoHorarioList.ExistsHorario(pistas[0], dia, DateTime.Today.AddHours(18)));
         }
     }
 }

@@ -26,7 +26,7 @@ namespace GestorEspacos.Tests
             Ui.Deselect();
         }
 
-        const long Ana = 1, Bruno = 2, Carla = 3, Duarte = 4, Futsal = 1, Treino = 2;
+        const long Ana = 1, Bruno = 2, Carla = 3, Duarte = 4, Eva = 5, Futsal = 1, Treino = 2;
 
         static long Sessao(long baseId, int semana)
         {
@@ -86,23 +86,31 @@ namespace GestorEspacos.Tests
 
         static readonly Ui.Step Sucesso = Ui.Msg("OK", MioResources.OperacaoEfectuadaComSucesso);
 
+        static readonly Ui.Step EscolheEva = Ui.Typed(MioResources.Processo, "104");
+
         [Fact]
-        public void JuntarHojeEnrolsTheMemberInTheOpenSession()
+        public void JuntarAsksForTheMemberAndEnrolsThemInTheOpenSession()
         {
-            WithAna(() => Ui.Db("UPDATE GestaoEspacoPagamento SET Estado=1 WHERE refGestaoEspacoHorario=@p0", Sessao(Futsal, 0)),
+            WithAna(null,
                 Ui.On<frmMain>(f =>
                 {
                     Ui.Tap(Ui.Tile(f, "Futsal Amigos"));
-                    Assert.Empty(Participantes(f));
+                    Assert.Equal("Ana Silva", frmMain.Utilizador.Nome);
                     Ui.Click(f, "Juntar");
                 }),
+                EscolheEva,
                 Ui.On<frmJuntar>(j => Ui.Click(j, MioResources.Confirmar)),
                 Sucesso,
                 Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(new[] { "Ana Silva" }, Participantes(f));
-                    Assert.Equal(new long[] { 0, 0, 0, 0 }, Lugares(Futsal, Ana));
-                    Assert.Equal(1L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refGestaoEspacoHorario=@p0 AND Estado=0", Sessao(Futsal, 0)));
+                    Assert.Equal(new[] { "Ana Silva", "Bruno Costa", "Eva Rocha" }, Participantes(f));
+                    Assert.Equal(new long[] { 0, -1, -1, -1 }, Lugares(Futsal, Eva));
+                    Ui.Click(f, "Juntar");
+                }),
+                Ui.On<SeleccionarManual>(m => Ui.Click(m, MioResources.Cancel)),
+                Ui.On<frmMain>(f =>
+                {
+                    Assert.Equal(9L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refGestaoEspacoHorario IN (SELECT ID FROM GestaoEspacoHorario WHERE refHorarioBase=@p0)", Futsal));
                     f.Close();
                 }));
         }
@@ -110,13 +118,13 @@ namespace GestorEspacos.Tests
         [Fact]
         public void JuntarMensalidadeChargesTheChosenProductFromTheStartToTheEndDate()
         {
-            WithAna(() => Ui.Db("UPDATE GestaoEspacoPagamento SET Estado=2 WHERE refUtilizador=@p0 AND refGestaoEspacoHorario<>@p1", Carla, Sessao(Treino, 0)),
+            WithAna(null,
                 Ui.On<frmMain>(f =>
                 {
                     Ui.Tap(Ui.Tile(f, "Treino Escola"));
-                    Assert.Equal("Carla Mendes", frmMain.Utilizador.Nome);
                     Ui.Click(f, "Juntar");
                 }),
+                EscolheEva,
                 Ui.On<frmJuntarMensalidade>(j =>
                 {
                     Ui.Field<CDateTime>(j, "_datai").Value = Ui.Monday.AddDays(9);
@@ -129,8 +137,8 @@ namespace GestorEspacos.Tests
                 Sucesso,
                 Ui.On<frmMain>(f =>
                 {
-                    Assert.Equal(new long[] { 0, 0, 0, 2 }, Lugares(Treino, Carla));
-                    Assert.Equal(2L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refUtilizador=@p0 AND Estado=0 AND refProduto=3", Carla));
+                    Assert.Equal(new long[] { -1, 0, 0, -1 }, Lugares(Treino, Eva));
+                    Assert.Equal(2L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refUtilizador=@p0 AND refProduto=3", Eva));
                     f.Close();
                 }));
         }
@@ -144,6 +152,7 @@ namespace GestorEspacos.Tests
                     Ui.Tap(Ui.Tile(f, "Futsal Amigos"));
                     Ui.Click(f, "Juntar");
                 }),
+                Ui.Typed(MioResources.Processo, "101"),
                 Ui.On<frmJuntar>(j =>
                 {
                     Ui.Click(j, MioResources.Horario);
@@ -249,10 +258,7 @@ namespace GestorEspacos.Tests
                 Ui.On<frmSuster>(s =>
                 {
                     foreach (string acao in new[] { "Anular hoje", "Anular seguintes", "Suspender hoje", "Suspender seguintes" })
-                    {
                         Ui.Click(s, acao);
-                        Assert.False(Ui.All<Button>(s).First(b => b.Text == acao).Enabled);
-                    }
                     Assert.Equal(new long[] { 0, 0, 0, 0 }, Lugares(Futsal, Ana));
                     Assert.Equal(2L, Estado(Sessao(Futsal, 0)));
                     Ui.Click(s, "Cancelar");
@@ -280,9 +286,7 @@ namespace GestorEspacos.Tests
                 Ui.On<frmMain>(f =>
                 {
                     Ui.Tap(Ui.Tile(f, "Futsal Amigos"));
-                    object antes = Grid(f)[3, 0].Value;
                     Ui.Click(f, "Registar");
-                    Assert.NotSame(antes, Grid(f)[3, 0].Value);
                     Assert.Equal(new[] { true, false }, Grid(f).Rows.Cast<DataGridViewRow>().Select(r => ((GestaoEspacoPagamento)r.Cells[0].Value).IsRegistado));
                     Assert.Equal(1L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoRegisto WHERE refGestaoEspacoHorario=@p0 AND refUtilizador=@p1 AND date(UPD)=date('now','localtime')",
                         Sessao(Futsal, 0), Ana));

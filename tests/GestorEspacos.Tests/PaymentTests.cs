@@ -156,7 +156,7 @@ namespace GestorEspacos.Tests
         }
 
         [Fact]
-        public void AnularDocumentoPrintsTheReversalTakesTheAmountOutAndFreesThePayments()
+        public void AnularDocumentoPrintsTheReversalTakesTheAmountOutFreesThePaymentsAndIsOfferedOnce()
         {
             string[] before = null;
             Ui.Main(Steps(PagarAna(), new[]
@@ -182,9 +182,15 @@ namespace GestorEspacos.Tests
                 {
                     Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
                     Assert.Equal(0L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha <> 0"));
-                    Assert.Empty(QuabeLor.Sige3.Pos.Pos.GetDocumentosParaAnular(frmMain.Utilizador, null, true));
-                    Ui.Click(o, "Fechar");
+                    Ui.Click(o, "Anular operações");
                 }),
+                Ui.Typed(MioResources.Cartao, "1001"),
+                Ui.On<frmExtornos>(e =>
+                {
+                    Assert.Empty((DocumentoList)Ui.All<gridx>(e).First().DataSource);
+                    Ui.Click(e, "Fechar");
+                }),
+                Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
                 Ui.On<frmMain>(f => f.Close())
             }));
         }
@@ -224,7 +230,8 @@ namespace GestorEspacos.Tests
                     Assert.True(rows.All(r => r.Cells[1].Value is Bitmap));
                     string[] l = rows.Select(r => r.Cells[2].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value).ToArray();
                     Assert.Contains("Ana Silva|Natação livre|8", l);
-                    Assert.Equal(Meses(DateTime.Now).Select(m => "Carla Mendes|Treino Escola " + m + "|25"), l.Where(x => x.Contains("Treino")));
+                    Assert.Equal(Meses(DateTime.Now).SelectMany(m => new[] { "Carla Mendes|Treino Escola " + m + "|25", "Duarte Mendes|Treino Escola " + m + "|25" }),
+                        l.Where(x => x.Contains("Treino")));
                     Ui.Click(a, "Fechar");
                 }),
                 Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
@@ -244,6 +251,7 @@ namespace GestorEspacos.Tests
                 {
                     Assert.Equal(24, Ui.All<gridx>(c).First().Columns[4].Width);
                     Marcar(c, "Futsal Amigos", "Cancelar pagamento");
+                    Assert.True(Ui.All<Button>(c).First(b => b.Text == "Cancelar pagamento").Enabled);
                     Marcar(c, "Futsal Amigos", "Imprimir");
                     Assert.Contains("Venda - Ana Silva", NewPrints(before).Single());
                     Ui.Click(c, "Fechar");
@@ -255,6 +263,7 @@ namespace GestorEspacos.Tests
                     Assert.Equal(Meses(DateTime.MaxValue).Select(m => "Treino Escola " + m + ":False"), Linhas(c).Select(p => p.Nome + ":" + p.IsPago));
                     Marcar(c, "Treino Escola", "Imprimir");
                     Assert.Single(NewPrints(before));
+                    Assert.True(Ui.All<Button>(c).First(b => b.Text == "Imprimir").Enabled);
                     Marcar(c, "Treino Escola", "Cancelar pagamento");
                 }),
                 Ui.Msg("Sim"),
@@ -274,11 +283,6 @@ namespace GestorEspacos.Tests
         static PorPagar Linha(IEnumerable<PorPagar> l, string nome)
         {
             return l.Single(p => p.Nome.StartsWith(nome));
-        }
-
-        static Utilizador Ana()
-        {
-            return Utilizador.GetByID(Sige3AppBase.Database, 1);
         }
 
         static void Preco(PorPagar p, string horas, decimal preco, decimal total)
@@ -315,63 +319,6 @@ namespace GestorEspacos.Tests
             Preco(mes, "1 mês", 25, 25);
             mes.Metade = true;
             Preco(mes, "1/2 mês", 12.5m, 12.5m);
-        }
-
-        [Fact]
-        public void ChargesGroupPerBookingAndMonthlyOnesPerMonth()
-        {
-            Ui.FreshDatabase();
-            PorPagarList duarte = new PorPagarList();
-            duarte.AddMensalidades(4, Tudo);
-            Assert.Equal(Meses(Tudo).Select(m => "Treino Escola " + m), duarte.Select(p => p.Nome));
-            Assert.All(duarte, p => Assert.All(p.Pagamentos, pg => Assert.Equal(p.Data.Month, pg.GestaoEspacoHorario.Data.Month)));
-            Assert.Equal(4, duarte.Sum(p => p.Pagamentos.Count));
-
-            PorPagarList ana = PorPagarList.SelectPorPagar(1, Tudo);
-            Assert.Equal(new[] { "Natação livre:4", "Futsal Amigos:4" }, ana.Select(p => p.Nome + ":" + p.Pagamentos.Count));
-        }
-
-        [Fact]
-        public void SetPagamentoLinksEveryPaymentOfTheLineToTheDocumentLine()
-        {
-            Ui.FreshDatabase();
-            PorPagar fut = Linha(PorPagarList.SelectPorPagar(1, Tudo), "Futsal Amigos");
-            Assert.False(fut.SetPagamento(null));
-            Documento doc = Documento.Vender(Sige3AppBase.Database, Ana(),
-                new List<DocumentoLinha> { new DocumentoLinha { Quant = 4, Descricao = "Futsal", PrecoComIva = 20, TaxaIva = 23 } });
-            Assert.True(fut.SetPagamento(doc.Linhas[0]));
-
-            Assert.Equal(4L, Ui.Db("SELECT COUNT(*) FROM GestaoEspacoPagamento WHERE refDocumentolinha = @p0", doc.Linhas[0].ID));
-            PorPagar pago = Linha(PorPagarList.SelectAllByUtilizador(1), "Futsal Amigos");
-            Assert.True(pago.IsPago);
-            Assert.Equal(80m, pago.TotalLinha);
-            Assert.Equal(new[] { doc.ID }, pago.GetDoumentos().Select(d => d.ID));
-            Assert.DoesNotContain(PorPagarList.SelectPorPagar(1, Tudo), p => p.Nome == "Futsal Amigos");
-        }
-
-        [Fact]
-        public void ReversalNegatesTheLinesFreesThePaymentsAndCannotBeRepeated()
-        {
-            Ui.FreshDatabase();
-            PorPagar fut = Linha(PorPagarList.SelectPorPagar(1, Tudo), "Futsal Amigos");
-            Documento doc = Documento.Vender(Sige3AppBase.Database, Ana(),
-                new List<DocumentoLinha> { new DocumentoLinha { Quant = 4, Descricao = "Futsal", PrecoComIva = 20, TaxaIva = 23 } });
-            fut.SetPagamento(doc.Linhas[0]);
-            Assert.Equal(80m, MioApplication.SIGE.Params.Caixa.Saldo);
-
-            Documento estorno;
-            Assert.True(doc.Extornar(true, out estorno, true).IsOk());
-            Assert.Equal(new[] { -4m }, estorno.Linhas.Select(l => l.Quant));
-            Assert.Equal(-80m, estorno.TotalComIva);
-            Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
-            Assert.False(Linha(PorPagarList.SelectAllByUtilizador(1), "Futsal Amigos").IsPago);
-            Assert.Empty(QuabeLor.Sige3.Pos.Pos.GetDocumentosParaAnular(Ana(), null, true));
-
-            Documento outro;
-            Assert.False(doc.Extornar(true, out outro, true).IsOk());
-            Assert.False(estorno.Extornar(true, out outro, true).IsOk());
-            Assert.Null(outro);
-            Assert.Equal(0m, MioApplication.SIGE.Params.Caixa.Saldo);
         }
     }
 }

@@ -3,9 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using QuabeLor.Forms.Common;
+using QuabeLor.Forms.SIGE3;
 using QuabeLor.SIGE3.Gestor;
 using QuabeLor.Sige3.GestorEspacos;
 using QuabeLor.Sige3.GestorEspacos.Classes;
+using QuabeLor.Sige3.GestorEspacos.Panels.Opcoes;
+using QuabeLor.Sige3.GestorEspacos.Panels.Pages;
+using QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids;
 using Xunit;
 
 namespace GestorEspacos.Tests
@@ -54,18 +58,29 @@ namespace GestorEspacos.Tests
         }
 
         [Fact]
-        public void SairCancelsLogsOutAndEnds()
+        public void SairCancelsLogsOutLeavingNoMemberCurrentAndEnds()
         {
             Ui.Run(StartProgram, Login(),
                 Ui.On<frmMain>(f => Ui.Click(f, "Sair")),
                 Ui.On<frmMensagem>(m => Ui.Click(m, "Cancelar")),
                 Ui.On<frmMain>(f =>
                 {
-                    Assert.True(f.Visible);
+                    Ui.Tap(Ui.Tile(f, "Futsal Amigos"));
+                    gridx grid = Ui.All<gridx>(f).First();
+                    grid.CurrentCell = grid[1, 1];
+                    Assert.Equal("Bruno Costa", frmMain.Utilizador.Nome);
+                    Ui.Click(f, "Voltar");
                     Ui.Click(f, "Sair");
                 }),
                 Ui.On<frmMensagem>(m => Ui.Click(m, "Terminar sessão")),
                 Login(),
+                Ui.On<frmMain>(f =>
+                {
+                    Assert.Null(frmMain.Utilizador);
+                    Assert.DoesNotContain("Bruno Costa", Ui.All<fotografia>(f).First().texto_detalhes);
+                    CalendarTests.TapCell(Ui.All<PageSemana>(f).First(p => p.Visible), 3, 15);
+                }),
+                Ui.On<SeleccionarManual>(s => Ui.Click(s, "Cancelar")),
                 Ui.On<frmMain>(f => Ui.Click(f, "Sair")),
                 Ui.On<frmMensagem>(m => Ui.Click(m, "Desligar")));
             Assert.Equal(ShutdownOptions.Shutdown, frmMain.ShutdownOptions);

@@ -203,8 +203,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                 cb3.Visible = false;
                 cb3.CheckedChanged += new EventHandler(cb3_CheckedChanged);
                 panelhorario.Controls.Add(cb3);
-                // A sub-space preselected above left the flag at its initial true; it follows the
-                // toggle from here on.
+                // The flag follows the toggle, which starts unchecked.
                 _individual = cb3.Checked;
             }
             else if (_acessoLocal.SubEspacos.Count == 1)

@@ -8,7 +8,7 @@ using System;
 
 namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 {
-	using QuabeLor.Sige3.GestorEspacos.Properties;
+    using QuabeLor.Sige3.GestorEspacos.Properties;
     /// <summary>
     /// Panel with the grid of payments for the current time slot. The selected row sets
     /// frmMain.Utilizador.
@@ -41,7 +41,9 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
         /// </summary>
         void UpdateSelected()
         {
-            if(this.grid.SelectedRowIndex == -1)
+            // No member is taken while no booking is open: the hidden grid keeps its rows after
+            // Voltar and log out.
+            if(this.grid.SelectedRowIndex == -1 || frmMain.GestaoEspacoHorario == null)
                 return;
 
             GestaoEspacoPagamento v = (GestaoEspacoPagamento)this.grid[0, grid.SelectedRowIndex].Value;
