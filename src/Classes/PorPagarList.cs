@@ -59,7 +59,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
             PorPagar p;
             int index = -1;
             if (IsMensalidadeUnica)
-                index = IndexOfPagamentoUnico(data);
+                index = IndexOfPagamentoUnico(pg, data);
             else
                 index = IndexOfPagamento(pg);
             if (index == -1)
@@ -72,10 +72,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
         }
 
         /// <summary>
-        /// Matches the first monthly line of the same year and month, whatever its space, so all
-        /// monthly charges of a month share one line.
+        /// Matches the member's first monthly line of the same year and month, whatever its space, so
+        /// all of a member's monthly charges of a month share one line.
         /// </summary>
-        private int IndexOfPagamentoUnico(DateTime data)
+        private int IndexOfPagamentoUnico(GestaoEspacoPagamento pg, DateTime data)
         {
             int i = 0;
             while (i < Count)
@@ -86,7 +86,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
                 else if (!this[i].GestaoEspacoBase.IsMensalidade)
                 {
                 }
-                else if (this[i].Data.Month == data.Month && this[i].Data.Year == data.Year)
+                else if (this[i].Pagamentos[0].Utilizador.ID == pg.Utilizador.ID
+                    && this[i].Data.Month == data.Month && this[i].Data.Year == data.Year)
                     return i;
                 i++;
             }

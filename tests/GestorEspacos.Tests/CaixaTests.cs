@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QuabeLor.Business;
 using QuabeLor.Business.Config.Operadores;
@@ -165,7 +163,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void WithoutCountingTheClosingTakesOutTheWholeBalance()
         {
-            Setting("FechoCaixaIdentificar", "false");
+            Ui.Setting("FechoCaixaIdentificar", "false");
             try
             {
                 Run(() => { Abrir(); Pagar(1, 20); }, "Fechar caixa",
@@ -180,7 +178,7 @@ namespace GestorEspacos.Tests
                         Assert.Empty(Impressos("FechoCaixaResumo"));
                     }));
             }
-            finally { Setting("FechoCaixaIdentificar", "true"); }
+            finally { Ui.Setting("FechoCaixaIdentificar", "true"); }
         }
 
         [Fact]
@@ -203,7 +201,7 @@ namespace GestorEspacos.Tests
         [Fact]
         public void PrintTicketA4PrintsTheListingOfWhatTheClosingCoversAndNoBalanceTicket()
         {
-            Setting("PrintTicketA4", "true");
+            Ui.Setting("PrintTicketA4", "true");
             try
             {
                 Run(() => { Abrir(); Pagar(1, 20); Fechar(2, 5); Pagar(2, 12.5m); }, "Imprimir fecho",
@@ -225,7 +223,7 @@ namespace GestorEspacos.Tests
                         Assert.Empty(Impressos("SaldoCaixa"));
                     }));
             }
-            finally { Setting("PrintTicketA4", "false"); }
+            finally { Ui.Setting("PrintTicketA4", "false"); }
         }
 
         [Fact]
@@ -336,14 +334,6 @@ namespace GestorEspacos.Tests
                 foreach (char c in n) Ui.Click(q, c.ToString());
                 Ui.Click(q, "OK");
             });
-        }
-
-        /// <summary>Settings read through ConfigurationManager, changed for one test (Mono keeps them in its client configuration).</summary>
-        static void Setting(string key, string value)
-        {
-            object sys = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            Configuration c = (Configuration)sys.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sys);
-            c.AppSettings.Settings[key].Value = value;
         }
     }
 }

@@ -218,24 +218,32 @@ namespace GestorEspacos.Tests
             }));
         }
 
-        [Fact]
-        public void PagamentosEmAtrasoListsTheUnpaidChargesUpToNow()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PagamentosEmAtrasoListsTheUnpaidChargesUpToNow(bool mensalidadeUnica)
         {
-            Ui.Main(
-                Ui.On<frmMain>(f => Ui.Click(f, "Opções")),
-                Ui.On<frmOpcoes>(o => Ui.Click(o, "Pagamentos em atraso")),
-                Ui.On<frmPagamentosAtraso>(a =>
-                {
-                    DataGridViewRow[] rows = Ui.All<gridx>(a).First().Rows.Cast<DataGridViewRow>().ToArray();
-                    Assert.True(rows.All(r => r.Cells[1].Value is Bitmap));
-                    string[] l = rows.Select(r => r.Cells[2].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value).ToArray();
-                    Assert.Contains("Ana Silva|Natação livre|8", l);
-                    Assert.Equal(Meses(DateTime.Now).SelectMany(m => new[] { "Carla Mendes|Treino Escola " + m + "|25", "Duarte Mendes|Treino Escola " + m + "|25" }),
-                        l.Where(x => x.Contains("Treino")));
-                    Ui.Click(a, "Fechar");
-                }),
-                Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
-                Ui.On<frmMain>(f => f.Close()));
+            Ui.Setting("MensalidadeUnicaPorUtilizador", mensalidadeUnica.ToString().ToLower());
+            try
+            {
+                Ui.Main(
+                    Ui.On<frmMain>(f => Ui.Click(f, "Opções")),
+                    Ui.On<frmOpcoes>(o => Ui.Click(o, "Pagamentos em atraso")),
+                    Ui.On<frmPagamentosAtraso>(a =>
+                    {
+                        DataGridViewRow[] rows = Ui.All<gridx>(a).First().Rows.Cast<DataGridViewRow>().ToArray();
+                        Assert.True(rows.All(r => r.Cells[1].Value is Bitmap));
+                        string[] l = rows.Select(r => r.Cells[2].Value + "|" + r.Cells[3].Value + "|" + r.Cells[4].Value).ToArray();
+                        Assert.Contains("Ana Silva|Natação livre|8", l);
+                        string nome = mensalidadeUnica ? "" : "Treino Escola ";
+                        Assert.Equal(Meses(DateTime.Now).SelectMany(m => new[] { "Carla Mendes|" + nome + m + "|25", "Duarte Mendes|" + nome + m + "|25" }),
+                            l.Where(x => !x.StartsWith("Ana Silva")));
+                        Ui.Click(a, "Fechar");
+                    }),
+                    Ui.On<frmOpcoes>(o => Ui.Click(o, "Fechar")),
+                    Ui.On<frmMain>(f => f.Close()));
+            }
+            finally { Ui.Setting("MensalidadeUnicaPorUtilizador", "false"); }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -197,6 +198,14 @@ namespace GestorEspacos.Tests
         {
             string pasta = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Sige3AppBase.Setting("PastaImpressao"));
             return Directory.Exists(pasta) ? Directory.GetFiles(pasta, tipo == null ? "*" : tipo + "_*.txt").OrderBy(x => x).ToArray() : new string[0];
+        }
+
+        /// <summary>Settings read through ConfigurationManager, changed for one test (Mono keeps them in its client configuration).</summary>
+        public static void Setting(string key, string value)
+        {
+            object sys = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Configuration c = (Configuration)sys.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sys);
+            c.AppSettings.Settings[key].Value = value;
         }
     }
 }
