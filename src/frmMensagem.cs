@@ -390,6 +390,9 @@ namespace QuabeLor.Sige3.GestorEspacos
             {
                 components.Dispose();
             }
+            // The timer is stopped with the form, also when a button closed it before the delay.
+            if (disposing && timeout != null)
+                timeout.Dispose();
             base.Dispose(disposing);
         }
 

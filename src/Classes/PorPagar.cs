@@ -114,10 +114,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
                     metade = 0.5M;
                 if (GestaoEspacoBase == null)
                     return 0;
-                else if (GestaoEspacoBase.IsMensalidade && Pagamentos.Count > 0)
+                else if (GestaoEspacoBase.IsMensalidade && Pagamentos.Count > 0 && Pagamentos[0].Produto != null)
                 {
-                    // Unlike PrecoBase, this branch does not check that the first payment has a
-                    // product.
                     return CalteviaConv.Arredondamento(Pagamentos[0].Produto.GetPrecoProduto(null, utilizador, utilizador != null ? utilizador.refUtilizadorClasse : 0).Total1 * metade);
                 }
                 else if (GestaoEspacoBase.Produto != null)

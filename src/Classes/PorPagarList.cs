@@ -98,12 +98,14 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
         {
             for (int i = 0; i < Count; i++)
             {
-                // Any line without a space, or a payment without schedule or space, stops the
-                // search and forces a new line.
-                if (this[i].GestaoEspacoBase == null || pg.GestaoEspacoHorario == null)
+                // A payment without schedule or space forces a new line; a line without a space
+                // matches nothing.
+                if (pg.GestaoEspacoHorario == null)
                     return -1;
                 if (pg.GestaoEspacoHorario.GestaoEspacoBase == null)
                     return -1;
+                if (this[i].GestaoEspacoBase == null)
+                    continue;
                 // Each line holds one member's payments. Monthly payments match by space and
                 // month; hourly ones by space alone, so all of a member's hours of a space merge.
                 if (this[i].Pagamentos[0].Utilizador.ID != pg.Utilizador.ID)

@@ -48,18 +48,23 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 
 			// The border is drawn with a 4 px pen centred on the 2 px inset, so half of it falls
 			// on the panel's outer pixels.
-			egr.FillRoundRectangle(new SolidBrush(BackColorIn), left, top, width, height, 7);
-			egr.DrawRoundRectangle(new Pen(new SolidBrush(BorderColor), 4), left, top, width, height, 7);
+			SolidBrush fundo = new SolidBrush(BackColorIn);
+			Pen borda = new Pen(BorderColor, 4);
+			egr.FillRoundRectangle(fundo, left, top, width, height, 7);
+			egr.DrawRoundRectangle(borda, left, top, width, height, 7);
+			borda.Dispose();
 
 			if (titulo.Length > 0) {
 				System.Drawing.Font fnt = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 
 				// Paints a patch in the inner colour behind the title so the border line is hidden
 				// under the text, 5 px of padding each side.
-				gr.FillRectangle(new SolidBrush(BackColorIn), (float)10, (float)0, gr.MeasureString(titulo, fnt).Width + 10, (float)15);
+				gr.FillRectangle(fundo, (float)10, (float)0, gr.MeasureString(titulo, fnt).Width + 10, (float)15);
 
-				gr.DrawString(titulo, fnt, new SolidBrush(Color.Black), new RectangleF(15, 0, Width - 15, 15));
+				gr.DrawString(titulo, fnt, Brushes.Black, new RectangleF(15, 0, Width - 15, 15));
+				fnt.Dispose();
 			}
+			fundo.Dispose();
 		}
 
 		private void PaintBorder2(Graphics gr) {
@@ -67,7 +72,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 			int top = 2 + TopMargin;
 			int width = Width - 4;
 			int height = Height - 4 - TopMargin;
-			gr.DrawRectangle(new Pen(new SolidBrush(BorderColor), 4), left, top, width, height);
+			using (Pen borda = new Pen(BorderColor, 4))
+				gr.DrawRectangle(borda, left, top, width, height);
 		}
 		#endregion
 	}

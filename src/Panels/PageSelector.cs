@@ -67,7 +67,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 			Width = frmMain.MainWidth - frmMain.RightSideWidth - frmMain.Margin * 3;
 			Height = 135;
 			Left = frmMain.Margin;
-			Top = frmMain.MainHeigth - frmMain.StatusBarHeigth - Height;
+			Top = frmMain.MainHeigth - frmMain.StatusBarHeigth - frmMain.Margin - Height;
 			ResizePanelName();
 			ResizePanelPages();
 		}
@@ -92,9 +92,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 		#region label/scroll
 		void InitPanelLabel() {
 			panelLabel = new POSPanel();
+			// Each read of the resource makes a new bitmap, so it is read once and the panel keeps its size.
 			panelLabel.BackgroundImage = Resources.POSPageTitleBG;
-			panelLabel.Height = Resources.POSPageTitleBG.Height;
-			panelLabel.Width = Resources.POSPageTitleBG.Width;
+			panelLabel.Height = panelLabel.BackgroundImage.Height;
+			panelLabel.Width = panelLabel.BackgroundImage.Width;
 			panelName.Controls.Add(panelLabel);
 			InitLabelName();
 		}
@@ -170,7 +171,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 
 		void ResizePanelPages() {
 			panelPages.Left = 0;
-			panelPages.Top = Resources.POSPageTitleBG.Height;
+			panelPages.Top = panelLabel.BackgroundImage.Height;
 			panelPages.Width = this.Width;
 			panelPages.Height = this.Height - panelPages.Top;
 			ResizePanelPagesScroll();

@@ -73,6 +73,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels
         {
             frmListaHorarios ucListaHorarios = new frmListaHorarios(pagamentos);
             ucListaHorarios.ShowDialog();
+            ucListaHorarios.Dispose();
         }
 
         protected override void Dispose(bool disposing)

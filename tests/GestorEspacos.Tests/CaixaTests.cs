@@ -188,6 +188,11 @@ namespace GestorEspacos.Tests
                 Fim<frmPrint>(p =>
                 {
                     Assert.Equal(new[] { "Rececao", "Rececao" }, Linhas(p).Select(r => r[1]));
+                    // A press on the operator's heading leaves the rows in the order of the closings.
+                    DataGridView g = Ui.All<DataGridView>(p).First();
+                    typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(g, new object[] { new DataGridViewCellMouseEventArgs(2, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                    Assert.Null(g.SortedColumn);
                     Seleccionar(p, 1);
                     Ui.Click(p, "Listagem");
                     Ui.Click(p, "Resumo");

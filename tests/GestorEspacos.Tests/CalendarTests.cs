@@ -72,6 +72,8 @@ namespace GestorEspacos.Tests
                 Label caption = Ui.Field<Label>(normal, "informacao");
                 Button next = Ui.Field<Button>(normal, "botPageNext");
                 PageSemana semana = Visible<PageSemana>(f);
+                PageMes pagemes = Ui.All<PageMes>(f).First();
+                Fill(pagemes);
                 Assert.Equal(new[] { 8, 22 }, new[] { Ui.Field<int>(semana, "_horai"), Ui.Field<int>(semana, "_horaf") });
                 Assert.Equal(new[] { "Futsal Amigos", "Treino Escola" }, Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Nome).OrderBy(n => n));
                 Assert.All(Ui.Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Ui.Monday, Ui.Monday.AddDays(6)));
@@ -81,18 +83,25 @@ namespace GestorEspacos.Tests
                 GestaoEspacoHorarioList livre = new GestaoEspacoHorarioList(Sige3AppBase.Database);
                 livre.SelectByLocalDate(frmMain.PanelDesktop.SelectedPage.GetLocal(), Ui.Monday.AddDays(8), Ui.Monday.AddDays(8));
                 Assert.True(livre.Single().Suspender());
+                ucGestaoEspacosItem velho = Ui.Tiles(f)[0];
                 next.PerformClick();
+                Assert.True(velho.IsDisposed);
                 Assert.All(Ui.Tiles(f), t => Assert.InRange(t.GestaoEspacoHorario.Data, Ui.Monday.AddDays(7), Ui.Monday.AddDays(13)));
                 Assert.Equal(Color.FromArgb(204, 51, 63).ToArgb(), Fill(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(8))).ToArgb());
                 Page(f, "Piscina");
                 Assert.Equal(new[] { Ui.Monday.AddDays(7) }, Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Data).Distinct());
+                Ui.Tap(semana, semana.Width - 3, 3 * Ui.Field<int>(semana, "LinhaHeight"));
+                Assert.True(semana.Visible);
                 TapCell(semana, 0, 9);
                 PagePiscina dia = Visible<PagePiscina>(f);
+                Ui.Tap(dia, dia.Width - 3, 3 * Ui.Field<int>(dia, "LinhaHeight"));
                 Assert.Equal(new[] { "Pista 1", "Pista 2", "Pista 3", "Pista 4" }, Ui.Field<AcessoLocal>(dia, "_local").SubEspacos.Select(s => s.Nome));
                 Assert.Equal(new[] { 35, 35 + Ui.Field<int>(dia, "largura") }, Ui.Tiles(f).Select(t => t.Left).OrderBy(x => x));
                 Assert.All(Ui.Tiles(f), t => Assert.Equal(Ui.Monday.AddDays(7), t.GestaoEspacoHorario.Data));
+                velho = Ui.Tiles(f)[0];
                 next.PerformClick();
                 Assert.Empty(Ui.Tiles(f));
+                Assert.True(velho.IsDisposed);
 
                 Ui.Tap(caption, 1, 1);
                 Assert.True(semana.Visible);
@@ -102,9 +111,18 @@ namespace GestorEspacos.Tests
                 Assert.Equal(QuabeLor.MioConv.MonthToStr(mes.Month) + " " + mes.Year, caption.Text);
                 Assert.NotEmpty(Ui.Tiles(f));
                 Assert.All(Ui.Tiles(f), t => Assert.Equal(mes.Month, t.GestaoEspacoHorario.Data.Month));
+                velho = Ui.Tiles(f)[0];
                 next.PerformClick();
+                Assert.True(velho.IsDisposed);
                 Assert.Equal(QuabeLor.MioConv.MonthToStr(mes.AddMonths(1).Month) + " " + mes.AddMonths(1).Year, caption.Text);
                 Assert.All(Ui.Tiles(f), t => Assert.Equal(mes.AddMonths(1).Month, t.GestaoEspacoHorario.Data.Month));
+
+                // A press right of the last day of a 30-day month opens no day.
+                pagemes.UpdateInfo(new DateTime(2027, 4, 1), new DateTime(2027, 4, 30), frmMain.PanelDesktop.SelectedPage.GetLocal());
+                int x = 35 + 30 * Ui.Field<int>(pagemes, "largura") + 1;
+                Assert.InRange(x, 0, pagemes.Width - 1);
+                Ui.Tap(pagemes, x, 100);
+                Assert.True(pagemes.Visible);
                 f.Close();
             }));
         }
@@ -241,6 +259,17 @@ namespace GestorEspacos.Tests
                 Assert.Equal("Bruno Costa", frmMain.Utilizador.Nome);
                 Assert.Contains("Bruno Costa", Ui.All<fotografia>(f).First().texto_detalhes);
                 Assert.True(Ui.All<MioBotao>(f).First(b => b.Text == "Horário").Enabled);
+
+                // Clearing the selection is announced; with none, a row past the end selects
+                // nothing and the grid, shorter than its rows, still paints.
+                bool anunciada = false;
+                grid.SelectionChanged += (s, e) => anunciada = true;
+                grid.ClearSelection();
+                Assert.True(anunciada);
+                grid.SelectedRowIndex = 5;
+                Assert.Equal(-1, grid.SelectedRowIndex);
+                grid.Height = grid.ColumnHeadersHeight + 10;
+                Fill(grid);
 
                 Ui.Click(f, "Voltar");
                 Assert.Null(frmMain.GestaoEspacoHorario);
@@ -379,8 +408,15 @@ namespace GestorEspacos.Tests
                 }));
         }
 
+        /// <summary>The MsgBox saying the change could not be saved, with the database's reason, answered with OK.</summary>
+        static readonly Ui.Step Falhou = Ui.On<Form>(m =>
+        {
+            Assert.Contains("disco cheio", Ui.All<Label>(m).First().Text);
+            Ui.Click(m, "OK");
+        });
+
         [Fact]
-        public void AShiftThatClashesLaterRollsBackEverySession()
+        public void AShiftThatClashesLaterRollsBackEverySessionOrOnAnyFailure()
         {
             string antes = null;
             Ui.Main(
@@ -399,6 +435,16 @@ namespace GestorEspacos.Tests
                 }),
                 Ui.Msg("Sim"),
                 Ocupado,
+                Ui.On<frmHorario>(h =>
+                {
+                    Sige3AppBase.Database.Execute("CREATE TRIGGER falha BEFORE UPDATE ON GestaoEspacoBase BEGIN SELECT RAISE(ABORT, 'disco cheio'); END");
+                    Ui.Click(h, "Alterar horário");
+                }),
+                Ui.Msg("Sim"),
+                Falhou,
+                Ui.On<frmHorario>(h => Ui.Click(h, "Alterar horário")),
+                Ui.Msg("Não"),
+                Falhou,
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar")),
                 Ui.On<frmMain>(f =>
                 {

@@ -325,8 +325,16 @@ namespace GestorEspacos.Tests
             duarte.AddMensalidades(4, Tudo);
             PorPagar mes = duarte[0];
             Preco(mes, "1 mês", 25, 25);
+            decimal semIva = mes.TotalLinhaBase;
             mes.Metade = true;
             Preco(mes, "1/2 mês", 12.5m, 12.5m);
+
+            // A monthly charge without its own product is priced from the booking's product.
+            Sige3AppBase.Database.Execute("UPDATE GestaoEspacoPagamento SET refProduto = NULL WHERE refUtilizador = 4");
+            duarte = new PorPagarList();
+            duarte.AddMensalidades(4, Tudo);
+            Preco(duarte[0], "1 mês", 25, 25);
+            Assert.Equal(semIva, duarte[0].TotalLinhaBase);
         }
     }
 }

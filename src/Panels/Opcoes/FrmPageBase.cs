@@ -29,6 +29,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             : this()
         {
             this.parent = parent;
+            if (parent != null)
+                parent.Resize += parent_Resize;
             StartPosition = FormStartPosition.Manual;
             // The form must be sized before the panels are built, because InitPanelMain sizes the
             // content area from the form's size.
@@ -141,6 +143,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 components.Dispose();
             }
+            if (disposing && parent != null)
+                parent.Resize -= parent_Resize;
             base.Dispose(disposing);
         }
 

@@ -189,12 +189,19 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             MioBotao bot=(MioBotao)sender;
             // The button stays disabled while the action runs, so a second tap cannot start it
             // twice. If the tag is missing or not a BotTag, it stays disabled. The action runs
-            // only when its tester allows it; a refused tap leaves the button enabled.
+            // only when its tester allows it; a refused tap or a failed action leaves the button
+            // enabled.
             bot.Enabled = false;
             if (bot.Tag == null || bot.Tag.GetType() != typeof(BotTag)) return;
             BotTag tag = (BotTag)bot.Tag;
-            if ((tag.OnTester == null || tag.OnTester()) && tag.OnClick != null) tag.OnClick();
-            bot.Enabled = true;
+            try
+            {
+                if ((tag.OnTester == null || tag.OnTester()) && tag.OnClick != null) tag.OnClick();
+            }
+            finally
+            {
+                bot.Enabled = true;
+            }
         }
         #endregion
     }

@@ -38,6 +38,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                 // Runs after the dialog has closed and reads the selections from its controls.
                 f.ProcessarCancelamento();
             }
+            f.Dispose();
         }
 
         private void ProcessarCancelamento()

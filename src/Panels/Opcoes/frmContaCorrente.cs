@@ -36,6 +36,16 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             _pago = new Icon(Resources.icon_ok, 24, 24);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _notpago.Dispose();
+                _pago.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         protected override void AddCols()
         {                    
             // Column 0 holds the PorPagar object itself and is hidden; the button handlers read

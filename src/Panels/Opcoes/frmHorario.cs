@@ -267,11 +267,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             if (tag.OnClick == null) return;
 
             bot.Enabled = false;
-            // When a tester is set, it must return true before the action runs.
-            if (tag.OnTester != null && !tag.OnTester()) return;
-
-            tag.OnClick();
-            bot.Enabled = true;
+            try
+            {
+                // When a tester is set, it must return true before the action runs; a refused tap
+                // or a failed action leaves the button enabled.
+                if (tag.OnTester == null || tag.OnTester())
+                    tag.OnClick();
+            }
+            finally
+            {
+                bot.Enabled = true;
+            }
         }
 
         protected override void AddBots()
@@ -323,9 +329,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                         MsgBox.GoPOS(MsgTipo.OpSucess, MioResources.OperacaoEfectuadaComSucesso, MsgBots.Ok);
                         Close();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         Sige3AppBase.Database.RollbackIfStartedByMe();
+                        MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + ex.Message, MsgBots.Ok);
                     }
                 }
                 else
@@ -344,9 +351,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                         MsgBox.GoPOS(MsgTipo.OpSucess, MioResources.OperacaoEfectuadaComSucesso, MsgBots.Ok);
                         Close();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         Sige3AppBase.Database.RollbackIfStartedByMe();
+                        MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + ex.Message, MsgBots.Ok);
                     }
                 }
             }
@@ -463,9 +471,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                         MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + msg, MsgBots.Ok);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     Sige3AppBase.Database.RollbackIfStartedByMe();
+                    MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + ex.Message, MsgBots.Ok);
                 }
             }
             else
@@ -484,15 +493,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                     {
                         _horario.GestaoEspacoBase.nome = tbnome.Text;
                         ok = _horario.GestaoEspacoBase.Update();
+                    }
+                    else
+                        ok = true;
 
-                        // The base record is saved first, so a failure there leaves the session
-                        // untouched before the rollback.
-                        if (ok)
-                        {
-                            ok = _horario.Update();
-                            if (!ok)
-                                msg = _horario.ErrorMsg();
-                        }
+                    // The base record, when there is one, is saved first, so a failure there leaves
+                    // the session untouched before the rollback.
+                    if (ok)
+                    {
+                        ok = _horario.Update();
+                        if (!ok)
+                            msg = _horario.ErrorMsg();
                     }
 
                     if (ok)
@@ -507,9 +518,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                         MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + msg, MsgBots.Ok);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     Sige3AppBase.Database.RollbackIfStartedByMe();
+                    MsgBox.GoPOS(MsgTipo.Erro, MioResources.Nao_foi_possivel_resgistar_a_operacao + " " + ex.Message, MsgBots.Ok);
                 }
             }
         }

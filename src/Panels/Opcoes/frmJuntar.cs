@@ -197,7 +197,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             Sige3AppBase.Database.StartTransactionIfStartedByMe(true);
 
             // Passing null as the product enrols the member without charging a fee.
-            Business.GestaoEspacos.GestaoEspacosResuts r = GestaoEspacoPagamentoList.AddUser(_utilizador, _horario, _datai.Value, _dataf.Value, null);
+            // A failing call rolls back the transaction this form started before the error goes on.
+            Business.GestaoEspacos.GestaoEspacosResuts r;
+            try
+            {
+                r = GestaoEspacoPagamentoList.AddUser(_utilizador, _horario, _datai.Value, _dataf.Value, null);
+            }
+            catch
+            {
+                Sige3AppBase.Database.RollbackIfStartedByMe(true);
+                throw;
+            }
 
             if (r.IsOK())
             {

@@ -116,7 +116,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
             // The selected product is passed for charging; with an empty list the selection result
             // is whatever GetSelected returns for no item.
-            Business.GestaoEspacos.GestaoEspacosResuts r = GestaoEspacoPagamentoList.AddUser(_utilizador, _horario, _datai.Value, _dataf.Value, cb.GetSelected<Produto>());
+            // A failing call rolls back the transaction this form started before the error goes on.
+            Business.GestaoEspacos.GestaoEspacosResuts r;
+            try
+            {
+                r = GestaoEspacoPagamentoList.AddUser(_utilizador, _horario, _datai.Value, _dataf.Value, cb.GetSelected<Produto>());
+            }
+            catch
+            {
+                Sige3AppBase.Database.RollbackIfStartedByMe(true);
+                throw;
+            }
 
             if (r.IsOK())
             {

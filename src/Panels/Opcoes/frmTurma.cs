@@ -98,6 +98,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             v.ShowDialog();
             frmMain.Active = MainOk;
             var r = v.result;
+            v.Dispose();
             return r;
         }
     }

@@ -56,8 +56,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         {
             // Column width is (Width - 75) / (last day - first day), plus 0.5 so the int cast
             // rounds; e.g. Width 694 over days 1..31 gives 619/30 + 0.5 = 21.13, so 21 px. Equal
-            // days divide by zero.
-            get { return (decimal)0.5 + ((decimal)this.Width - 75) / ((decimal)_dataf.Day-(decimal)_datai.Day); }
+            // days (also before UpdateInfo) divide by 1.
+            get { return (decimal)0.5 + ((decimal)this.Width - 75) / Math.Max(1, (decimal)_dataf.Day-(decimal)_datai.Day); }
         }
 
         private int LinhaHeight
@@ -87,32 +87,41 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
 
         private void PaintCabecalho(Graphics g)
         {
-            Brush brush = new SolidBrush(Color.Black);
+            Brush brush = Brushes.Black;
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
+            Font font = new Font("Arial", 10);
+            Pen pen = new Pen(Color.FromArgb(180,180,180));
             RectangleF recthora;
             // Draws as many columns as the day number of _dataf, so the range is taken to start on
             // day 1.
             for (int i=0;i<_dataf.Day;i++)
             {
                 recthora = new RectangleF(35 + (largura * i), 3, largura, LinhaHeight);
-                g.DrawString((i + 1).ToString(), new Font("Arial", 10), brush, recthora, sf);
-                g.DrawLine(new Pen(Color.FromArgb(180,180,180)), 35 + (largura * i), 3, 35 + (largura * i), this.Height-3);
+                g.DrawString((i + 1).ToString(), font, brush, recthora, sf);
+                g.DrawLine(pen, 35 + (largura * i), 3, 35 + (largura * i), this.Height-3);
             }
+            sf.Dispose();
+            font.Dispose();
+            pen.Dispose();
         }
 
         private void UpdateHoras(Graphics g, int top, int LinhaHeight, int hora)
         {
             // Row lines start one LinhaHeight down, below the header row.
             int linha = top * LinhaHeight + LinhaHeight + 3;
-            Brush brush = new SolidBrush(Color.Black);
+            Brush brush = Brushes.Black;
             RectangleF recthora = new RectangleF(3, linha, 35, LinhaHeight);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 5, linha, this.Width - 5, linha);
-            StringFormat sf = new StringFormat();
-            sf.Alignment = StringAlignment.Center;
-            sf.LineAlignment = StringAlignment.Center;
-            g.DrawString(hora.ToString(), new Font("Arial", 11), brush, recthora, sf);
+            using (Pen pen = new Pen(Color.FromArgb(180, 180, 180)))
+                g.DrawLine(pen, 5, linha, this.Width - 5, linha);
+            using (StringFormat sf = new StringFormat())
+            using (Font font = new Font("Arial", 11))
+            {
+                sf.Alignment = StringAlignment.Center;
+                sf.LineAlignment = StringAlignment.Center;
+                g.DrawString(hora.ToString(), font, brush, recthora, sf);
+            }
         }       
 
         public void UpdateInfo(DateTime datai, DateTime dataf,AcessoLocal local)
@@ -162,9 +171,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             int posY = e.Y;
             if (posX <= 35)
                 return;
-            // Day is 1-based from the column; a click past the last column can give a day the
-            // month lacks.
+            // Day is 1-based from the column; a click past the last column starts nothing.
             int dia =(posX-35)/ largura + 1;
+            if (dia > _dataf.Day)
+                return;
             //criar uma data com a data minima e o dia
             //adiconar na data o dia
             parent.UpdateBots(new DateTime(_datai.Year, _datai.Month, dia), TipoSelected.Semana);
@@ -186,11 +196,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
 
         private void ClearLabels()
         {
-            // Runs backwards so RemoveAt does not shift controls not yet visited.
+            // Runs backwards so removing a block does not shift controls not yet visited; Dispose
+            // removes it.
             for (int i = this.Controls.Count - 1; i >= 0; i--)
             {
                 if (this.Controls[i].GetType().Equals(typeof(ucGestaoEspacosItem)))
-                    this.Controls.RemoveAt(i);
+                    this.Controls[i].Dispose();
             }
         }
     }

@@ -45,9 +45,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             // Clicks on the header row or the hour gutter do not start a booking.
             if (posY <= LinhaHeight)
                 return;
-            // Zero-based column, used directly as the index into SubEspacos; a click past the last
-            // column is out of range.
+            // Zero-based column, used directly as the index into SubEspacos; a click in the right
+            // margin past the last column starts nothing.
             int dia = (posX - 35) / largura;
+            if (dia >= _local.SubEspacos.Count)
+                return;
             //criar uma data com a data minima e o dia
             //adiconar na data o dia
             int linhp = 1;
@@ -118,38 +120,48 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(180,180,180)), 35, 3, 35, this.Height-3);
+            using (Pen pen = new Pen(Color.FromArgb(180, 180, 180)))
+                e.Graphics.DrawLine(pen, 35, 3, 35, this.Height-3);
             this.PaintCabecalho(e.Graphics);
             this.PaintHoras(e.Graphics);
         }
 
         private void PaintCabecalho(Graphics g)
         {
-            Brush brush = new SolidBrush(Color.Black);
+            Brush brush = Brushes.Black;
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
+            Font font = new Font("Arial", 11);
+            Pen pen = new Pen(Color.FromArgb(180, 180, 180));
             RectangleF recthora;
             for (int i=0;i<_local.SubEspacos.Count;i++)
             {
                 recthora = new RectangleF(35 +(largura *i), 3, largura, LinhaHeight);
-                g.DrawString(_local.SubEspacos[i].Nome, new Font("Arial", 11), brush, recthora, sf);
+                g.DrawString(_local.SubEspacos[i].Nome, font, brush, recthora, sf);
             }
             for (int i = 1; i < _local.SubEspacos.Count; i++)
             {
-                g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + (largura * i), 3, 35 +(largura * i), this.Height - 3);
+                g.DrawLine(pen, 35 + (largura * i), 3, 35 +(largura * i), this.Height - 3);
             }
+            sf.Dispose();
+            font.Dispose();
+            pen.Dispose();
         }
 
         private void UpdateHoras(Graphics g, int top, int LinhaHeight, int hora)
         {
-            Brush brush = new SolidBrush(Color.Black);
+            Brush brush = Brushes.Black;
             RectangleF recthora = new RectangleF(3, (top*LinhaHeight + LinhaHeight + 3), 35, LinhaHeight);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 5, top * LinhaHeight + LinhaHeight + 3, this.Width - 5, top * LinhaHeight + LinhaHeight + 3);
-            StringFormat sf = new StringFormat();
-            sf.Alignment = StringAlignment.Center;
-            sf.LineAlignment = StringAlignment.Center;
-            g.DrawString(hora.ToString(), new Font("Arial", 11), brush, recthora, sf);
+            using (Pen pen = new Pen(Color.FromArgb(180, 180, 180)))
+                g.DrawLine(pen, 5, top * LinhaHeight + LinhaHeight + 3, this.Width - 5, top * LinhaHeight + LinhaHeight + 3);
+            using (StringFormat sf = new StringFormat())
+            using (Font font = new Font("Arial", 11))
+            {
+                sf.Alignment = StringAlignment.Center;
+                sf.LineAlignment = StringAlignment.Center;
+                g.DrawString(hora.ToString(), font, brush, recthora, sf);
+            }
         }
 
         /// <summary>
@@ -222,11 +234,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
 
         private void ClearLabels()
         {
-            // Runs backwards so RemoveAt does not skip the next control.
+            // Runs backwards so removing a block does not skip the next control; Dispose removes it.
             for (int i = this.Controls.Count - 1; i >= 0; i--)
             {
                 if (this.Controls[i].GetType().Equals(typeof(ucGestaoEspacosItem)))
-                    this.Controls.RemoveAt(i);
+                    this.Controls[i].Dispose();
             }
         }
 

@@ -47,8 +47,9 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             if (MouseY <= LinhaHeight) return;
             // Day column under the click: the hour gutter is 35 px wide and each column is largura
             // px, so with largura 93 a click at x=230 gives (230-35)/93 = 2, the third day after
-            // _datai.
+            // _datai. A click in the right margin past the seventh column starts nothing.
             int linhax = (MouseX - 35) / largura;
+            if (linhax > 6) return;
             // A facility with sub-areas opens the day view for the clicked date instead of
             // starting a booking, and the time of day is dropped.
             if (HaveSubLocais)
@@ -123,7 +124,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35, 3, 35, Height - 3);
+            using (Pen p = new Pen(Color.FromArgb(180, 180, 180)))
+                e.Graphics.DrawLine(p, 35, 3, 35, Height - 3);
             PaintCabecalho(e.Graphics);
             PaintHoras(e.Graphics);
         }
@@ -131,30 +133,35 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         private void PaintCabecalho(Graphics g)
         {
 
-            Brush b = new SolidBrush(Color.Black);
+            Brush b = Brushes.Black;
+            Font f = new Font("Arial", 11);
+            Pen p = new Pen(Color.FromArgb(180, 180, 180));
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Center;
             format.LineAlignment = StringAlignment.Center;
             RectangleF r = new RectangleF(35, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Segunda, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Segunda, f, b, r, format);
             r = new RectangleF(35 + largura, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Terca, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Terca, f, b, r, format);
             r = new RectangleF(35 + largura * 2, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Quarta, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Quarta, f, b, r, format);
             r = new RectangleF(35 + largura * 3, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Quinta, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Quinta, f, b, r, format);
             r = new RectangleF(35 + largura * 4, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Sexta, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Sexta, f, b, r, format);
             r = new RectangleF(35 + largura * 5, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Sabado, new Font("Arial", 11), b, r, format);
+            g.DrawString(MioResources.Sabado, f, b, r, format);
             r = new RectangleF(35 + largura * 6, 3, largura, LinhaHeight);
-            g.DrawString(MioResources.Domingo, new Font("Arial", 11), b, r, format);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura, 3, 35 + largura, Height - 3);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura * 2, 3, 35 + largura * 2, Height - 3);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura * 3, 3, 35 + largura * 3, Height - 3);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura * 4, 3, 35 + largura * 4, Height - 3);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura * 5, 3, 35 + largura * 5, Height - 3);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 35 + largura * 6, 3, 35 + largura * 6, Height - 3);
+            g.DrawString(MioResources.Domingo, f, b, r, format);
+            g.DrawLine(p, 35 + largura, 3, 35 + largura, Height - 3);
+            g.DrawLine(p, 35 + largura * 2, 3, 35 + largura * 2, Height - 3);
+            g.DrawLine(p, 35 + largura * 3, 3, 35 + largura * 3, Height - 3);
+            g.DrawLine(p, 35 + largura * 4, 3, 35 + largura * 4, Height - 3);
+            g.DrawLine(p, 35 + largura * 5, 3, 35 + largura * 5, Height - 3);
+            g.DrawLine(p, 35 + largura * 6, 3, 35 + largura * 6, Height - 3);
+            format.Dispose();
+            f.Dispose();
+            p.Dispose();
         }
         void UpdateHoras(Graphics g, int top, int LinhaHeight,int hora)
         {
@@ -162,13 +169,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             // Each hour line sits one header row down, 3 px lower to match the header's top
             // offset.
             y = (top * LinhaHeight )+ LinhaHeight + 3;
-            Brush b = new SolidBrush(Color.Black);
+            Brush b = Brushes.Black;
             RectangleF r = new RectangleF(3, y, 35, LinhaHeight);
-            g.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 5, y, Width-5, y);
-            StringFormat format = new StringFormat();
-            format.Alignment = StringAlignment.Center;
-            format.LineAlignment = StringAlignment.Center;
-            g.DrawString(hora.ToString(), new Font("Arial", 11), b, r, format);
+            using (Pen p = new Pen(Color.FromArgb(180, 180, 180)))
+                g.DrawLine(p, 5, y, Width-5, y);
+            using (StringFormat format = new StringFormat())
+            using (Font f = new Font("Arial", 11))
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Center;
+                g.DrawString(hora.ToString(), f, b, r, format);
+            }
         }
 
         public void UpdateInfo(DateTime datai,DateTime dataf,AcessoLocal local)
@@ -244,13 +255,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         }
         private void ClearLabels()
         {
-            // Removal runs backwards so that RemoveAt does not shift the controls still to be
-            // checked.
+            // Removal runs backwards so that removing a label does not shift the controls still to
+            // be checked; Dispose removes it.
             for (int i = Controls.Count - 1; i >= 0; i--)
             {
                 if (Controls[i].GetType().Equals(typeof(ucGestaoEspacosItem)))
                 {
-                    Controls.RemoveAt(i);
+                    Controls[i].Dispose();
                 }
             }
         }

@@ -82,16 +82,20 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
 
             r = new RectangleF(0, 0, this.Width, this.Height);
             g.FillRectangle(b, r);
+            b.Dispose();
 
             // The top and bottom 23-pixel strips go over the fill, so the fill must be drawn
             // first.
-            g.DrawImage(QuabeLor.Sige3.GestorEspacos.Properties.Resources.top_cal, 0, 0, this.Width, 23);
-            g.DrawImage(QuabeLor.Sige3.GestorEspacos.Properties.Resources.fundo_cal, 0, this.Height - 23, this.Width, 23);
+            // Each read of a resource image makes a new bitmap, so each is disposed once drawn.
+            using (Bitmap top = QuabeLor.Sige3.GestorEspacos.Properties.Resources.top_cal)
+                g.DrawImage(top, 0, 0, this.Width, 23);
+            using (Bitmap fundo = QuabeLor.Sige3.GestorEspacos.Properties.Resources.fundo_cal)
+                g.DrawImage(fundo, 0, this.Height - 23, this.Width, 23);
             
             // Month tiles show color only, with no name or times.
             if ((this._semana != null) || (this._piscina != null))
             {
-                b = new SolidBrush(Color.White);
+                b = Brushes.White;
 
                 sf = new StringFormat();
                 sf.Alignment = StringAlignment.Center;
@@ -102,25 +106,30 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                 // starts 40 px from the right edge.
                 if (this.Height > 40)
                 {
+                    Font font = new Font("Arial", 8, FontStyle.Bold);
                     r = new RectangleF(0, 10, this.Width, 20);
-                    g.DrawString(this._item.Nome, new Font("Arial", 8, FontStyle.Bold), b, r, sf);
+                    g.DrawString(this._item.Nome, font, b, r, sf);
 
                     r = new RectangleF(0, this.Height - 30, 65, 20);
-                    g.DrawString(this._item.HoraI.Hour.ToString("00") + ":" + this._item.HoraI.Minute.ToString("00"), new Font("Arial", 8, FontStyle.Bold), b, r);
+                    g.DrawString(this._item.HoraI.Hour.ToString("00") + ":" + this._item.HoraI.Minute.ToString("00"), font, b, r);
 
                     r = new RectangleF(this.Width - 40, this.Height - 30, 65, 20);
-                    g.DrawString(this._item.Horaf.Hour.ToString("00") + ":" + this._item.Horaf.Minute.ToString("00"), new Font("Arial", 8, FontStyle.Bold), b, r);
+                    g.DrawString(this._item.Horaf.Hour.ToString("00") + ":" + this._item.Horaf.Minute.ToString("00"), font, b, r);
+                    font.Dispose();
                 }
                 else
                 {
+                    Font font = new Font("Arial", 7, FontStyle.Regular);
                     r = new RectangleF(0, 0, this.Width, this.Height);
                     // Tiles under 40 px wide show only the name. Wider ones add "start As end" on
                     // one line.
                     if (this.Width < 40)
-                        g.DrawString(this._item.Nome, new Font("Arial", 7, FontStyle.Regular), b, r, sf);
+                        g.DrawString(this._item.Nome, font, b, r, sf);
                     else
-                        g.DrawString(this._item.Nome + " - " + this._item.HoraI.Hour.ToString("00") + ":" + this._item.HoraI.Minute.ToString("00") + " " + MioResources.As + " " + this._item.Horaf.Hour.ToString("00") + ":" + this._item.Horaf.Minute.ToString("00"), new Font("Arial", 7, FontStyle.Regular), b, r, sf);
+                        g.DrawString(this._item.Nome + " - " + this._item.HoraI.Hour.ToString("00") + ":" + this._item.HoraI.Minute.ToString("00") + " " + MioResources.As + " " + this._item.Horaf.Hour.ToString("00") + ":" + this._item.Horaf.Minute.ToString("00"), font, b, r, sf);
+                    font.Dispose();
                 }
+                sf.Dispose();
             }                        
         }
 

@@ -113,19 +113,22 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
         public void ForceSelection(int indexrow)
         {
-            // Set before changing the selection so OnSelectionChanged leaves indice alone; it is
-            // set again below, after the row is selected and scrolled into view.
-            this.clicou_rato = true;
             if (indexrow < 0)
                 return;
+            // Set before changing the selection so OnSelectionChanged leaves indice alone; it is
+            // cleared again below, after the row is selected and scrolled into view.
+            this.clicou_rato = true;
 
             // An index at or past the row count selects nothing new, and the old selection is used
-            // for indice.
+            // for indice; with no selection at all nothing changes.
             if (Rows.Count > indexrow)
                 Rows[indexrow].Selected = true;
+            if (SelectedRows.Count == 0)
+            {
+                this.clicou_rato = false;
+                return;
+            }
 
-            // Throws when nothing is selected, for example when an out-of-range index comes in
-            // while no row is selected.
             this.indice = SelectedRows[0].Index;
 
             if (this.indice >= 0)
@@ -162,7 +165,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             // Set on every paint so the arrows drawn over the cells are buffered with them.
             DoubleBuffered = true;
             // Grey under the whole control shows in the space below the last row.
-            e.Graphics.FillRectangle(new SolidBrush(Color.Gray), 0, 0, Width, Height);
+            e.Graphics.FillRectangle(Brushes.Gray, 0, 0, Width, Height);
             base.OnPaint(e);
             this.mostra_informacao_scroll(e.Graphics);
             this.escreve_cursor(e.Graphics);
@@ -193,12 +196,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
         protected override void OnSelectionChanged(EventArgs e)
         {
-            // Returns before the base call, so while the grid is empty, for example after
-            // Rows.Clear, SelectionChanged is not raised and listeners keep the last selection.
+            // SelectionChanged is raised also when the selection becomes empty, for example after
+            // Rows.Clear, so listeners drop the last selection.
+            base.OnSelectionChanged(e);
             if (SelectedRows.Count == 0)
                 return;
             
-            base.OnSelectionChanged(e);
             // After a mouse press or ForceSelection, indice already holds the target row, so it is
             // only synced from the selection on other changes.
             if ((SelectedRows[0].Index <= (Rows.Count-1)) && !this.clicou_rato)
@@ -237,6 +240,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                 muda_estado = false;
                 indice = SelectedRows[0].Index;
             }
+            base.OnCellValidating(e);
         }
         /// <summary>
         /// Keeps bateu_em_cima and bateu_em_baixo in step with the selected row, and those flags
@@ -353,7 +357,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
         }
         private void mostra_inf_setas_scroll(Graphics gr, setas_informacao seta)
         {
-            if (this.Rows.Count == 0)
+            // Nothing is drawn while no row is selected, for example after the selection is cleared.
+            if (this.Rows.Count == 0 || this.SelectedRows.Count == 0)
                 return;
 
             int mx = 10;
@@ -366,7 +371,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             switch (seta)
             {
                 case setas_informacao.up:
-                    // Throws when rows exist but none is selected.
                     if (this.SelectedRows[0].Index == 0)
                         return;
                     My = this.ColumnHeadersHeight + sq;
@@ -387,6 +391,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                     { //esconde a seta de baixo
                         cor_setas_bk = new SolidBrush(Color.FromArgb(64,64,64));
                         gr.FillRectangle(cor_setas_bk, 0, this.Height - GetYValue(), this.Width, GetYValue());
+                        cor_setas_bk.Dispose();
                     }
                     else
                     {
@@ -451,15 +456,19 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                     PointF[] pts = new PointF[] { new PointF(mx, this.Height / 2 - My + st),
                                 new PointF(this.Width - mx, this.Height / 2 - My + st),
                                 new PointF(this.Width / 2, My + 2*st) };
-                    gr.FillPolygon(new SolidBrush(Color.FromArgb(this._transparencia_setas, cor1)), pts);
-                    gr.DrawPolygon(new Pen(new SolidBrush(this._ArrowsBackColor),1), pts);
+                    Pen borda = new Pen(this._ArrowsBackColor, 1);
+                    using (SolidBrush fundo = new SolidBrush(Color.FromArgb(this._transparencia_setas, cor1)))
+                        gr.FillPolygon(fundo, pts);
+                    gr.DrawPolygon(borda, pts);
                     //cursor de baixo
                     cor1 = (bateu_em_baixo ? Color.Gray : this._ArrowsBackColor);
                     pts = new PointF[] { new PointF(mx, this.Height / 2 + My + st),
                                          new PointF(this.Width - mx, this.Height / 2 + My + st),
                                          new PointF(this.Width / 2, this.Height - My) };
-                    gr.FillPolygon(new SolidBrush(Color.FromArgb(this._transparencia_setas, cor1)), pts);
-                    gr.DrawPolygon(new Pen(new SolidBrush(this._ArrowsBackColor), 1), pts);
+                    using (SolidBrush fundo = new SolidBrush(Color.FromArgb(this._transparencia_setas, cor1)))
+                        gr.FillPolygon(fundo, pts);
+                    gr.DrawPolygon(borda, pts);
+                    borda.Dispose();
                     // The hit areas are the boxes around the triangles, offset by half the header
                     // height so the header row is not part of them.
                     this.cima = new Rectangle(new Point(mx, My + 2 * st), new Size(this.Width - 2 * mx, this.Height / 2 - 2 * My - st));

@@ -100,7 +100,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             col.Name = "dataGridViewImageColumn1";
             col.ReadOnly = true;
             col.Resizable = DataGridViewTriState.True;
-            col.SortMode = DataGridViewColumnSortMode.Automatic;
+            // Images cannot be compared, so an image column is not sortable.
+            col.SortMode = DataGridViewColumnSortMode.NotSortable;
             return col;
         }
 
@@ -115,7 +116,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             col.Name = "dataGridViewImageColumn1";
             col.ReadOnly = true;
             col.Resizable = DataGridViewTriState.True;
-            col.SortMode = DataGridViewColumnSortMode.Automatic;
+            col.SortMode = DataGridViewColumnSortMode.NotSortable;
             return col;
         }
 
