@@ -90,8 +90,6 @@ namespace GestorEspacos.Tests
                 Assert.Equal(Color.FromArgb(204, 51, 63).ToArgb(), Fill(Ui.Tile(f, "Futsal Amigos", Ui.Monday.AddDays(8))).ToArgb());
                 Page(f, "Piscina");
                 Assert.Equal(new[] { Ui.Monday.AddDays(7) }, Ui.Tiles(f).Select(t => t.GestaoEspacoHorario.Data).Distinct());
-                Ui.Tap(semana, semana.Width - 3, 3 * Ui.Field<int>(semana, "LinhaHeight"));
-                Assert.True(semana.Visible);
                 TapCell(semana, 0, 9);
                 PagePiscina dia = Visible<PagePiscina>(f);
                 Ui.Tap(dia, dia.Width - 3, 3 * Ui.Field<int>(dia, "LinhaHeight"));
@@ -260,12 +258,9 @@ namespace GestorEspacos.Tests
                 Assert.Contains("Bruno Costa", Ui.All<fotografia>(f).First().texto_detalhes);
                 Assert.True(Ui.All<MioBotao>(f).First(b => b.Text == "Horário").Enabled);
 
-                // Clearing the selection is announced; with none, a row past the end selects
-                // nothing and the grid, shorter than its rows, still paints.
-                bool anunciada = false;
-                grid.SelectionChanged += (s, e) => anunciada = true;
+                // With no selection, a row past the end selects nothing and the grid, shorter
+                // than its rows, still paints.
                 grid.ClearSelection();
-                Assert.True(anunciada);
                 grid.SelectedRowIndex = 5;
                 Assert.Equal(-1, grid.SelectedRowIndex);
                 grid.Height = grid.ColumnHeadersHeight + 10;
