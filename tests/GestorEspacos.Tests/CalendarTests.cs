@@ -56,12 +56,18 @@ namespace GestorEspacos.Tests
             return d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The MsgBox saying the space is taken (its text goes on with the clash), answered with OK.</summary>
-        static readonly Ui.Step Ocupado = Ui.On<Form>(m =>
+        /// <summary>A MsgBox whose text holds that part, answered with OK.</summary>
+        static Ui.Step Aviso(string parte)
         {
-            Assert.Contains("O espaço já está ocupado", Ui.All<Label>(m).First().Text);
-            Ui.Click(m, "OK");
-        });
+            return Ui.On<Form>(m =>
+            {
+                Assert.Contains(parte, Ui.All<Label>(m).First().Text);
+                Ui.Click(m, "OK");
+            });
+        }
+
+        /// <summary>The MsgBox saying the space is taken (its text goes on with the clash).</summary>
+        static readonly Ui.Step Ocupado = Aviso("O espaço já está ocupado");
 
         [Fact]
         public void BrowseTheWeekMonthAndDayOfAFacility()
@@ -403,13 +409,6 @@ namespace GestorEspacos.Tests
                 }));
         }
 
-        /// <summary>The MsgBox saying the change could not be saved, with the database's reason, answered with OK.</summary>
-        static readonly Ui.Step Falhou = Ui.On<Form>(m =>
-        {
-            Assert.Contains("disco cheio", Ui.All<Label>(m).First().Text);
-            Ui.Click(m, "OK");
-        });
-
         [Fact]
         public void AShiftThatClashesLaterRollsBackEverySessionOrOnAnyFailure()
         {
@@ -436,10 +435,10 @@ namespace GestorEspacos.Tests
                     Ui.Click(h, "Alterar horário");
                 }),
                 Ui.Msg("Sim"),
-                Falhou,
+                Aviso("disco cheio"),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Alterar horário")),
                 Ui.Msg("Não"),
-                Falhou,
+                Aviso("disco cheio"),
                 Ui.On<frmHorario>(h => Ui.Click(h, "Cancelar")),
                 Ui.On<frmMain>(f =>
                 {
