@@ -105,7 +105,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// Apresenta a escolha do Grupo
         /// </summary>
         /// <returns></returns>
-        new internal static UserSearchResult Run()
+        internal static UserSearchResult Run()
         {
             bool old = frmMain.Active;
             frmMain.Active = false;
