@@ -132,7 +132,7 @@ namespace QuabeLor.Sige3.GestorEspacos
             RunTesters();
         }
 
-        /// <summary>Prints the document on the printer stand-in.</summary>
+        /// <summary>Prints the document's ticket.</summary>
         public static void DocumentoPrint(Documento doc)
         {
             QuabeLor.SIGE3.Reports.DocumentoTicket.Print(doc);

@@ -270,7 +270,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 			panelbots.Width = nbots * botSize + ((nbots - 1) * botMargin);
 			// Scrolling is only needed when the full strip, minus its trailing margin, is wider
 			// than the visible window.
-			scrollActive = (panelbots.Width < bots.Width - botMargin);//SÃ³ se temos mais bots de de suas larguras n -1margins >= panel -2 bots
+			scrollActive = (panelbots.Width < bots.Width - botMargin);//Só se temos mais bots de de suas larguras n -1margins >= panel -2 bots
 			// With no scrolling the window shrinks to the strip so the buttons are centred by the
 			// next line.
 			if (!scrollActive) panelbots.Width = bots.Width;
@@ -413,7 +413,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels {
 			if (bots == null) return null;
 			if (bots.Controls.Count == 0) return null;
 			// Assumes the first control carries a BotTag; only page buttons are added to bots, so
-			// this holds for the shown code.
+			// this holds.
 			BotTag tag = (BotTag)bots.Controls[0].Tag;
 			return tag.Page;
 		}

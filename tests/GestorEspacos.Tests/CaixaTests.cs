@@ -292,7 +292,7 @@ namespace GestorEspacos.Tests
             Assert.True(FechoCaixa.ExecutaAbertura(true, Caixa, Sige3AppBase.Now, Sige3AppBase.Info.Operator, 0).Ok);
         }
 
-        /// <summary>Closes the till with count notes of 10 counted, leaving fica in it.</summary>
+        /// <summary>Closes the till with notas10 notes of 10 counted, leaving fica in it.</summary>
         static void Fechar(int notas10, decimal fica)
         {
             FechoCaixaNumerarioList l = new FechoCaixaNumerarioList(Sige3AppBase.Database);

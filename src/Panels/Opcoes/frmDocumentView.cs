@@ -24,8 +24,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             : base( doc.Descricao + " - " + doc.DataAsStr )
         {
             this.doc = doc;
-            // Set after the base constructor runs, so any layout done inside that constructor
-            // still sees the base value.
+            // Set after the base constructor runs; the layout reads it at Load.
             this.totalsSize = 80;
         }
 

@@ -25,8 +25,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         List<MioTextBox> _ListaValores;
 
         /// <summary>
-        /// Created on first use, so AddTextBox can register boxes while InitDesktop runs from the
-        /// base constructor, before field initialisers would matter.
+        /// Created on first use, when AddTextBox registers the first box while InitDesktop runs at
+        /// Load.
         /// </summary>
         private List<MioTextBox> ListaValores
         {

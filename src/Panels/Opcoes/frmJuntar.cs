@@ -37,7 +37,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         int botSize = 75;
         int botMargin = 5;
         /// <summary>
-        /// Not read anywhere shown; NewBot sets the same resource on each button directly.
+        /// Not read; NewBot sets the same resource on each button directly.
         /// </summary>
         System.Drawing.Bitmap botBack = Properties.Resources.POSButtonLightBlue;
         System.Drawing.Color botTextColor = System.Drawing.Color.Black;

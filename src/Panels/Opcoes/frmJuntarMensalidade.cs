@@ -31,8 +31,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         CDateTime _dataf;
 
         /// <summary>
-        /// Controls are built before Run assigns _horario, so the product list can only be bound
-        /// once the form is shown.
+        /// The product list is bound once the form is shown, after Run has assigned _horario.
         /// </summary>
         public frmJuntarMensalidade()
             : base(MioResources.Adicionar_utilizadores_a_horarios)

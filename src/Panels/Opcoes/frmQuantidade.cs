@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using QuabeLor.Forms.Common;
-#region 29-10-2014
-#endregion 29-10-2014
 #region 30-10-2014
 using QuabeLor.Strings;
 #endregion 30-10-2014
@@ -97,7 +95,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
             this.ShowTotal();
         }
 
-        #endregion Metodos OVEVER's
+        #endregion Metodos OVERRIDE's
 
         #region Painel Numeros
         private void InitPanelNum() {

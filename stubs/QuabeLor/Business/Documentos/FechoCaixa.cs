@@ -57,9 +57,9 @@ namespace QuabeLor.Business.Documentos.FechosCaixa
         }
 
         /// <summary>
-        /// Opens the till. valor is the till balance minus the amount found in it (as frmFechoCaixa's
-        /// comment says: balance 500 and 200 entered give 300); when it is not 0, a movement of
-        /// -valor brings the balance to the amount found.
+        /// Opens the till. valor is the till balance minus the amount found in it (balance 500 and
+        /// 200 entered give 300); when it is not 0, a movement of -valor brings the balance to the
+        /// amount found.
         /// </summary>
         public static FechoCaixaResult ExecutaAbertura(bool b, Plano caixa, DateTime data, Operador op, decimal valor)
         {
