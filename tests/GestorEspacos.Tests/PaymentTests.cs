@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using QuabeLor.Business;
 using QuabeLor.Business.Documentos;
 using QuabeLor.Business.GestaoEspacos;
-using QuabeLor.Business.Utilizadores;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Sige3.GestorEspacos;
 using QuabeLor.Sige3.GestorEspacos.Classes;

@@ -123,13 +123,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             // by 48 to reach the same characters, so 97 - 48 = 49 gives '1'.
             if (e.KeyValue >= 48 && e.KeyValue <= 57) botChar((char)e.KeyValue);
             else if (e.KeyValue >= 96 && e.KeyValue <= 105) botChar((char)(e.KeyValue - 48));
-            else if (e.KeyValue == 80) botPesquisa();
-            else if (e.KeyValue == 78) botPesquisa();
+            else if (e.KeyValue == (int)Keys.P) botPesquisa();
+            else if (e.KeyValue == (int)Keys.N) botPesquisa();
             else if (e.KeyValue == (int)Keys.Escape) botCancel();
             else if (e.KeyValue == (int)Keys.Enter) botOk();
             else if (e.KeyValue == (int)Keys.Delete) botClear();
 
-            else if (e.KeyValue == 8)
+            else if (e.KeyValue == (int)Keys.Back)
             {
                 if (num.Length > 0) num = num.Substring(0, num.Length - 1);
                 ShowNum();

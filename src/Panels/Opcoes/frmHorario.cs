@@ -223,9 +223,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             // end picker shows now. For example, a stored 10:00–11:30 slot is 90 minutes, so
             // moving the start to 14:00 sets the end to 15:30. Any end time typed by hand before
             // this is overwritten.
-            TimeSpan minutos = _horario.Horaf - _horario.HoraI;
-            double m = minutos.TotalMinutes;
-            dpfim.Value = dpinicio.Value.AddMinutes(m);
+            TimeSpan duracao = _horario.Horaf - _horario.HoraI;
+            dpfim.Value = dpinicio.Value.AddMinutes(duracao.TotalMinutes);
         }
 
         #endregion

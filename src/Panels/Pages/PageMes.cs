@@ -150,7 +150,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         private void CreateLabel(GestaoEspacoHorario item)
         {
             int pos = item.Data.Day - 1;
-            int factory = LinhaHeight / 12;
             int tempo = item.Horaf.Hour * 60 + item.Horaf.Minute - (item.HoraI.Hour * 60 + item.HoraI.Minute);
             // Block height is minutes * LinhaHeight / 60, rounded; e.g. 90 min at 51 px gives 77
             // px.
@@ -168,7 +167,6 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         private void PageMes_MouseDown(object sender, MouseEventArgs e)
         {
             int posX = e.X;
-            int posY = e.Y;
             if (posX <= 35)
                 return;
             // Day is 1-based from the column; a click past the last column starts nothing.

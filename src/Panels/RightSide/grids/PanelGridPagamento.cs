@@ -199,8 +199,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                 return null;
 
             // Column 0 is hidden and holds the PorPagar object itself, as added by RefreshGrid.
-            PorPagar sh = (PorPagar)grid[0, grid.SelectedRowIndex].Value;
-            return sh;
+            return (PorPagar)grid[0, grid.SelectedRowIndex].Value;
         }
 
         private void Adicionar()
