@@ -153,13 +153,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             int tempo = item.Horaf.Hour * 60 + item.Horaf.Minute - (item.HoraI.Hour * 60 + item.HoraI.Minute);
             // Block height is minutes * LinhaHeight / 60, rounded; e.g. 90 min at 51 px gives 77
             // px.
-            decimal top = ((decimal)tempo * (decimal)LinhaHeight / 60) + ((decimal)0.5);
-            int height = (int)top;
+            decimal rawHeight = ((decimal)tempo * (decimal)LinhaHeight / 60) + ((decimal)0.5);
+            int height = (int)rawHeight;
             ucGestaoEspacosItem lb = new ucGestaoEspacosItem(this, item,height,this.largura);
-            decimal a = ((decimal)item.HoraI.Minute * (decimal)LinhaHeight / 60) + ((decimal)0.5);
+            decimal minuteOffset = ((decimal)item.HoraI.Minute * (decimal)LinhaHeight / 60) + ((decimal)0.5);
             // Top is the start hour's row, offset one for the header, plus the minutes scaled the
             // same way and a 4 px margin.
-            lb.Top = (item.HoraI.Hour - horai + 1) * LinhaHeight + (int)a + 4;
+            lb.Top = (item.HoraI.Hour - horai + 1) * LinhaHeight + (int)minuteOffset + 4;
             lb.Left = 35 + (pos * largura);
             this.Controls.Add(lb);
         }
@@ -178,7 +178,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             parent.UpdateBots(new DateTime(_datai.Year, _datai.Month, dia), TipoSelected.Semana);
         }
 
-        public void RefresControls()
+        public void RefreshControls()
         {
             for (int i = 0; i < this.Controls.Count; i++)
             {

@@ -47,31 +47,31 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                 return;
             // Zero-based column, used directly as the index into SubEspacos; a click in the right
             // margin past the last column starts nothing.
-            int dia = (posX - 35) / largura;
-            if (dia >= _local.SubEspacos.Count)
+            int coluna = (posX - 35) / largura;
+            if (coluna >= _local.SubEspacos.Count)
                 return;
             //criar uma data com a data minima e o dia
             //adiconar na data o dia
-            int linhp = 1;
+            int linha = 1;
             // Finds the one-based hour row under the click, counted below the header row.
-            while (linhp * LinhaHeight < (posY - LinhaHeight))
+            while (linha * LinhaHeight < (posY - LinhaHeight))
             {
-                linhp++;
+                linha++;
             }
-            int posyY = posY - linhp * LinhaHeight;
-            int posHour = this.horai + (linhp - 1);
-            // Each hour row splits into 12 steps of factory pixels, one per 5 minutes; e.g.
-            // LinhaHeight 51 gives factory 4.
-            int posMintu = (posyY / factory) * 5;
-            if (posMintu >= 60)
+            int posYLinha = posY - linha * LinhaHeight;
+            int posHour = this.horai + (linha - 1);
+            // Each hour row splits into 12 steps of factor pixels, one per 5 minutes; e.g.
+            // LinhaHeight 51 gives factor 4.
+            int posMinuto = (posYLinha / factor) * 5;
+            if (posMinuto >= 60)
             {
                 posHour++;
-                posMintu = 0;
+                posMinuto = 0;
             }
             // Only posHour is passed on; the minutes are built to whole 5-minute steps but the
             // booking time uses 0.
             DateTime dt = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, posHour, 0, 0);
-            parent.CreateHorario(_dia, dt, _local.SubEspacos[dia]);
+            parent.CreateHorario(_dia, dt, _local.SubEspacos[coluna]);
         }
 
         internal void ResizePanel()
@@ -108,7 +108,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             }
         }
 
-        public void RefresControls()
+        public void RefreshControls()
         {
             for (int i = 0; i < this.Controls.Count; i++)
             {
@@ -204,7 +204,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             }
         }
 
-        private int factory
+        private int factor
         {
             get { 
                 return LinhaHeight / 12; 
@@ -216,13 +216,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
             // IndexOfID gives the column of the sub-area; blocks follow the header's column order.
             int pos = _local.SubEspacos.IndexOfID(sublocal);
             int tempo = item.Horaf.Hour * 60 + item.Horaf.Minute - (item.HoraI.Hour * 60 + item.HoraI.Minute);
-            // Height counts factory per 5 minutes plus one extra factory per whole hour; e.g. 90
-            // min at factory 4 gives 18*4 + 1*4 = 76 px.
-            int height = tempo/5 * factory + tempo/60 * factory;
+            // Height counts factor per 5 minutes plus one extra factor per whole hour; e.g. 90
+            // min at factor 4 gives 18*4 + 1*4 = 76 px.
+            int height = tempo/5 * factor + tempo/60 * factor;
             ucGestaoEspacosItem lb = new ucGestaoEspacosItem(this, item,height,this.largura);
             // Top uses the same row mapping as clicks: header row offset, whole 5-minute steps,
             // then a 4 px margin.
-            lb.Top = ((item.HoraI.Hour- horai +1) * LinhaHeight) + 4 + ((item.HoraI.Minute / 5) * factory);
+            lb.Top = ((item.HoraI.Hour- horai +1) * LinhaHeight) + 4 + ((item.HoraI.Minute / 5) * factor);
             lb.Left = 35 + (pos * largura);
             this.Controls.Add(lb);
         }

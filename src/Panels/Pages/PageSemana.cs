@@ -67,9 +67,9 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                 // Row n maps to hour _horai + n - 1, so the first row under the header is the
                 // opening hour.
                 int hora = _horai+(n-1);
-                // Five-minute slots, twelve per hour, each factory px tall; factory is 0 when
+                // Five-minute slots, twelve per hour, each factor px tall; factor is 0 when
                 // LinhaHeight is under 12, and the division then throws.
-                int minutos = linhay/factory*5;
+                int minutos = linhay/factor*5;
                 if (minutos >= 60)
                 {
                     hora ++;
@@ -210,7 +210,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         /// <summary>
         /// Pixel height of one five-minute slot: a 60 px hour row gives 5.
         /// </summary>
-        int factory
+        int factor
         {
             get { return LinhaHeight / 12; }
         }
@@ -226,21 +226,21 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                 int dia = MioConv.DiaSemana(horario.Data.DayOfWeek);
                 //tamanho da label
                 int razao = ((horario.Horaf.Hour* 60) + horario.Horaf.Minute) - ((horario.HoraI.Hour * 60) + horario.HoraI.Minute);
-                // Twelve slots per hour plus one extra factory per full hour; a 90-minute booking
-                // with factory 5 gives 18*5 + 1*5 = 95 px. Minutes past midnight on Horaf are not
+                // Twelve slots per hour plus one extra factor per full hour; a 90-minute booking
+                // with factor 5 gives 18*5 + 1*5 = 95 px. Minutes past midnight on Horaf are not
                 // handled.
-                int size = (razao / 5) * factory + (razao / 60) * factory;
+                int size = (razao / 5) * factor + (razao / 60) * factor;
                 //FIM - variaveis para criar labels
                 ucGestaoEspacosItem label = new ucGestaoEspacosItem(this,horario,size,largura/il.Lista.Count);
                 //posição Top da label
-                label.Top = (horario.HoraI.Hour - _horai + 1) * LinhaHeight + (horario.HoraI.Minute / 5) * factory + 4;
+                label.Top = (horario.HoraI.Hour - _horai + 1) * LinhaHeight + (horario.HoraI.Minute / 5) * factor + 4;
                 //posição Left da label
                 label.Left = 35+ dia * largura + (largura / il.Lista.Count) * i;
                 Controls.Add(label);
             }
         }
 
-        public void RefresControls()
+        public void RefreshControls()
         {
             for (int i = 0; i < Controls.Count; i++)
             {

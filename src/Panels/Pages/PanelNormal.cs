@@ -184,7 +184,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
         {
             DateTime daifrom;
             DateTime daito;
-            DateTime LastDay;
+            DateTime nextMonth;
             switch (_TipoSelected)
             {
                 case TipoSelected.Piscina:
@@ -199,8 +199,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                     daifrom = new DateTime(_dataselected.Year, _dataselected.Month, 1);
                     // Last day of the month is the 1st of the next month less one day; for 31 Jan
                     // AddMonths gives 29 Feb in a leap year, then 1 Mar less a day is 29 Feb.
-                    LastDay = _dataselected.AddMonths(1);
-                    daito = new DateTime(LastDay.Year, LastDay.Month, 1).AddDays(-1);
+                    nextMonth = _dataselected.AddMonths(1);
+                    daito = new DateTime(nextMonth.Year, nextMonth.Month, 1).AddDays(-1);
                     informacao.Text = MioConv.MonthToStr(_dataselected.Month) + " " + _dataselected.Year.ToString();
                     _pagemes.UpdateInfo(daifrom, daito,_acessoLocal);
                     _pagemes.Invalidate();

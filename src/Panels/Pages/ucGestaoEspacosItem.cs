@@ -154,17 +154,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Pages
                 else
                     this._semana.CallHorario(this._item);
                 // Refreshing afterwards repaints every tile, so the selection color moves.
-                this._semana.RefresControls();
+                this._semana.RefreshControls();
             }
             else if (this._mes != null)
             {
                 this._mes.UpdateItem(this._item);
-                this._mes.RefresControls();
+                this._mes.RefreshControls();
             }
             else if (this._piscina != null)
             {
                 this._piscina.CallHorario(this._item);
-                this._piscina.RefresControls();
+                this._piscina.RefreshControls();
             }
 
         }
