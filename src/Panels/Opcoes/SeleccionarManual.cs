@@ -314,14 +314,14 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             return Addbot(panel, x, y, 1, texto, icon, tag);
         }
 
-        MioBotao Addbot(POSPanel panel, int x, int y, int xx, string texto, System.Drawing.Icon icon, TagBot tag)
+        MioBotao Addbot(POSPanel panel, int x, int y, int colunas, string texto, System.Drawing.Icon icon, TagBot tag)
         {
             MioBotao b = new MioBotao();
             b.Formato = MioBotao.Formatos.Colorido;
             b.Location = new Point(x * (botSize + botMargin), y * (botSize + botMargin));
-            // xx is the number of cells spanned, including the margins between them. For example,
-            // xx = 3 gives 3*75 + 2*5 = 235.
-            b.Size = new Size(botSize * xx + botMargin * (xx - 1), botSize);
+            // colunas is the number of cells spanned, including the margins between them. For
+            // example, colunas = 3 gives 3*75 + 2*5 = 235.
+            b.Size = new Size(botSize * colunas + botMargin * (colunas - 1), botSize);
             b.ForeColor = botTextColor;
             b.Text = texto;
             b.BackgroundImage = botBack;
@@ -339,7 +339,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             return b;
         }
 
-        MioRadioButton AddRB(POSPanel panel, int x, int y, int xx, string texto, System.Drawing.Icon icon, bool selected)
+        MioRadioButton AddRB(POSPanel panel, int x, int y, int colunas, string texto, System.Drawing.Icon icon, bool selected)
         {
             MioRadioButton b = new MioRadioButton();
             b.Text = texto;
@@ -349,7 +349,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             b.Location = new Point(x * (botSize + botMargin), y * (botSize + botMargin));
             // Uses the same spanning width as the buttons. The radio buttons have no click
             // handler, so they only record whether the entry is read as card or enrolment number.
-            b.Size = new Size(botSize * xx + botMargin * (xx - 1), botSize);
+            b.Size = new Size(botSize * colunas + botMargin * (colunas - 1), botSize);
 
             b.BackgroundImageLayout = ImageLayout.Stretch;
             b.Image = icon.ToBitmap();

@@ -290,14 +290,14 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         }
 
         /// <summary>
-        /// xx is the span in grid cells: a 3-cell button is 3*80-5 = 235 px wide, so adjacent
+        /// colunas is the span in grid cells: a 3-cell button is 3*80-5 = 235 px wide, so adjacent
         /// buttons keep the 5 px margin between them.
         /// </summary>
-        Common.MioBotao NewBot(POSPanel panel, int x, int y, int xx, string texto, System.Drawing.Icon icon, Panels.RightSide.Botoes.BotTag tag)
+        Common.MioBotao NewBot(POSPanel panel, int x, int y, int colunas, string texto, System.Drawing.Icon icon, Panels.RightSide.Botoes.BotTag tag)
         {
             Common.MioBotao bot = new Common.MioBotao();
             bot.Formato = global::QuabeLor.Forms.Common.MioBotao.Formatos.Icon;
-            bot.Size = new System.Drawing.Size(xx * (botSize + botMargin) - botMargin, botSize);
+            bot.Size = new System.Drawing.Size(colunas * (botSize + botMargin) - botMargin, botSize);
             bot.BackgroundImage = Properties.Resources.POSButtonLightBlue;
             bot.Icone = icon;
             bot.Text = texto;

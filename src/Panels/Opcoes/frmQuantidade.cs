@@ -190,13 +190,13 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes {
             Addbot(panel, x, y, 1, texto, icon, tag);
         }
 
-        private void Addbot(POSPanel panel, int x, int y, int xx, string texto, Icon icon, TagBot2 tag) {
+        private void Addbot(POSPanel panel, int x, int y, int colunas, string texto, Icon icon, TagBot2 tag) {
             MioBotao bot = new MioBotao();
             bot.Formato = MioBotao.Formatos.IconeEsquerda;
 
             bot.Location = new Point(x * (botSize + botMargin), y * (botSize + botMargin));
-            // A button spanning xx cells also covers the xx-1 gaps between them.
-            bot.Size = new Size(botSize * xx + botMargin * (xx - 1), botSize);
+            // A button spanning colunas cells also covers the colunas-1 gaps between them.
+            bot.Size = new Size(botSize * colunas + botMargin * (colunas - 1), botSize);
 
             bot.ForeColor = botTextColor;
             bot.Text = texto;

@@ -111,7 +111,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes
             base.Width = parent.Width;
 
             // Called before the null check below, so GetActivePanel must not return null here.
-            ResizePanelBot12(GetActivePanel());
+            ResizePanelBot(GetActivePanel());
 
             if (GetActivePanel() != null)
                 base.Height = GetActivePanel().Height + 20;
@@ -126,7 +126,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes
 
         }
 
-        void ResizePanelBot12(POSPanel panel)
+        void ResizePanelBot(POSPanel panel)
         {
             panel.Top = 10;
             panel.Left = (base.Width - panel.Width) / 2;
@@ -280,14 +280,14 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.Botoes
 
 
         }
-        private MioBotao NewBot(POSPanel panel, int x, int y, int xx, string texto, Icon icon, BotTag tag)
+        private MioBotao NewBot(POSPanel panel, int x, int y, int colunas, string texto, Icon icon, BotTag tag)
         {
 
 
             MioBotao mio = new MioBotao();
 
             mio.Formato = MioBotao.Formatos.Icon_and_Text;
-            mio.Size = new Size(xx * (botSize + botMargin) - botMargin, botSize);
+            mio.Size = new Size(colunas * (botSize + botMargin) - botMargin, botSize);
             mio.BackgroundImage = QuabeLor.Sige3.GestorEspacos.Properties.Resources.POSButtonLightBlue;
 
             mio.Icone = icon;

@@ -365,7 +365,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             int sq = 5;
             int My = 5;
             PointF[] pts;
-            SolidBrush cor_setas_bk, cor_bora_setas;
+            SolidBrush cor_setas_bk, cor_borda_setas;
             Pen pen_borda_setas;
             
             switch (seta)
@@ -376,12 +376,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                     My = this.ColumnHeadersHeight + sq;
                     pts = new PointF[] { new PointF(mx - sq, My + sq), new PointF(mx + sq, My + sq), new PointF(mx, My) };
                     cor_setas_bk = new SolidBrush(Color.FromArgb(200, this._ArrowsBackColor));
-                    cor_bora_setas = new SolidBrush(this._ArrowsBackColor);
-                    pen_borda_setas = new Pen(cor_bora_setas, 1);
+                    cor_borda_setas = new SolidBrush(this._ArrowsBackColor);
+                    pen_borda_setas = new Pen(cor_borda_setas, 1);
                     gr.FillPolygon(cor_setas_bk, pts);
                     gr.DrawPolygon(pen_borda_setas, pts);
                     cor_setas_bk.Dispose();
-                    cor_bora_setas.Dispose();
+                    cor_borda_setas.Dispose();
                     pen_borda_setas.Dispose();
                     break;
                 case setas_informacao.down:
@@ -398,12 +398,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
                         My = this.Height - (2 * sq);
                         pts = new PointF[] { new PointF(mx - sq, My - sq), new PointF(mx + sq, My - sq), new PointF(mx, My) };
                         cor_setas_bk = new SolidBrush(Color.FromArgb(200, this._ArrowsBackColor));
-                        cor_bora_setas = new SolidBrush(this._ArrowsBackColor);
-                        pen_borda_setas = new Pen(cor_bora_setas, 1);
+                        cor_borda_setas = new SolidBrush(this._ArrowsBackColor);
+                        pen_borda_setas = new Pen(cor_borda_setas, 1);
                         gr.FillPolygon(cor_setas_bk, pts);
                         gr.DrawPolygon(pen_borda_setas, pts);
                         cor_setas_bk.Dispose();
-                        cor_bora_setas.Dispose();
+                        cor_borda_setas.Dispose();
                         pen_borda_setas.Dispose();
                     }
                     break;

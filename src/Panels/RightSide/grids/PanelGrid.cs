@@ -46,8 +46,8 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             if(this.grid.SelectedRowIndex == -1 || frmMain.GestaoEspacoHorario == null)
                 return;
 
-            GestaoEspacoPagamento v = (GestaoEspacoPagamento)this.grid[0, grid.SelectedRowIndex].Value;
-            frmMain.Utilizador =  v.Utilizador;
+            GestaoEspacoPagamento pagamento = (GestaoEspacoPagamento)this.grid[0, grid.SelectedRowIndex].Value;
+            frmMain.Utilizador =  pagamento.Utilizador;
             
         }
 
@@ -254,27 +254,27 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
                 for (int co = 0; co < ((List<GestaoEspacoPagamento>)frmMain.GestaoEspacoHorario.Pagamentos).Count; co++)
                 {
-                    GestaoEspacoPagamento pag = (GestaoEspacoPagamento)((List<GestaoEspacoPagamento>)frmMain.GestaoEspacoHorario.Pagamentos)[co];
-                    Icon icon1 = null;
+                    GestaoEspacoPagamento pag = ((List<GestaoEspacoPagamento>)frmMain.GestaoEspacoHorario.Pagamentos)[co];
+                    Icon iconPago = null;
 
                     if (pag.IsPago)
-                        icon1 = Resources.money2;
+                        iconPago = Resources.money2;
                     else
-                        icon1 = Resources.icon_empty;
+                        iconPago = Resources.icon_empty;
 
-                    Icon icon2 = null;
+                    Icon iconRegistado = null;
 
                     if (pag.IsRegistado)
-                        icon2 = Resources.entregar;
+                        iconRegistado = Resources.entregar;
                     else
-                        icon2 = Resources.icon_empty;
+                        iconRegistado = Resources.icon_empty;
 
                     // Values go in column order, so the registered icon comes before the paid
                     // icon. The row gets its values before it is added: Mono's Rows.Add(values)
                     // selects the new row before it fills it; its image cells take no Icon.
                     DataGridViewRow row = (DataGridViewRow)grid.RowTemplate.Clone();
                     row.CreateCells(grid, new object[] { pag, pag.UtilizadorProcesso, 
-                        pag.UtilizadorNome, icon2.ToBitmap(), icon1.ToBitmap() });
+                        pag.UtilizadorNome, iconRegistado.ToBitmap(), iconPago.ToBitmap() });
                     grid.Rows.Add(row);
                 }
                 // Only an index still in range is restored, and -1 passes this test but

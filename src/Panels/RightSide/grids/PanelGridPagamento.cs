@@ -86,12 +86,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
             parent.Controls.Add(this);
 
             InitPanelGridx();
-            InitPanelBotons();
+            InitPanelBotoes();
 
 
         }
 
-        void InitPanelBotons()
+        void InitPanelBotoes()
         {
 
             panelBots = new POSPanel();
@@ -116,16 +116,16 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.RightSide.grids
 
 
         }
-        private MioBotao NewBot(POSPanel panel, int x, int xx, string texto, Icon icon, BotTag tag)
+        private MioBotao NewBot(POSPanel panel, int x, int colunas, string texto, Icon icon, BotTag tag)
         {
 
 
             MioBotao mio = new MioBotao();
 
             mio.Formato = MioBotao.Formatos.Icon_and_Text;
-            // Width spans xx button cells minus one trailing margin, so with xx = 1 it is 75 and
-            // with xx = 2 it is 2 * 80 - 5 = 155.
-            mio.Size = new Size(xx * (botSize + botMargin) - botMargin, botSize);
+            // Width spans colunas button cells minus one trailing margin, so with colunas = 1 it
+            // is 75 and with colunas = 2 it is 2 * 80 - 5 = 155.
+            mio.Size = new Size(colunas * (botSize + botMargin) - botMargin, botSize);
             mio.BackgroundImage = QuabeLor.Sige3.GestorEspacos.Properties.Resources.POSButtonLightBlue;
 
             mio.Icone = icon;
