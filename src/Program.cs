@@ -32,10 +32,10 @@ namespace QuabeLor.Sige3.GestorEspacos
         /// Static so the window built during the splash survives until GetFormMain hands it back;
         /// null if called before DuringSplash runs.
         /// </summary>
-        static frmMain f2;
+        static frmMain mainForm;
         public Form GetFormMain()
         {
-            return f2;
+            return mainForm;
         }
 
         public void DuringSplash()
@@ -65,7 +65,7 @@ namespace QuabeLor.Sige3.GestorEspacos
             Utilizador.LoadFotoList(Sige3AppBase.Database);
             // The main form is created after the photo list has loaded, so it can rely on that
             // list.
-            f2 = new frmMain();
+            mainForm = new frmMain();
         }
 
         public bool ShowError(string Message, bool Continue)

@@ -319,10 +319,10 @@ namespace QuabeLor.Sige3.GestorEspacos
         /// <param name="tipo">Tipo de Mensagem</param>
         public static DialogResult RunAlreadyTranslatedMsg(string title, string msg, Tipos tipo)
         {
-            bool mtthrd = frmMain.Active;
+            bool wasActive = frmMain.Active;
             frmMain.Active = false;
             DialogResult result = RunLocal(title, msg, tipo, false);
-            frmMain.Active = mtthrd;
+            frmMain.Active = wasActive;
             return result;
         }
 
@@ -337,27 +337,27 @@ namespace QuabeLor.Sige3.GestorEspacos
         {
             // Saves frmMain.Active, clears it while the dialog is modal, and restores the earlier
             // value afterwards. RunLocal repeats this, so nested dialogs restore correctly.
-            bool mtthrd = frmMain.Active;
+            bool wasActive = frmMain.Active;
             frmMain.Active = false;
             DialogResult result = RunLocal(title, msg, tipo, timeout);
-            frmMain.Active = mtthrd;
+            frmMain.Active = wasActive;
             return result;
         }
 
         public static DialogResult RunSaldo(string saldo)
         {
-            bool mtthrd = frmMain.Active;
+            bool wasActive = frmMain.Active;
             frmMain.Active = false;
             // Closes itself, and the balance text lengthens the delay.
             DialogResult result = RunLocal(MioResources.Conta, MioResources.OSaldoSuaContaE_ + saldo, Tipos.Ok, true);
-            frmMain.Active = mtthrd;
+            frmMain.Active = wasActive;
             return result;
         }
 
 
         private static DialogResult RunLocal(string title, string msg, Tipos tipo, bool timeout)
         {
-            Boolean thrdMain = frmMain.Active;
+            Boolean wasActive = frmMain.Active;
             
             frmMain.Active = false;            
             frmMensagem f = new frmMensagem(title, msg, tipo, timeout); 
@@ -367,7 +367,7 @@ namespace QuabeLor.Sige3.GestorEspacos
             f.Close();
             f.Dispose();    
 
-            frmMain.Active = thrdMain;
+            frmMain.Active = wasActive;
             return result;
         }
 

@@ -244,7 +244,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
             int ret = 0;
             TimeSpan diff;
             DateTime End,Begin;
-            int minutos = 0;
+            int horas = 0;
             for (int i = 0; i < Pagamentos.Count; i++)
             {
                 if (Pagamentos[i].GestaoEspacoHorario != null)
@@ -257,17 +257,17 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
                     diff = End - Begin;
                     // Only whole hours are kept; the minute remainder rounds up only past 10
                     // minutes, e.g. 1 h 10 min → 1, 1 h 11 min → 2. Days in diff are not counted.
-                    minutos = diff.Hours;
+                    horas = diff.Hours;
                     if (diff.Minutes > 10)
-                        minutos++;
+                        horas++;
                     // With individual payment, each sub-location is charged separately, e.g. 2 h
                     // on 3 sub-locations → 6.
                     if (GestaoEspacoBase.PagamentoIndividual && Pagamentos[i].GestaoEspacoHorario.SubLocais.Count>0)
                     {
-                        ret += minutos * Pagamentos[i].GestaoEspacoHorario.SubLocais.Count;
+                        ret += horas * Pagamentos[i].GestaoEspacoHorario.SubLocais.Count;
                     }
                     else
-                        ret += minutos;
+                        ret += horas;
                 }
             }
             return ret;
@@ -371,7 +371,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Classes
         /// Distinct documents issued for these payments, each added once even when several payments
         /// share it.
         /// </summary>
-        internal DocumentoList GetDoumentos()
+        internal DocumentoList GetDocumentos()
         {
             DocumentoList ret = new DocumentoList(QuabeLor.Sige3.Business.Sige3AppBase.Database);
             foreach (GestaoEspacoPagamento item in Pagamentos)

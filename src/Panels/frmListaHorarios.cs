@@ -55,7 +55,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels
             grid.DataSource = lHorario;
         }
 
-        private void ucListaHorarios_Load(object sender, EventArgs e)
+        private void frmListaHorarios_Load(object sender, EventArgs e)
         {
             grid.AutoGenerateColumns = false;
             cLabel1.Text = MioResources.ListaDeHorarios;
@@ -71,9 +71,9 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels
         /// </summary>
         internal static void Run(GestaoEspacoPagamentoList pagamentos)
         {
-            frmListaHorarios ucListaHorarios = new frmListaHorarios(pagamentos);
-            ucListaHorarios.ShowDialog();
-            ucListaHorarios.Dispose();
+            frmListaHorarios frm = new frmListaHorarios(pagamentos);
+            frm.ShowDialog();
+            frm.Dispose();
         }
 
         protected override void Dispose(bool disposing)
@@ -281,7 +281,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels
             this.Name = "frmListaHorarios";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
-            this.Load += new System.EventHandler(this.ucListaHorarios_Load);
+            this.Load += new System.EventHandler(this.frmListaHorarios_Load);
             this.roundFrame2.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
             this.roundFrame3.ResumeLayout(false);

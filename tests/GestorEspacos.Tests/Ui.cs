@@ -157,9 +157,9 @@ namespace GestorEspacos.Tests
         /// <summary>A press at (x, y) of the control, as the mouse gives it.</summary>
         public static void Tap(Control c, int x = 5, int y = 5)
         {
-            BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(Control).GetMethod("OnMouseDown", any).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-            typeof(Control).GetMethod("OnClick", any).Invoke(c, new object[] { EventArgs.Empty });
+            BindingFlags nonPublic = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(Control).GetMethod("OnMouseDown", nonPublic).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            typeof(Control).GetMethod("OnClick", nonPublic).Invoke(c, new object[] { EventArgs.Empty });
         }
 
         /// <summary>The visible calendar tiles.</summary>

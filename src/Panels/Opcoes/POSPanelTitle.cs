@@ -10,11 +10,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         private Control parent;
         private Label labelTitle;
 
-        public POSPanelTitle(Control parent, int heigth)
+        public POSPanelTitle(Control parent, int height)
         {
             this.parent = parent;
             // Height is set before InitPanel because the label size is derived from it.
-            this.Height = heigth;
+            this.Height = height;
             this.InitPanel();
         }
 

@@ -494,16 +494,16 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         public enum Results { Ok, Cancel }
 
         private QuabeLor.Business.Utilizadores.Utilizador _ut;
-        private Results _resut;
+        private Results _result;
 
         public UserSearchResult()
         {
-            this._resut = Results.Cancel;
+            this._result = Results.Cancel;
         }
 
         public UserSearchResult(QuabeLor.Business.Utilizadores.Utilizador ut)
         {
-            this._resut = Results.Ok;
+            this._result = Results.Ok;
             this._ut = ut;
         }
 
@@ -514,16 +514,16 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         public Results Result
         {
-            get { return this._resut; }
+            get { return this._result; }
         }
 
         public bool IsOk
         {
-            get { return this._resut == Results.Ok; }
+            get { return this._result == Results.Ok; }
         }
         public bool IsCancel
         {
-            get { return this._resut == Results.Cancel; }
+            get { return this._result == Results.Cancel; }
         }
     }
 }

@@ -145,43 +145,43 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         protected MioBotao NewBotao(string texto, Icon icon, BotTag tag)
         {
             int i = this.bots.Controls.Count;
-            MioBotao botRemoveAll = new MioBotao();
-            botRemoveAll.Formato = MioBotao.Formatos.Rectangular;
-            botRemoveAll.BackgroundImage = Resources.POSButtonLightBlue;
-            botRemoveAll.BackgroundImageLayout = ImageLayout.Stretch;
+            MioBotao bot = new MioBotao();
+            bot.Formato = MioBotao.Formatos.Rectangular;
+            bot.BackgroundImage = Resources.POSButtonLightBlue;
+            bot.BackgroundImageLayout = ImageLayout.Stretch;
             // Strip buttons are 10 pixels shorter than the strip panel (85 by 75), while
             // grid-placed buttons from the other overload are square.
-            botRemoveAll.Size = new Size(botSize, botSize - 10);
+            bot.Size = new Size(botSize, botSize - 10);
             // Buttons are laid out left to right by their index in the strip: with size 85 and
             // margin 5, the third button (i = 2) starts at x = 180.
-            botRemoveAll.Location = new Point(i * (botSize + botMargin), 0);            
-            botRemoveAll.Icone = icon;
-            botRemoveAll.Text = texto;
-            botRemoveAll.Tag = tag;
-            botRemoveAll.Click += new EventHandler(bot_Click);
-            this.bots.Controls.Add(botRemoveAll);
-            if (this.bots.Width < botRemoveAll.Right) this.bots.Width = botRemoveAll.Right;            
-            return botRemoveAll;
+            bot.Location = new Point(i * (botSize + botMargin), 0);            
+            bot.Icone = icon;
+            bot.Text = texto;
+            bot.Tag = tag;
+            bot.Click += new EventHandler(bot_Click);
+            this.bots.Controls.Add(bot);
+            if (this.bots.Width < bot.Right) this.bots.Width = bot.Right;            
+            return bot;
         }
 
         protected MioBotao NewBotao(POSPanel panel, int x, int y, string texto, Icon icon, BotTag tag)
         {            
-            MioBotao botRemoveAll = new MioBotao();
-            botRemoveAll.Formato = MioBotao.Formatos.Rectangular;
-            botRemoveAll.BackgroundImage = Resources.POSButtonLightBlue;
-            botRemoveAll.BackgroundImageLayout = ImageLayout.Stretch;
-            botRemoveAll.Size = new Size(botSize, botSize);
+            MioBotao bot = new MioBotao();
+            bot.Formato = MioBotao.Formatos.Rectangular;
+            bot.BackgroundImage = Resources.POSButtonLightBlue;
+            bot.BackgroundImageLayout = ImageLayout.Stretch;
+            bot.Size = new Size(botSize, botSize);
             // x and y are grid cells, not pixels: cell (1, 2) lands at (90, 180). The target panel
             // grows to fit but never shrinks.
-            botRemoveAll.Location = new Point(x * (botSize + botMargin), y * (botSize + botMargin));
-            botRemoveAll.Icone = icon;
-            botRemoveAll.Text = texto;
-            botRemoveAll.Tag = tag;
-            botRemoveAll.Click += new EventHandler(bot_Click);
-            panel.Controls.Add(botRemoveAll);
-            if (panel.Width < botRemoveAll.Right) panel.Width = botRemoveAll.Right;
-            if (panel.Height < botRemoveAll.Bottom) panel.Height = botRemoveAll.Bottom;
-            return botRemoveAll;
+            bot.Location = new Point(x * (botSize + botMargin), y * (botSize + botMargin));
+            bot.Icone = icon;
+            bot.Text = texto;
+            bot.Tag = tag;
+            bot.Click += new EventHandler(bot_Click);
+            panel.Controls.Add(bot);
+            if (panel.Width < bot.Right) panel.Width = bot.Right;
+            if (panel.Height < bot.Bottom) panel.Height = bot.Bottom;
+            return bot;
         }
 
         void bot_Click(object sender, EventArgs e)

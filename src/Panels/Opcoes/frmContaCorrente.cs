@@ -104,7 +104,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             if (grid.SelectedRows.Count == 0) return;
             PorPagar p = (PorPagar)grid.SelectedRows[0].Cells[0].Value;
             // Every document linked to the payment is reprinted, one print call per document.
-            DocumentoList documentos = p.GetDoumentos();
+            DocumentoList documentos = p.GetDocumentos();
             foreach (Documento d in documentos)
             {
                 frmMain.DocumentoPrint(d);

@@ -58,9 +58,9 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         private void botExtornar()
         {
-            int num = grid.SelectedRowIndex;
+            int row = grid.SelectedRowIndex;
             // Nothing is reversed unless a row is selected.
-            if (num < 0 || grid.SelectedRows.Count == 0) return;
+            if (row < 0 || grid.SelectedRows.Count == 0) return;
 
             Documento d = (Documento)grid.SelectedRows[0].DataBoundItem;
             if (d == null) return;
@@ -91,10 +91,10 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         private void botView()
         {
-            int num = grid.SelectedRowIndex;
+            int row = grid.SelectedRowIndex;
             // Only the index is checked here; the selected row's bound item is cast straight to
             // Documento.
-            if (num < 0) return;
+            if (row < 0) return;
 
             frmDocumentView.Run((Documento)grid.SelectedRows[0].DataBoundItem);
         }

@@ -61,22 +61,22 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         private void botView()
         {
-            int num = grid.SelectedRowIndex;
-            if (num < 0) return;
+            int row = grid.SelectedRowIndex;
+            if (row < 0) return;
             
             // The hidden first column holds the PlanoCC, which is how the selected row is mapped
             // back to its document; entries without a document, such as the opening balance row,
             // do nothing.
-            QuabeLor.Business.Documentos.Documento d = ((PlanoCC)(grid[0, num].Value)).Documento;
+            QuabeLor.Business.Documentos.Documento d = ((PlanoCC)(grid[0, row].Value)).Documento;
             if (d != null) frmDocumentView.Run( d );
         }
 
         private void botImprimir()
         {
-            int num = grid.SelectedRowIndex;
-            if (num < 0) return;
+            int row = grid.SelectedRowIndex;
+            if (row < 0) return;
 
-            QuabeLor.Business.Documentos.Documento d = ((PlanoCC)(grid[0, num].Value)).Documento;
+            QuabeLor.Business.Documentos.Documento d = ((PlanoCC)(grid[0, row].Value)).Documento;
             if (d != null) frmMain.DocumentoPrint(d);
         }
 
@@ -102,15 +102,15 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         }
         private static PlanoCC GetSaldoInicial(Plano plano, PlanoCCList list )
         {
-            PlanoCC _s = new PlanoCC(plano.Database);
+            PlanoCC saldoInicial = new PlanoCC(plano.Database);
             // The opening row takes the date of the first entry, or now when the list is empty, so
             // it always sorts first.
-            if (list.Count == 0) _s.Data = Sige3AppBase.Now;
-            else _s.Data = list[0].Data;
-            _s.Descricao = QuabeLor.Strings.CalteviaResources.SaldoAnterior;
+            if (list.Count == 0) saldoInicial.Data = Sige3AppBase.Now;
+            else saldoInicial.Data = list[0].Data;
+            saldoInicial.Descricao = QuabeLor.Strings.CalteviaResources.SaldoAnterior;
             // The value is the balance at the last closing, not the current balance.
-            _s.Valor = plano.SaldoCaixaFechado;
-            return _s;
+            saldoInicial.Valor = plano.SaldoCaixaFechado;
+            return saldoInicial;
         }
     }
 }

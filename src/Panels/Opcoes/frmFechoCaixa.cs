@@ -106,27 +106,27 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         private void FecharCaixaClick()
         {
             // -1 marks "no count"; a negative return from the count form means it was cancelled.
-            decimal cacheCounted = -1;
+            decimal cashCounted = -1;
             FechoCaixaNumerarioList list = null;
             if ( SIGEApp.SIGE.POS.Params.FechoCaixaIdentificar )
             {
                 list = frmFechoCaixaIdentificar.Run();
                 if (list == null) return;
 
-                cacheCounted = frmFechoCaixaLevantamento.Run(list);
-                if (cacheCounted < 0 ) return;
+                cashCounted = frmFechoCaixaLevantamento.Run(list);
+                if (cashCounted < 0 ) return;
 
             }
             else
             {
                 // Without cash identification the counted amount equals the balance, so the
                 // difference passed below is zero.
-                cacheCounted = SIGEApp.SIGE.Params.Caixa.Saldo;
+                cashCounted = SIGEApp.SIGE.Params.Caixa.Saldo;
             }
 
             // The second argument is balance minus counted; with a balance of 500 and 480 counted,
             // 20 is passed.
-            FechoCaixaResult result = FechoCaixa.Executa(true, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa.Saldo - cacheCounted, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa.Saldo, Sige3AppBase.Now, op, list, false, "", QuabeLor.Business.CalteviaApplication.PostoPC);
+            FechoCaixaResult result = FechoCaixa.Executa(true, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa.Saldo - cashCounted, QuabeLor.Business.CalteviaApplication.SIGE.Params.Caixa.Saldo, Sige3AppBase.Now, op, list, false, "", QuabeLor.Business.CalteviaApplication.PostoPC);
             if (result.Ok)
             {
                 frmMensagem.Run(QuabeLor.Strings.CalteviaResources.Processamento, QuabeLor.Strings.CalteviaResources.FechoCaixaEfectuado);

@@ -61,81 +61,79 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         private void InitPanel()
         {
-            // c is the row (Top = c * 45) and l the column (Left offset l * 280), although the
-            // helpers name their parameters pos and coluna.
-            int c = 0;
-            int l = 0;
+            int linha = 0;
+            int coluna = 0;
 
-            this.AddLabel("0,01" + MioResources.SimboloMoeda, c, l);
+            this.AddLabel("0,01" + MioResources.SimboloMoeda, linha, coluna);
             // The Tag holds the face value as text with a comma decimal, e.g. "0,05";
             // GetListaValor passes it to InsertMoney as the value and the typed text as the count.
-            MioTextBox tb = this.AddTextBox(c, l, "0,01");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("0,05" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "0,05");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("0,10" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "0,10");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("0,20" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "0,20");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("0,50" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "0,50");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("1" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "1");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("2" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "2");
-            this.AddButtonKey(tb, c, l);
-            c++;
+            MioTextBox tb = this.AddTextBox(linha, coluna, "0,01");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("0,05" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "0,05");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("0,10" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "0,10");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("0,20" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "0,20");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("0,50" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "0,50");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("1" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "1");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("2" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "2");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
             // The MB and Cheques boxes are tagged with plain literals, while GetListaValor
             // compares Tags with MioResources.MB and MioResources.Cheques.
-            this.AddLabel(MioResources.MB, c, l);
-            tb = this.AddTextBox(c, l, "MB");
-            this.AddButtonKey(tb, c, l);
-            c = 0;
+            this.AddLabel(MioResources.MB, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "MB");
+            this.AddButtonKey(tb, linha, coluna);
+            linha = 0;
             // Notes start the second column at row 0, so row 0 holds 0,01 beside 5 and row 7 holds
             // MB beside Cheques.
-            l = 1;
-            this.AddLabel("5" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "5");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("10" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "10");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("20" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "20");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("50" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "50");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("100" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "100");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("200" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "200");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel("500" + MioResources.SimboloMoeda, c, l);
-            tb = this.AddTextBox(c, l, "500");
-            this.AddButtonKey(tb, c, l);
-            c++;
-            this.AddLabel(MioResources.Cheques, c, l);
-            tb = this.AddTextBox(c, l, "Cheques");
-            this.AddButtonKey(tb, c, l);
+            coluna = 1;
+            this.AddLabel("5" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "5");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("10" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "10");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("20" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "20");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("50" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "50");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("100" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "100");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("200" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "200");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel("500" + MioResources.SimboloMoeda, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "500");
+            this.AddButtonKey(tb, linha, coluna);
+            linha++;
+            this.AddLabel(MioResources.Cheques, linha, coluna);
+            tb = this.AddTextBox(linha, coluna, "Cheques");
+            this.AddButtonKey(tb, linha, coluna);
         }
 
         /// <summary>

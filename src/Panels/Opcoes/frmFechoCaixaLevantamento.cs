@@ -153,7 +153,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             {
                 // The amount entered minus vcaixa. For example, 150 entered with vcaixa 100 gives
                 // 50, which may be negative.
-                valor = Result<decimal>.NewOk(frm.GetListaValor() - vcaixa);
+                valor = Result<decimal>.NewOk(frm.GetValor() - vcaixa);
             }
 
             frmMain.RefreshPanels2();
@@ -184,7 +184,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
             if (result == DialogResult.OK)
             {
-                valor = frm.GetListaValor();
+                valor = frm.GetValor();
 
                 if (valor > frm.ValorBase)
                 {
@@ -205,7 +205,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
         /// Unparsable or empty text leaves r at 0, because TryParse fails. Parsing uses the current
         /// culture's decimal separator.
         /// </summary>
-        private decimal GetListaValor()
+        private decimal GetValor()
         {
             decimal r;
             decimal.TryParse(levantamento.Text, out r);

@@ -37,14 +37,14 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             : base(MioResources.Adicionar_utilizadores_a_horarios)
         {
             KeyPreview = true;
-            Shown += frmJuntar_Shown;
+            Shown += frmJuntarMensalidade_Shown;
         }
 
         /// <summary>
         /// The combo box stays empty unless the timetable, its space and that space's product group
         /// are all present.
         /// </summary>
-        void frmJuntar_Shown(object sender, EventArgs e)
+        void frmJuntarMensalidade_Shown(object sender, EventArgs e)
         {
             if (_horario != null && _horario.GestaoEspacoBase != null && _horario.GestaoEspacoBase.ProdutoGrupo != null)
                 cb.DataSource = _horario.GestaoEspacoBase.ProdutoGrupo.Produtos;

@@ -43,7 +43,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             NewBotao(panelBots, 2, 0, MioResources.Opcoes_de_caixa, Resources.icon_abrir_gaveta, new BotTag(FechoCaixaClick)).Enabled = FechoCaixaTest();
             NewBotao(panelBots, 3, 0, MioResources.Pagamentos_em_atraso, Resources.money2, new BotTag(FaltaPagarClick)).Enabled = FaltaPagarTest();
             NewBotao(panelBots, 4, 0, MioResources.Contacorrente, Resources.icon_movimentos, new BotTag(ContaCorrenteClick)).Enabled = ContaCorrenteTest();
-            NewBotao(panelBots, 5, 0, MioResources.CancelaHorarariosDia, Resources.cancelar_horario1, new BotTag(CancelaHorarariosDiaClick)).Enabled = CancelaHorarariosDiaTest();
+            NewBotao(panelBots, 5, 0, MioResources.CancelaHorarariosDia, Resources.cancelar_horario1, new BotTag(CancelaHorariosDiaClick)).Enabled = CancelaHorariosDiaTest();
         }
 
         private void ResizePanelBots()
@@ -61,12 +61,12 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
 
         #region botoes
 
-        public static void CancelaHorarariosDiaClick()
+        public static void CancelaHorariosDiaClick()
         {
             frmCancelaHorariosDia.Run();
         }
 
-        public static bool CancelaHorarariosDiaTest()
+        public static bool CancelaHorariosDiaTest()
         {
             return true;
         }

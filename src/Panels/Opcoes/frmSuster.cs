@@ -148,7 +148,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
                 this.NewBotao(Strings.Anular_hoje, Properties.Resources.hoje1, new RightSide.Botoes.BotTag(this.AnularHoje, this.AnularHojeTest));
                 this.NewBotao(Strings.Anular_seguintes, Properties.Resources.horario1, new RightSide.Botoes.BotTag(this.AnularSeguintes, this.AnularSeguintesTest));
             }
-            this.NewBotao(Strings.Suspender_hoje, Properties.Resources.hoje1, new RightSide.Botoes.BotTag(this.ConfirmarHoje, this.ConformarHojeTest));
+            this.NewBotao(Strings.Suspender_hoje, Properties.Resources.hoje1, new RightSide.Botoes.BotTag(this.ConfirmarHoje, this.ConfirmarHojeTest));
             this.NewBotao(Strings.Suspender_seguintes, Properties.Resources.horario1, new RightSide.Botoes.BotTag(this.ConfirmarSeguintes, this.ConfirmarSeguintesTest));
         }
 
@@ -237,7 +237,7 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             }
         }
 
-        private bool ConformarHojeTest()
+        private bool ConfirmarHojeTest()
         {
             return !_horario.IsPago();
         }
