@@ -266,17 +266,11 @@ namespace QuabeLor.Sige3.GestorEspacos.Panels.Opcoes
             if (tag.OnClick == null) return;
 
             bot.Enabled = false;
-            try
-            {
-                // When a tester is set, it must return true before the action runs; a refused tap
-                // or a failed action leaves the button enabled.
-                if (tag.OnTester == null || tag.OnTester())
-                    tag.OnClick();
-            }
-            finally
-            {
-                bot.Enabled = true;
-            }
+            // When a tester is set, it must return true before the action runs.
+            if (tag.OnTester != null && !tag.OnTester()) return;
+
+            tag.OnClick();
+            bot.Enabled = true;
         }
 
         protected override void AddBots()
